@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ScaleParticlesToRect : MonoBehaviour {
+	
+	public RectTransform toRect;
+	public ParticleSystem ps;
+
+
+	/// <summary>
+	/// Sizes the emitter shape to the rect once at start; later changes to the rect are not
+	/// followed.
+	/// </summary>
+	private void Start() {
+		ParticleSystem.ShapeModule m = ps.shape;
+		m.scale = toRect.rect.size;
+	}
+}
