@@ -244,7 +244,7 @@ public class LevelCompletedDialog : MonoBehaviour {
 
         showing = true;
         targetSeconds = gameData.seconds;
-        targetScore = gameData.achievedScore;
+        targetScore = (long)gameData.achievedScore;
 
         float maxScore = 0;
         float bonusScore = 0;
@@ -500,7 +500,7 @@ public class LevelCompletedDialog : MonoBehaviour {
                 scoresBonusText.gameObject.transform.DOScale(1, 0.3f);
                 scoresBonusText.DOFade(0f, 0.5f).SetDelay(0.4f);
                 // The bonus count-up has no stored handle, so Reset cannot kill it; it lasts 1 s.
-                targetScore = gameData.achievedScore + (int)bonusScore;
+                targetScore = (long)gameData.achievedScore + (int)bonusScore;
                 increasingScore = true;
                 DOTween.To(delegate { return score; }, delegate (long x) { score = x; }, targetScore, 1f);
                 if(bonusScore > 99999) {

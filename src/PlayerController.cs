@@ -60,7 +60,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private PlayerBodyOutfitType SavedBodyOutfitType
     {
-        get { return (PlayerBodyOutfitType)PlayerPrefs.GetInt(PLAYER_SAVED_BODY_OUTFIT_KEY, (int)PlayerBodyOutfitType.Standard); }
+        get { return (PlayerBodyOutfitType)PlayerPrefs.GetInt(PLAYER_SAVED_BODY_OUTFIT_KEY, (int)PlayerBodyOutfitType.STANDARD); }
         set { PlayerPrefs.SetInt(PLAYER_SAVED_BODY_OUTFIT_KEY, (int)value); }
     }
 
@@ -83,7 +83,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private PlayerTrailsOutfitType SavedTrailsOutfitType
     {
-        get { return (PlayerTrailsOutfitType)PlayerPrefs.GetInt(PLAYER_SAVED_TRAILS_OUTFIT_KEY, (int)PlayerTrailsOutfitType.Standard); }
+        get { return (PlayerTrailsOutfitType)PlayerPrefs.GetInt(PLAYER_SAVED_TRAILS_OUTFIT_KEY, (int)PlayerTrailsOutfitType.STANDARD); }
         set { PlayerPrefs.SetInt(PLAYER_SAVED_TRAILS_OUTFIT_KEY, (int)value); }
     }
 

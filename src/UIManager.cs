@@ -232,8 +232,9 @@ public class UIManager : MonoBehaviour {
 		dialog.ToggleDoublePointsButton (false);
 		if (gameData != null) {
 			if (dialog.Showing) {
-				// Show claim reward notification
-				ObjectiveMgr.Instance ().objectiveCompleteDialog.ScheduleRewardCrystals (gameData.achievedScore);
+				// Credit and show claim reward notification
+				PlayerData.Instance ().AddScores ((ulong)gameData.achievedScore);
+				ObjectiveMgr.Instance ().objectiveCompleteDialog.ScheduleRewardCrystals ((long)gameData.achievedScore);
 			}
 		}
 	}
