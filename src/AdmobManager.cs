@@ -225,6 +225,12 @@ public class AdmobManager : MonoBehaviour
 
 	private void ShowVideoFailedDialog ()
 	{
+		GenericDialog dialog = DialogMgr.Instance ().CreateGeneric ();
+		dialog.Title ("Video Failed");
+		dialog.Message ("The video could not be loaded.\nPlease try again in few minutes.");
+		dialog.LeftButton ("ok", () => { });
+		dialog.RightButton ("cancel", () => { });
+		dialog.Show ();
 	}
 
 	///-------------------------banner

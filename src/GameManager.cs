@@ -677,11 +677,11 @@ public class GameManager : MonoBehaviour
             {
                 allWellPositions = well1Positions;
                 sizeFactor = 1.45f;
+                wellSecondsToDie = 14;
                 if (campaignLevel < 31)
                 {
                     wellSecondsToDie = 10;
                 }
-                wellSecondsToDie = 14;
                 maxCount = 3;
                 msBetweenShots = 3000;
             }
@@ -753,7 +753,7 @@ public class GameManager : MonoBehaviour
                     wellSecondsToDie = 12;
                 }
                 // Shot interval varies by ±10% per well so wells do not fire in step.
-                SpawnWell(positions[i].pctX, positions[i].pctY, tmpSizeFactor, wellSecondsToDie, msBetweenShots * UnityEngine.Random.Range(0.9f, 1.1f), count, type);
+                SpawnWell(positions[i].pctX, positions[i].pctY, tmpSizeFactor, wellSecondsToDie, msBetweenShots * UnityEngine.Random.Range(0.9f, 1.1f), maxCount, type);
             }
         }
     }
@@ -1415,8 +1415,6 @@ public class GameManager : MonoBehaviour
                 {
                     nextBossSingleShoot = now + 600;
                     var e = SpawnBossEnemy();
-                    // The single-shot angle is computed from a stored value that is never
-                    // advanced.
                     float xDirection = bossSingleShootDir.x;
                     if (xDirection > 0.9f)
                     {
@@ -1426,6 +1424,7 @@ public class GameManager : MonoBehaviour
                     {
                         xDirection += 0.1f;
                     }
+                    bossSingleShootDir.x = xDirection;
                     if (e != null)
                     {
                         e.Movement.Direction = new Vector2(xDirection, -1);

@@ -324,7 +324,10 @@ public class GooglePlayMgr : MonoBehaviour
             return;
         }
 
-        ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalWavesRecord("new <b>waves<b> leaderboard position!");
+        Social.ReportScore(count, GPGSIds.leaderboard_survival_top_waves, (bool success) =>
+        {
+            ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalWavesRecord("new <b>waves</b> leaderboard position!");
+        });
     }
 
     // report survival crystals
@@ -338,7 +341,7 @@ public class GooglePlayMgr : MonoBehaviour
         Social.ReportScore(count, "CgkI1oX2nokNEAIQAQ", (bool success) =>
         {
             // Runs whether or not the report succeeded, because success is not checked.
-            ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalCrystalsRecord("new <b>crystals<b> leaderboard position!");
+            ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalCrystalsRecord("new <b>crystals</b> leaderboard position!");
         });
     }
 

@@ -55,7 +55,7 @@ public class LevelSelection : MonoBehaviour
         this.uiGlowLine           = ObjectPool.Instance().Spawn(ObjectPool.UIGLOWLINE, this.transform.position, Vector3.zero).GetComponent<UIGlowLine>();
 
         targetPosition            = (Vector3)TransformUtils.PercentToXY(50, 66); ;
-        this.PLAYER_SHOWN_POSITION = this.playerTargetPosition  = new Vector3( TransformUtils.PercentToX(15), TransformUtils.PercentToX(65), 0);
+        this.PLAYER_SHOWN_POSITION = this.playerTargetPosition  = new Vector3( TransformUtils.PercentToX(15), TransformUtils.PercentToY(65), 0);
         transform.position    = this.targetPosition;
 
         this.shownPosition    = targetPosition;
@@ -257,7 +257,7 @@ public class LevelSelection : MonoBehaviour
         var indexf = 2 * this.pctDistBetweenButtons - (index - 1) * this.pctDistBetweenButtons;
 
         this.targetPosition = (Vector3)TransformUtils.PercentToXY(50, indexf);
-        this.playerTargetPosition = new Vector3(TransformUtils.PercentToX(15), TransformUtils.PercentToX(65), 0);
+        this.playerTargetPosition = new Vector3(TransformUtils.PercentToX(15), TransformUtils.PercentToY(65), 0);
 
         this.travelPS.Play();
     }

@@ -312,7 +312,7 @@ public class ObjectiveMgr : MonoBehaviour
       if (coinFlip)
         giftList.Add(new Gift(GiftType.TIME_WARPS, UnityEngine.Random.Range(1, 3), EnemyType.BLUE));
       else
-        giftList.Add(new Gift(GiftType.TIME_WARPS, UnityEngine.Random.Range(1, 3), EnemyType.BLUE));
+        giftList.Add(new Gift(GiftType.RAINBOW_BLASTS, UnityEngine.Random.Range(1, 3), EnemyType.BLUE));
       if ((double) UnityEngine.Random.value > 0.899999976158142)
       {
         if (coinFlip)

@@ -151,22 +151,22 @@ public class ProfileMenuPanel : MonoBehaviour {
 	/// Browsing only previews the outfit; Hide puts the standard outfit back if it isn't owned.
 	/// </summary>
 	public void NextBodyOutfitClicked() {
-		player.NextBodyOutfit (true);
-		ReloadSkinsUI ();
-	}
-
-	public void PreviousBodyOutfitClicked() {
 		player.NextBodyOutfit (false);
 		ReloadSkinsUI ();
 	}
 
+	public void PreviousBodyOutfitClicked() {
+		player.NextBodyOutfit (true);
+		ReloadSkinsUI ();
+	}
+
 	public void NextTrailsOutfitClicked() {
-		player.NextTrailsOutfit (true);
+		player.NextTrailsOutfit (false);
 		ReloadSkinsUI ();
 	}
 
 	public void PreviousTrailsOutfitClicked() {
-		player.NextTrailsOutfit (false);
+		player.NextTrailsOutfit (true);
 		ReloadSkinsUI ();
 	}
 

@@ -285,5 +285,11 @@ public class ShopManager : MonoBehaviour, IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
+        GenericDialog dialog = DialogMgr.Instance().CreateGeneric();
+        dialog.Title("Purchase Failed");
+        dialog.Message("Your purchase was not completed.\nPlease try again in few minutes.");
+        dialog.LeftButton("ok", () => { });
+        dialog.RightButton("cancel", () => { });
+        dialog.Show();
     }
 }
