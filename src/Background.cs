@@ -1,5 +1,4 @@
 using UnityEngine;
-using Store;
 
 /// <summary>
 /// Chooses the background material and particle set from campaign progress.

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static GameAssets;
+using static GlobalAssets;
 using static GameData;
-using static Timer;
 
 public class GameUIPanel : MonoBehaviour
 {

@@ -3,7 +3,7 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine.UI;
 using static GameData;
-using static GameAssets;
+using static GlobalAssets;
 
 /// <summary>
 /// Plain data for one reward; enemyType only matters for COLOR_POWER gifts.

@@ -5,7 +5,7 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine.UI;
 using static GameData;
-using static GameAssets;
+using static GlobalAssets;
 
 /// <summary>
 /// Gift box with exactly four rewards: the box shakes until clicked, then bursts and reveals the

@@ -12,7 +12,7 @@ public class Objectives1 : MonoBehaviour
   /// <summary>
   /// The mark must be set before FillObjectiveUI, which reads the objectiveUI set here.
   /// </summary>
-  private void Populate(int index, Objective objective)
+  protected void Populate(int index, Objective objective)
   {
     objective.ObjectiveUI = this.uis[index];
     objective.ObjectiveUI.objectiveMark.gameObject.SetActive(objective.IsCompleted());

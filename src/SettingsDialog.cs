@@ -17,6 +17,7 @@ public class SettingsDialog : MonoBehaviour
 
     public void ConnectFacebookClicked()
     {
+        FacebookMgr.Instance().Login();
     }
 
     public void CreditsClicked()

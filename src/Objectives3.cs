@@ -1,0 +1,7 @@
+public class Objectives3 : Objectives2
+{
+    public void SetThird(Objective objective)
+    {
+        this.Populate(2, objective);
+    }
+}

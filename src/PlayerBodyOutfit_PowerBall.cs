@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayerBodyOutfit_PowerBall : PlayerBodyOutfit
+{
+    public MeshRenderer mesh;
+
+    public override void SetColors(ThemeVariant theme)
+    {
+        mesh.material = theme.diffuseMaterial;
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for Unity's Time (simulated), Application, Screen, Debug and Handheld.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal static double timeD, fixedTimeD, unscaledD;
+        internal static bool inFixedStep;
+        static float delta;
+
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float time { get { return (float)(inFixedStep ? fixedTimeD : timeD); } }
+        public static float fixedTime { get { return (float)fixedTimeD; } }
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get { return (float)unscaledD; } }
+        public static float realtimeSinceStartup { get { return (float)unscaledD; } }
+        public static float timeSinceLevelLoad { get { return (float)timeD; } }
+        public static int frameCount { get; private set; }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            unscaledDeltaTime = Engine.FRAME;
+            unscaledD += Engine.FRAME;
+            delta = Engine.FRAME * timeScale;
+            timeD += delta;
+        }
+
+        internal static void ResetState()
+        {
+            timeD = fixedTimeD = unscaledD = 0;
+            delta = unscaledDeltaTime = 0f;
+            frameCount = 0;
+            timeScale = 1f;
+            fixedDeltaTime = 0.02f;
+            inFixedStep = false;
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Directory.GetCurrentDirectory(), "save");
+                dir = Path.GetFullPath(dir);
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+
+        public static void Quit()
+        {
+            Console.WriteLine("Application.Quit");
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return 1080; } }
+        public static int height { get { return 1920; } }
+    }
+
+    public static class Debug
+    {
+        static string Line(object message) { return (message == null ? "Null" : message.ToString()).Replace("\r", "").Replace("\n", " | "); }
+
+        public static void Log(object message) { Console.WriteLine(Line(message)); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + Line(message)); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + Line(message)); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+        public static void LogException(Exception e)
+        {
+            string at = "";
+            if (e.StackTrace != null)
+            {
+                string first = e.StackTrace.Split('\n')[0].Trim();
+                at = " (" + first + ")";
+            }
+            Console.WriteLine("Exception: " + e.GetType().FullName + ": " + Line(e.Message) + at);
+        }
+        public static void LogException(Exception e, Object context) { LogException(e); }
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate() { }
+    }
+}

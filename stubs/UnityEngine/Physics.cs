@@ -1,0 +1,293 @@
+// Stand-in for Unity's 2D/3D physics as the scripts use it: Rigidbody2D moves, 2D trigger overlaps, point raycasts.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum CollisionDetectionMode2D { Discrete, Continuous }
+    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness { get; set; }
+        public float friction { get; set; } = 0.4f;
+        public PhysicsMaterial2D() { }
+        public PhysicsMaterial2D(string name) { this.name = name; }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        internal Vector2? moveTo;
+        internal float? turnTo;
+
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float gravityScale { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool simulated { get; set; } = true;
+        public bool freezeRotation { get; set; }
+        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic
+        {
+            get { return bodyType == RigidbodyType2D.Kinematic; }
+            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
+        public RigidbodyInterpolation2D interpolation { get; set; }
+
+        public Vector2 position
+        {
+            get { return transform.position; }
+            set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
+        }
+        public float rotation
+        {
+            get { return transform.eulerAngles.z; }
+            set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
+        }
+
+        public void MovePosition(Vector2 p) { moveTo = p; }
+        public void MoveRotation(float angle) { turnTo = angle; }
+        public void AddForce(Vector2 force) { if (mass > 0) velocity += force / mass; }
+
+        // One physics step: a pending MovePosition wins, otherwise the velocity moves the body.
+        internal void Step(float dt)
+        {
+            if (bodyType == RigidbodyType2D.Static) { moveTo = null; turnTo = null; return; }
+            if (bodyType == RigidbodyType2D.Dynamic)
+                velocity += Physics2D.gravity * gravityScale * dt;
+            if (moveTo.HasValue) position = moveTo.Value;
+            else if (velocity != Vector2.zero) position = position + velocity * dt;
+            if (turnTo.HasValue) rotation = turnTo.Value;
+            else if (angularVelocity != 0f && !freezeRotation) rotation = rotation + angularVelocity * dt;
+            moveTo = null;
+            turnTo = null;
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
+
+        internal Vector2 WorldCenter { get { return transform.TransformPoint(offset); } }
+        internal virtual bool Contains(Vector2 p) { return false; }
+
+        public bool OverlapPoint(Vector2 point) { return Contains(point); }
+        public bool IsTouching(Collider2D other) { return Physics2D.Overlap(this, other); }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+
+        internal float WorldRadius
+        {
+            get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); }
+        }
+        internal override bool Contains(Vector2 p)
+        {
+            float r = WorldRadius;
+            return (p - WorldCenter).sqrMagnitude <= r * r;
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+
+        internal Vector2 WorldHalf
+        {
+            get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f); }
+        }
+        internal override bool Contains(Vector2 p)
+        {
+            Vector2 c = WorldCenter, h = WorldHalf;
+            return Math.Abs(p.x - c.x) <= h.x && Math.Abs(p.y - c.y) <= h.y;
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; set; }
+        public Vector2 point { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+
+        static HashSet<long> touching = new HashSet<long>();
+        static readonly Dictionary<long, KeyValuePair<Collider2D, Collider2D>> pairs = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
+
+        internal static void ResetState()
+        {
+            gravity = new Vector2(0f, -9.81f);
+            touching.Clear();
+            pairs.Clear();
+        }
+
+        static List<T> Active<T>() where T : Component
+        {
+            var list = new List<T>();
+            foreach (var o in Engine.Live(typeof(T)))
+            {
+                var c = (T)o;
+                if (c is Behaviour b && !b.enabled) continue;
+                list.Add(c);
+            }
+            return list;
+        }
+
+        internal static bool Overlap(Collider2D a, Collider2D b)
+        {
+            if (a is BoxCollider2D && b is CircleCollider2D) { var t = a; a = b; b = t; }
+            if (a is CircleCollider2D ca)
+            {
+                Vector2 c = ca.WorldCenter;
+                float r = ca.WorldRadius;
+                if (b is CircleCollider2D cb)
+                {
+                    float rr = r + cb.WorldRadius;
+                    return (c - cb.WorldCenter).sqrMagnitude < rr * rr;
+                }
+                if (b is BoxCollider2D bb)
+                {
+                    Vector2 bc = bb.WorldCenter, h = bb.WorldHalf;
+                    var near = new Vector2(Mathf.Clamp(c.x, bc.x - h.x, bc.x + h.x), Mathf.Clamp(c.y, bc.y - h.y, bc.y + h.y));
+                    return (c - near).sqrMagnitude < r * r;
+                }
+            }
+            if (a is BoxCollider2D ba && b is BoxCollider2D bb2)
+            {
+                Vector2 c1 = ba.WorldCenter, h1 = ba.WorldHalf, c2 = bb2.WorldCenter, h2 = bb2.WorldHalf;
+                return Math.Abs(c1.x - c2.x) < h1.x + h2.x && Math.Abs(c1.y - c2.y) < h1.y + h2.y;
+            }
+            return false;
+        }
+
+        // Rigidbodies move, then trigger Enter/Stay/Exit go to both sides of each pair where one side has a body.
+        internal static void Step(float dt)
+        {
+            foreach (var rb in Active<Rigidbody2D>())
+                if (rb.simulated) rb.Step(dt);
+
+            var cols = Active<Collider2D>();
+            var bodies = new Rigidbody2D[cols.Count];
+            for (int i = 0; i < cols.Count; i++) bodies[i] = cols[i].attachedRigidbody;
+            var now = new HashSet<long>();
+            var entered = new List<long>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    if (bodies[i] == null && bodies[j] == null) continue;
+                    if ((object)bodies[i] == bodies[j]) continue;
+                    if (!Overlap(cols[i], cols[j])) continue;
+                    Collider2D a = cols[i], b = cols[j];
+                    if (a.GetInstanceID() > b.GetInstanceID()) { var t = a; a = b; b = t; }
+                    long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
+                    now.Add(key);
+                    pairs[key] = new KeyValuePair<Collider2D, Collider2D>(a, b);
+                    if (!touching.Contains(key)) entered.Add(key);
+                }
+            var old = touching;
+            touching = now;
+            foreach (long key in entered) Send(key, m => m.OnTriggerEnter2D);
+            foreach (long key in now)
+                if (old.Contains(key)) Send(key, m => m.OnTriggerStay2D);
+            foreach (long key in old)
+                if (!now.Contains(key))
+                {
+                    var p = pairs[key];
+                    if (p.Key != null && p.Value != null) Send(key, m => m.OnTriggerExit2D);
+                }
+            var stale = new List<long>();
+            foreach (long key in pairs.Keys)
+                if (!now.Contains(key)) stale.Add(key);
+            foreach (long key in stale) pairs.Remove(key);
+        }
+
+        static void Send(long key, Func<Messages, System.Reflection.MethodInfo> pick)
+        {
+            var p = pairs[key];
+            SendTo(p.Key, p.Value, pick);
+            SendTo(p.Value, p.Key, pick);
+        }
+
+        static void SendTo(Collider2D me, Collider2D other, Func<Messages, System.Reflection.MethodInfo> pick)
+        {
+            if (me.destroyed) return;
+            Engine.SendTrigger(me.gameObject, pick, other);
+            var rb = me.attachedRigidbody;
+            if (rb != null && rb.gameObject != me.gameObject) Engine.SendTrigger(rb.gameObject, pick, other);
+        }
+
+        // The collider under a point (direction zero), the one nearest the camera first.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            Collider2D best = null;
+            foreach (var c in Active<Collider2D>())
+                if (c.Contains(origin) && (best == null || c.transform.position.z < best.transform.position.z))
+                    best = c;
+            return new RaycastHit2D { collider = best, point = origin, distance = 0f };
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point) { return Raycast(point, Vector2.zero).collider; }
+    }
+
+    public class Collider : Component
+    {
+        bool on = true;
+        public bool enabled { get { return on; } set { on = value; } }
+        public bool isTrigger { get; set; }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    public static class Physics
+    {
+        // Hits the enabled BoxCollider whose world x/y extent holds the ray's origin, the nearest along z.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            float bestDist = float.MaxValue;
+            foreach (var o in Engine.Live(typeof(BoxCollider)))
+            {
+                var b = (BoxCollider)o;
+                if (!b.enabled) continue;
+                Vector3 c = b.transform.TransformPoint(b.center), s = b.transform.lossyScale;
+                Vector3 h = new Vector3(Math.Abs(b.size.x * s.x), Math.Abs(b.size.y * s.y), Math.Abs(b.size.z * s.z)) / 2f;
+                if (Math.Abs(ray.origin.x - c.x) > h.x || Math.Abs(ray.origin.y - c.y) > h.y) continue;
+                if (c.z + h.z < ray.origin.z) continue;
+                float d = Math.Max(0f, c.z - h.z - ray.origin.z);
+                if (d > maxDistance || d >= bestDist) continue;
+                bestDist = d;
+                hitInfo = new RaycastHit { collider = b, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) };
+            }
+            return hitInfo.collider != null;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
+    }
+}
