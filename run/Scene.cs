@@ -24,8 +24,7 @@ public static class Scene
         typeof(MainMenuPanel), typeof(GameUIPanel), typeof(LevelSelectionPanel), typeof(LevelSelection),
         typeof(ProfileMenuPanel), typeof(ShopMenuPanel), typeof(SettingsDialog), typeof(FBInviteDialog),
         typeof(LoadingPanel), typeof(GameObjectiveDialog), typeof(ChallengeDialog), typeof(ObjectiveCompleteDialog),
-        typeof(LevelCompletedDialog), typeof(ModulesPanel), typeof(FreeCrystalsModule), typeof(StarsModule),
-        typeof(LevelsModule), typeof(AdBackground), typeof(EnemySpawner), typeof(Scores),
+        typeof(LevelCompletedDialog), typeof(ModulesPanel), typeof(FreeCrystalsModule), typeof(AdBackground), typeof(EnemySpawner), typeof(Scores),
     };
 
     // The pool's prefabs, named by the pool's keys; each holds the component of the same name.
@@ -51,8 +50,8 @@ public static class Scene
     public static void Build()
     {
         Engine.Reset();
-        // Unity's script execution order: screen sizes first, the entry script after the panels woke.
-        Engine.ExecutionOrder = new Dictionary<Type, int> { { typeof(ScreenUtils), -100 }, { typeof(EntryScript), 100 } };
+        // Unity's script execution order: screen sizes first, then the panels, the entry script last.
+        Engine.ExecutionOrder = new Dictionary<Type, int> { { typeof(ScreenUtils), -100 }, { typeof(UIPanel), -50 }, { typeof(EntryScript), 100 } };
 
         var cam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.GetComponent<Camera>();
         cam.orthographic = true;
@@ -76,36 +75,41 @@ public static class Scene
             "ShopMenuPanel", "SettingsDialog", "FBInviteDialog", "ChallengeDialog", "GenericDialog", "GiftDialog",
             "ChestRewardDialog", "LevelCompletedDialog" })
             s.CoLocated.Add(panel + ".uIPanel");
+        foreach (string owner in new[] { "GameObjectiveDialog", "ObjectiveCompleteDialog", "AdBackground", "StaticBonusText" })
+            s.CoLocated.Add(owner + ".canvasGroup");
+        s.CoLocated.Add("StaticBonusText.rectTransform");
+        s.Under[typeof(ShopManager)] = typeof(ShopMenuPanel);
+        s.Under[typeof(FreeCrystalsModule)] = typeof(ModulesPanel);
         s.Links["MenuCube.mainUIPanel"] = "MainMenuPanel.uIPanel";
         s.Links["LevelSelection.uIPanel"] = "LevelSelectionPanel.uIPanel";
         s.Links["UIManager.testSettingsPanel"] = "TestSettings";
         s.Links["PlayerController.powerbarHook"] = "PowerBar.powerBarHook";
         s.Links["GameManager.botWallHook"] = "PowerBar.powerBarHook";
-        s.Parts[typeof(Canvas)] = new[] { typeof(GraphicRaycaster) };
-        s.Parts[typeof(MenuCubeWall)] = new[] { typeof(BoxCollider) };
-        s.Parts[typeof(LevelButton)] = new[] { typeof(BoxCollider) };
-        s.Parts[typeof(Chest)] = new[] { typeof(Animator) };
-        s.Parts[typeof(TestSettings)] = new[] { typeof(UIPanel) };
-        s.Parts[typeof(ModulesPanel)] = new[] { typeof(CanvasGroup) };
-        s.Parts[typeof(LoadingPanel)] = new[] { typeof(CanvasGroup) };
-        s.Parts[typeof(MiniRainbowParticles)] = new[] { typeof(ParticleSystem) };
-        s.Parts[typeof(BlastEnemyDeathParticles)] = new[] { typeof(ParticleSystem) };
-        s.Parts[typeof(Line)] = new[] { typeof(LineRenderer) };
-        s.Parts[typeof(UIPowerBullet)] = new[] { typeof(ObjectRotator) };
-        s.Parts[typeof(PowerBallBullet)] = new[] { typeof(Rigidbody2D), typeof(CircleCollider2D) };
-        s.Parts[typeof(SmallBlastEffect)] = new[] { typeof(CircleCollider2D) };
-        s.Parts[typeof(CumulationBlastEffect)] = new[] { typeof(CircleCollider2D) };
+        s.Parts[nameof(Canvas)] = new[] { typeof(GraphicRaycaster) };
+        s.Parts[nameof(MenuCubeWall)] = new[] { typeof(BoxCollider) };
+        s.Parts[nameof(LevelButton)] = new[] { typeof(BoxCollider) };
+        s.Parts[nameof(Chest)] = new[] { typeof(Animator) };
+        s.Parts[nameof(TestSettings)] = new[] { typeof(UIPanel) };
+        s.Parts[nameof(ModulesPanel)] = new[] { typeof(CanvasGroup) };
+        s.Parts[nameof(LoadingPanel)] = new[] { typeof(CanvasGroup) };
+        s.Parts[nameof(MiniRainbowParticles)] = new[] { typeof(ParticleSystem) };
+        s.Parts[nameof(BlastEnemyDeathParticles)] = new[] { typeof(ParticleSystem) };
+        s.Parts[nameof(Line)] = new[] { typeof(LineRenderer) };
+        s.Parts[nameof(UIPowerBullet)] = new[] { typeof(ObjectRotator) };
+        s.Parts[nameof(PowerBallBullet)] = new[] { typeof(Rigidbody2D), typeof(CircleCollider2D) };
+        s.Parts[nameof(SmallBlastEffect)] = new[] { typeof(CircleCollider2D) };
+        s.Parts[nameof(CumulationBlastEffect)] = new[] { typeof(CircleCollider2D) };
+        foreach (string module in new[] { "FreeCrystalsModule", "LevelsModule", "StarsModule" })
+            s.Parts[module + ".button"] = new[] { typeof(WatchAdButton) };
         // Set by the enemies' own Awake.
         foreach (string f in new[] { "thisTransform", "Movement", "Body" }) s.Unset.Add("Enemy." + f);
+        // Hooks: the top panel's line near 88 %, the power bar (and the bottom wall) near 12 %.
+        s.Values["GameManager.topPanelHook"] = () => Hook("TopPanelHook", 88).gameObject;
+        s.Values["PowerBar.powerBarHook"] = () => Hook("PowerBarHook", 12);
         s.Values["ObjectPool.prefabs"] = () => Prefabs.Select(Prefab).ToArray();
         s.Values["LevelSelection.levelButtonPrefab"] = () => s.Prefab("LevelButton", typeof(LevelButton)).GetComponent<LevelButton>();
 
         s.Load(Roots);
-
-        // Hooks: the top panel's line near 88 %, the power bar (and the bottom wall) near 12 %.
-        s.Get<GameManager>().topPanelHook.transform.position = new Vector3(0, Y(88), 0);
-        s.Get<PowerBar>().powerBarHook.position = new Vector3(0, Y(12), 0);
-        s.Get<PowerBar>().powerBarHook.name = "PowerBarHook";
 
         var player = s.Get<PlayerController>();
         foreach (var o in player.GetComponentsInChildren<PlayerBodyOutfit>(true))
@@ -120,6 +124,7 @@ public static class Scene
         Place(cube.frontBot, 50, 30);
 
         s.End();
+        Engine.Frame();   // the first frame: Start, then the first Update
     }
 
     static GameObject Prefab(string name)
@@ -134,6 +139,13 @@ public static class Scene
             Loader.At(go, "Body/Trails/3", typeof(TrailRenderer));
         }
         return go;
+    }
+
+    static RectTransform Hook(string name, float yPct)
+    {
+        var hook = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        hook.position = new Vector3(0, Y(yPct), 0);
+        return hook;
     }
 
     static void Place(Component c, float xPct, float yPct)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The play field's bottom edge: a trigger across the screen from the power bar's line down, which
-/// ends the run when a crystal with its collider on reaches it.
+/// The play field's bottom edge: a trigger across the screen below the power bar's line, which ends
+/// the run when a crystal with its collider on reaches it.
 /// </summary>
 [RequireComponent(typeof(BoxCollider2D))]
 public class Walls : MonoBehaviour
@@ -16,11 +16,10 @@ public class Walls : MonoBehaviour
         bottomWall = GetComponent<BoxCollider2D>();
         bottomWall.isTrigger = true;
 
-        // Filled from the bar's line to the screen's bottom edge, so a crystal can't pass it
-        // between two physics steps.
-        float linePct = TransformUtils.YInPercent(gameManager.botWallHook);
-        bottomWall.size = new Vector2(TransformUtils.ScreenWidth(), TransformUtils.PercentToScaleY(linePct));
-        TransformUtils.SetPercentXY(transform, 50, linePct / 2);
+        // A screen-wide block one screen high whose top edge is the bar's line, so a crystal
+        // can't pass it between two physics steps.
+        bottomWall.size = new Vector2(TransformUtils.ScreenWidth(), TransformUtils.ScreenHeight());
+        TransformUtils.SetPercentXY(transform, 50, TransformUtils.YInPercent(gameManager.botWallHook) - 50);
     }
 
     void OnTriggerEnter2D(Collider2D other)

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pooled crystal well: drifts inside the play field, shoots crystals of its type toward their
-/// power, and dies once the player has drained it for its seconds to die.
+/// Pooled crystal well: drifts inside the play field, shoots crystals of its type through the
+/// enemy spawner, and dies once the player has drained it for its seconds to die.
 /// </summary>
 public class Well : PoolableObject {
 
@@ -34,6 +34,8 @@ public class Well : PoolableObject {
     private List<Enemy> shotEnemies = new List<Enemy>(6);
 
     private float minX, maxX, minY, maxY;
+    private float maxYTargetPct;
+    private List<MoveCompletedEventType> moveEventTypes = new List<MoveCompletedEventType>(3);
 
     void Awake() {
         thisTransform = transform;
@@ -48,6 +50,7 @@ public class Well : PoolableObject {
         maxX = TransformUtils.PercentToX(90);
         minY = TransformUtils.PercentToY(30);
         maxY = TransformUtils.PercentToY(85);
+        maxYTargetPct = TransformUtils.YInPercent(gameManager.topPanelHook.transform);
     }
 
     public override void OnSpawned() {
@@ -145,13 +148,26 @@ public class Well : PoolableObject {
         }
     }
 
+    /// <summary>
+    /// Like a spawner's entry move: the crystal flies from the well up to the top panel's line,
+    /// then turns to its power.
+    /// </summary>
     private void Shoot() {
         Enemy e = gameManager.enemySpawner.SpawnEnemy(type);
-        e.thisTransform.position = thisTransform.position;
-        e.Movement.Direction = (gameManager.powerBar.GetRegionPosition(type) - thisTransform.position).normalized;
-        e.Movement.MovementEnabled = true;
-        e.Movement.ColliderEnabled = true;
+        Vector2 startPos = thisTransform.position;
+        Vector2 targetPos = TransformUtils.PercentToXY(UnityEngine.Random.Range(10f, 90f), maxYTargetPct);
+
+        e.thisTransform.position = startPos;
+        e.Movement.ColliderEnabled = false;
         e.Movement.InitialSpeedUp = false;
+
+        // MoveTo copies the events, so the list is reused.
+        moveEventTypes.Clear();
+        moveEventTypes.Add(MoveCompletedEventType.ENABLE_COLLIDER);
+        moveEventTypes.Add(MoveCompletedEventType.ENABLE_MOVEMENT);
+        moveEventTypes.Add(MoveCompletedEventType.MOVE_TO_POWER_SOURCE);
+        e.MoveTo(startPos, targetPos, (targetPos - startPos).normalized, 1f, moveEventTypes);
+
         shotEnemies.Add(e);
     }
 

@@ -10,16 +10,11 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; } = Color.black;
         public float aspect
         {
             get { return aspectSet > 0 ? aspectSet : (float)Screen.width / Screen.height; }
             set { aspectSet = value; }
         }
-        public void ResetAspect() { aspectSet = -1f; }
 
         public static Camera main
         {
@@ -52,14 +47,6 @@ namespace UnityEngine
             return new Vector3((l.x / HalfW + 1f) / 2f * Screen.width, (l.y / HalfH + 1f) / 2f * Screen.height, l.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
-        public Vector3 WorldToViewportPoint(Vector3 w)
-        {
-            Vector3 s = WorldToScreenPoint(w);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
         public Ray ScreenPointToRay(Vector3 p)
         {
             return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward);
@@ -72,11 +59,7 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public class CanvasGroup : Behaviour
@@ -84,6 +67,5 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }

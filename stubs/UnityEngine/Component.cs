@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component, Behaviour, MonoBehaviour and ScriptableObject.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -21,7 +20,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
@@ -30,7 +28,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
 
         // Called when the object becomes active in the hierarchy, or stops being so (engine-side parts use these).
         internal virtual void EngineActivated() { }
@@ -42,7 +39,6 @@ namespace UnityEngine
         bool isEnabled = true;
 
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-        public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

@@ -13,12 +13,9 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get { return (float)(inFixedStep ? fixedTimeD : timeD); } }
-        public static float fixedTime { get { return (float)fixedTimeD; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static float realtimeSinceStartup { get { return (float)unscaledD; } }
-        public static float timeSinceLevelLoad { get { return (float)timeD; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -83,12 +80,10 @@ namespace UnityEngine
 
         public static void Log(object message) { Console.WriteLine(Line(message)); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + Line(message)); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + Line(message)); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e)
         {
             string at = "";

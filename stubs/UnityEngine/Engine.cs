@@ -292,6 +292,10 @@ namespace UnityEngine
         internal static void SendTrigger(GameObject g, Func<Messages, MethodInfo> pick, object other)
         {
             if (g.destroyed) return;
+            bool any = false;
+            foreach (var c in g.components)
+                if (c is MonoBehaviour h && pick(h.msgs) != null) { any = true; break; }
+            if (!any) return;
             foreach (var c in g.components.ToArray())
                 if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
                 {

@@ -50,7 +50,6 @@ namespace UnityEngine
         }
         public string tag { get { return objTag; } set { objTag = value ?? "Untagged"; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public bool CompareTag(string t) { return objTag == t; }
 
@@ -98,11 +97,6 @@ namespace UnityEngine
             foreach (var c in components)
                 if (!c.destroyed && c.GetType().Name == type) return c;
             return null;
-        }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
         public T[] GetComponents<T>()
         {
@@ -159,13 +153,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = tf; t != null; t = t.parentTf)
-                list.AddRange(t.go.GetComponents<T>());
-            return list.ToArray();
-        }
 
         public static GameObject Find(string name)
         {
@@ -184,20 +171,6 @@ namespace UnityEngine
             foreach (var g in Engine.AllGameObjects())
                 if (g.name == name && g.activeInHierarchy) return g;
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var g in Engine.AllGameObjects())
-                if (g.objTag == tag && g.activeInHierarchy) return g;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var g in Engine.AllGameObjects())
-                if (g.objTag == tag && g.activeInHierarchy) list.Add(g);
-            return list.ToArray();
         }
     }
 }

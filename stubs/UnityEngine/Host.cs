@@ -128,6 +128,18 @@ namespace UnityEngine
             return null;
         }
 
+        // Active, and not faded out by a CanvasGroup on it or above it.
+        static bool Shown(GameObject go)
+        {
+            if (!go.activeInHierarchy) return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.alpha < 0.01f) return false;
+            }
+            return true;
+        }
+
         // The renderer's stand-in: open panels and dialogs, then every non-empty text with its place on the screen.
         public static string Screenshot()
         {
@@ -135,7 +147,7 @@ namespace UnityEngine
             var open = new List<string>();
             foreach (GameObject go in Engine.AllGameObjects())
             {
-                if (!go.activeInHierarchy) continue;
+                if (!Shown(go)) continue;
                 string label = null;
                 bool panel = false;
                 foreach (Component c in go.GetComponents<Component>())
@@ -150,7 +162,7 @@ namespace UnityEngine
             Camera cam = Camera.main;
             foreach (GameObject go in Engine.AllGameObjects())
             {
-                if (!go.activeInHierarchy) continue;
+                if (!Shown(go)) continue;
                 foreach (Component c in go.GetComponents<Component>())
                 {
                     string text = c is TMPro.TMP_Text ? ((TMPro.TMP_Text)c).text : c is UI.Text ? ((UI.Text)c).text : null;

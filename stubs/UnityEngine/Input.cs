@@ -11,8 +11,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -95,7 +93,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (!touching || index != 0) throw new ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = pos, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
+            return new Touch { fingerId = 0, position = pos, deltaPosition = delta, phase = phase };
         }
 
         public static Vector3 mousePosition { get { return new Vector3(pos.x, pos.y, 0f); } }

@@ -129,7 +129,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                 return depth == 0 && SerializableType(t.GetGenericArguments()[0], 1);
             if (t.IsGenericType) return false;
-            if (IsEngineType(t) && t.IsValueType) return true;
+            if (IsEngineType(t)) return true;
             return (t.Attributes & TypeAttributes.Serializable) != 0;
         }
 

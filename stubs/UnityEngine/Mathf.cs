@@ -47,6 +47,7 @@ namespace UnityEngine
         {
             get
             {
+                double ang = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble());
                 return new Vector2((float)(Math.Cos(ang) * r), (float)(Math.Sin(ang) * r));
             }
         }

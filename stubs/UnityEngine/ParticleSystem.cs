@@ -3,34 +3,24 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
     public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
     public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
 
     public class ParticleSystem : Component
     {
-        bool playing, paused;
+        bool playing;
         double startTime;
-        float duration = 5f, simulationSpeed = 1f;
+        float duration = 5f;
         bool loop, playOnAwake = true;
-        int maxParticles = 1000;
         MinMaxGradient startColor = Color.white;
-        MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation = 0f, gravityModifier = 0f;
+        MinMaxCurve startLifetime = 5f, startSize = 1f;
         bool emissionOn = true;
         MinMaxCurve rateOverTime = 10f;
         Vector3 shapeScale = Vector3.one;
-        float shapeRadius = 1f;
-        bool velocityOn;
-        MinMaxCurve velX = 0f, velY = 0f, velZ = 0f;
+        MinMaxCurve velX = 0f, velY = 0f;
 
-        float Elapsed { get { return (float)(Time.timeD - startTime) * simulationSpeed; } }
-
-        public bool isPlaying { get { return playing && !paused && (loop || Elapsed < duration); } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !isPlaying && !paused; } }
-        public bool isEmitting { get { return isPlaying; } }
-        public int particleCount { get { return 0; } }
-        public float time { get { return playing ? (loop ? Elapsed % duration : Math.Min(Elapsed, duration)) : 0f; } }
+        // Not looping (unlike Unity's default) so that one-shot effects end by themselves.
+        public bool isPlaying { get { return playing && (loop || Time.timeD - startTime < duration); } }
 
         ParticleSystem[] Family(bool withChildren)
         {
@@ -41,25 +31,18 @@ namespace UnityEngine
         public void Play(bool withChildren)
         {
             foreach (var ps in Family(withChildren))
-            {
-                if (ps.paused) { ps.paused = false; continue; }
-                if (ps.isPlaying) continue;
-                ps.playing = true;
-                ps.startTime = Time.timeD;
-            }
+                if (!ps.isPlaying)
+                {
+                    ps.playing = true;
+                    ps.startTime = Time.timeD;
+                }
         }
         public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
+        public void Stop(bool withChildren)
         {
-            foreach (var ps in Family(withChildren)) { ps.playing = false; ps.paused = false; }
+            foreach (var ps in Family(withChildren)) ps.playing = false;
         }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { foreach (var ps in Family(withChildren)) if (ps.playing) ps.paused = true; }
-        public void Clear() { Clear(true); }
-        public void Clear(bool withChildren) { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
+        public void Clear() { }
 
         // Alive while playing: until Stop, or until main.duration has run out when not looping.
         public bool IsAlive() { return IsAlive(true); }
@@ -70,8 +53,8 @@ namespace UnityEngine
             return false;
         }
 
-        internal override void EngineActivated() { if (playOnAwake && !playing) { playing = true; paused = false; startTime = Time.timeD; } }
-        internal override void EngineDeactivated() { playing = false; paused = false; }
+        internal override void EngineActivated() { if (playOnAwake && !isPlaying) { playing = true; startTime = Time.timeD; } }
+        internal override void EngineDeactivated() { playing = false; }
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -85,8 +68,6 @@ namespace UnityEngine
             public float duration { get { return ps.duration; } set { ps.duration = value; } }
             public bool loop { get { return ps.loop; } set { ps.loop = value; } }
             public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
-            public float simulationSpeed { get { return ps.simulationSpeed; } set { ps.simulationSpeed = value; } }
-            public int maxParticles { get { return ps.maxParticles; } set { ps.maxParticles = value; } }
             public MinMaxGradient startColor { get { return ps.startColor; } set { ps.startColor = value; } }
             public MinMaxCurve startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
             public float startLifetimeMultiplier
@@ -94,10 +75,7 @@ namespace UnityEngine
                 get { return ps.startLifetime.constant; }
                 set { var c = ps.startLifetime; c.constant = value; ps.startLifetime = c; }
             }
-            public MinMaxCurve startSpeed { get { return ps.startSpeed; } set { ps.startSpeed = value; } }
             public MinMaxCurve startSize { get { return ps.startSize; } set { ps.startSize = value; } }
-            public MinMaxCurve startRotation { get { return ps.startRotation; } set { ps.startRotation = value; } }
-            public MinMaxCurve gravityModifier { get { return ps.gravityModifier; } set { ps.gravityModifier = value; } }
         }
 
         public struct EmissionModule
@@ -113,17 +91,14 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal ShapeModule(ParticleSystem ps) { this.ps = ps; }
             public Vector3 scale { get { return ps.shapeScale; } set { ps.shapeScale = value; } }
-            public float radius { get { return ps.shapeRadius; } set { ps.shapeRadius = value; } }
         }
 
         public struct VelocityOverLifetimeModule
         {
             readonly ParticleSystem ps;
             internal VelocityOverLifetimeModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.velocityOn; } set { ps.velocityOn = value; } }
             public MinMaxCurve x { get { return ps.velX; } set { ps.velX = value; } }
             public MinMaxCurve y { get { return ps.velY; } set { ps.velY = value; } }
-            public MinMaxCurve z { get { return ps.velZ; } set { ps.velZ = value; } }
         }
 
         [Serializable]
@@ -133,10 +108,9 @@ namespace UnityEngine
             public float constant { get; set; }
             public float constantMin { get; set; }
             public float constantMax { get; set; }
-            public float curveMultiplier { get; set; }
 
-            public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; this.constant = constant; curveMultiplier = 1f; }
-            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
+            public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; this.constant = constant; }
+            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; }
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
@@ -145,14 +119,9 @@ namespace UnityEngine
         {
             public ParticleSystemGradientMode mode { get; set; }
             public Color color { get; set; }
-            public Color colorMin { get; set; }
-            public Color colorMax { get; set; }
             public Gradient gradient { get; set; }
-            public Gradient gradientMin { get; set; }
-            public Gradient gradientMax { get; set; }
 
             public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; this.color = color; }
-            public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
             public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; this.gradient = gradient; }
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
             public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }

@@ -10,10 +10,6 @@ namespace UnityEngine
 
     public class PhysicsMaterial2D : Object
     {
-        public float bounciness { get; set; }
-        public float friction { get; set; } = 0.4f;
-        public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
     public class Rigidbody2D : Component
@@ -22,13 +18,8 @@ namespace UnityEngine
         internal float? turnTo;
 
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool simulated { get; set; } = true;
-        public bool freezeRotation { get; set; }
         public RigidbodyType2D bodyType { get; set; }
         public bool isKinematic
         {
@@ -52,7 +43,6 @@ namespace UnityEngine
 
         public void MovePosition(Vector2 p) { moveTo = p; }
         public void MoveRotation(float angle) { turnTo = angle; }
-        public void AddForce(Vector2 force) { if (mass > 0) velocity += force / mass; }
 
         // One physics step: a pending MovePosition wins, otherwise the velocity moves the body.
         internal void Step(float dt)
@@ -63,7 +53,6 @@ namespace UnityEngine
             if (moveTo.HasValue) position = moveTo.Value;
             else if (velocity != Vector2.zero) position = position + velocity * dt;
             if (turnTo.HasValue) rotation = turnTo.Value;
-            else if (angularVelocity != 0f && !freezeRotation) rotation = rotation + angularVelocity * dt;
             moveTo = null;
             turnTo = null;
         }
@@ -73,14 +62,11 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
 
         internal Vector2 WorldCenter { get { return transform.TransformPoint(offset); } }
         internal virtual bool Contains(Vector2 p) { return false; }
 
-        public bool OverlapPoint(Vector2 point) { return Contains(point); }
-        public bool IsTouching(Collider2D other) { return Physics2D.Overlap(this, other); }
     }
 
     public class CircleCollider2D : Collider2D
@@ -149,42 +135,51 @@ namespace UnityEngine
             return list;
         }
 
-        internal static bool Overlap(Collider2D a, Collider2D b)
+        // A collider's world shape this step: a circle (radius > 0) or an axis-aligned box (half size).
+        struct Shape
         {
-            if (a is BoxCollider2D && b is CircleCollider2D) { var t = a; a = b; b = t; }
-            if (a is CircleCollider2D ca)
+            public Vector2 c, h;
+            public float r;
+        }
+
+        static Shape ShapeOf(Collider2D col)
+        {
+            var s = new Shape { c = col.WorldCenter };
+            if (col is CircleCollider2D cc) s.r = cc.WorldRadius;
+            else if (col is BoxCollider2D bc) s.h = bc.WorldHalf;
+            return s;
+        }
+
+        static bool Overlap(Shape a, Shape b)
+        {
+            if (a.r <= 0f && b.r > 0f) { var t = a; a = b; b = t; }
+            if (a.r > 0f)
             {
-                Vector2 c = ca.WorldCenter;
-                float r = ca.WorldRadius;
-                if (b is CircleCollider2D cb)
+                if (b.r > 0f)
                 {
-                    float rr = r + cb.WorldRadius;
-                    return (c - cb.WorldCenter).sqrMagnitude < rr * rr;
+                    float rr = a.r + b.r;
+                    return (a.c - b.c).sqrMagnitude < rr * rr;
                 }
-                if (b is BoxCollider2D bb)
-                {
-                    Vector2 bc = bb.WorldCenter, h = bb.WorldHalf;
-                    var near = new Vector2(Mathf.Clamp(c.x, bc.x - h.x, bc.x + h.x), Mathf.Clamp(c.y, bc.y - h.y, bc.y + h.y));
-                    return (c - near).sqrMagnitude < r * r;
-                }
+                var near = new Vector2(Mathf.Clamp(a.c.x, b.c.x - b.h.x, b.c.x + b.h.x), Mathf.Clamp(a.c.y, b.c.y - b.h.y, b.c.y + b.h.y));
+                return (a.c - near).sqrMagnitude < a.r * a.r;
             }
-            if (a is BoxCollider2D ba && b is BoxCollider2D bb2)
-            {
-                Vector2 c1 = ba.WorldCenter, h1 = ba.WorldHalf, c2 = bb2.WorldCenter, h2 = bb2.WorldHalf;
-                return Math.Abs(c1.x - c2.x) < h1.x + h2.x && Math.Abs(c1.y - c2.y) < h1.y + h2.y;
-            }
-            return false;
+            return Math.Abs(a.c.x - b.c.x) < a.h.x + b.h.x && Math.Abs(a.c.y - b.c.y) < a.h.y + b.h.y;
         }
 
         // Rigidbodies move, then trigger Enter/Stay/Exit go to both sides of each pair where one side has a body.
         internal static void Step(float dt)
         {
             foreach (var rb in Active<Rigidbody2D>())
-                if (rb.simulated) rb.Step(dt);
+                rb.Step(dt);
 
             var cols = Active<Collider2D>();
             var bodies = new Rigidbody2D[cols.Count];
-            for (int i = 0; i < cols.Count; i++) bodies[i] = cols[i].attachedRigidbody;
+            var shapes = new Shape[cols.Count];
+            for (int i = 0; i < cols.Count; i++)
+            {
+                bodies[i] = cols[i].attachedRigidbody;
+                shapes[i] = ShapeOf(cols[i]);
+            }
             var now = new HashSet<long>();
             var entered = new List<long>();
             for (int i = 0; i < cols.Count; i++)
@@ -192,7 +187,7 @@ namespace UnityEngine
                 {
                     if (bodies[i] == null && bodies[j] == null) continue;
                     if ((object)bodies[i] == bodies[j]) continue;
-                    if (!Overlap(cols[i], cols[j])) continue;
+                    if (!Overlap(shapes[i], shapes[j])) continue;
                     Collider2D a = cols[i], b = cols[j];
                     if (a.GetInstanceID() > b.GetInstanceID()) { var t = a; a = b; b = t; }
                     long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
@@ -242,7 +237,6 @@ namespace UnityEngine
             return new RaycastHit2D { collider = best, point = origin, distance = 0f };
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) { return Raycast(point, Vector2.zero).collider; }
     }
 
     public class Collider : Component

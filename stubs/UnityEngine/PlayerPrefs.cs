@@ -74,7 +74,7 @@ namespace UnityEngine
             string path = loadedFrom ?? Path.Combine(Application.persistentDataPath, FILE);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             string tmp = path + ".tmp";
-            File.WriteAllText(tmp, sb.ToString(), Encoding.UTF8);
+            File.WriteAllText(tmp, sb.ToString(), new UTF8Encoding(false));
             File.Move(tmp, path, true);
         }
 

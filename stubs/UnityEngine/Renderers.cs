@@ -11,10 +11,7 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled { get { return on; } set { on = value; } }
-        public bool isVisible { get { return on && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
 
         public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
         // Like Unity, the first read hands out this renderer's own copy of the shared material.
@@ -27,8 +24,6 @@ namespace UnityEngine
             }
             set { shared = value; instanced = true; }
         }
-        public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return shared == null ? new Material[0] : new[] { shared }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
 
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
         public Bounds bounds
@@ -46,9 +41,6 @@ namespace UnityEngine
         // Scenes here can't set a renderer's sprite, so it starts with a blank one.
         public Sprite sprite { get; set; } = new Sprite();
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public Vector2 size { get; set; } = Vector2.one;
         internal override Vector3 LocalSize { get { return sprite != null ? sprite.bounds.size : Vector3.zero; } }
     }
 
@@ -59,13 +51,9 @@ namespace UnityEngine
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public Gradient colorGradient { get; set; } = new Gradient();
-        public bool emitting { get; set; } = true;
-        public float minVertexDistance { get; set; } = 0.1f;
-        public int positionCount { get { return 0; } }
         public void Clear() { }
     }
 
@@ -75,12 +63,9 @@ namespace UnityEngine
 
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public Gradient colorGradient { get; set; } = new Gradient();
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
 
         public int positionCount
         {
@@ -103,65 +88,41 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Material : Object
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
         Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
-        }
-
-        public Shader shader { get; set; }
-        public Texture mainTexture { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetColor(string property, Color value) { colors[property] = value; }
         public Color GetColor(string property) { return colors.TryGetValue(property, out var c) ? c : Color.white; }
         public void SetFloat(string property, float value) { floats[property] = value; }
         public float GetFloat(string property) { return floats.TryGetValue(property, out var f) ? f : 0f; }
-        public bool HasProperty(string property) { return colors.ContainsKey(property) || floats.ContainsKey(property); }
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; } = 1;
-        public virtual int height { get; set; } = 1;
+        public int width { get; protected set; } = 1;
+        public int height { get; protected set; } = 1;
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; set; }
-        public float pixelsPerUnit { get; set; } = 100f;
-        public Rect rect { get; set; } = new Rect(0, 0, 100, 100);
-        public Vector2 pivot { get; set; } = new Vector2(50, 50);
         // A blank placeholder sprite is one world unit square.
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            var s = new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
-            s.bounds = new Bounds(new Vector3((0.5f - pivot.x) * rect.width / pixelsPerUnit, (0.5f - pivot.y) * rect.height / pixelsPerUnit, 0),
-                new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-            return s;
+            var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
+            var center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0);
+            return new Sprite { texture = texture, bounds = new Bounds(center, size) };
         }
     }
 }

@@ -12,10 +12,11 @@ namespace UnityEngine
         public Dictionary<string, int> Lengths = new Dictionary<string, int>();  // "Type.field" -> array length
         public HashSet<string> CoLocated = new HashSet<string>();                // "Type.field": component on the owner's object
         public Dictionary<string, string> Links = new Dictionary<string, string>(); // "Type.field" -> "Other.field" (that field's object) or "Other" (its component)
-        public Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]>();  // components added beside every component of a type
+        public Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]>(); // "Type" (beside every such component) or "Type.field" (on that field's object) -> components added
         public Dictionary<Type, Type> Concrete = new Dictionary<Type, Type>();  // abstract field type -> type made for it
         public Dictionary<string, Func<object>> Values = new Dictionary<string, Func<object>>(); // "Type.field" -> its value
         public HashSet<string> Unset = new HashSet<string>();                    // "Type.field" left null (the code sets it)
+        public Dictionary<Type, Type> Under = new Dictionary<Type, Type>();      // shared type -> shared type whose object is its parent
         public int MaxDepth = 12;
 
         readonly Dictionary<Type, object> single = new Dictionary<Type, object>();
@@ -25,10 +26,9 @@ namespace UnityEngine
         public void Load(params Type[] roots)
         {
             Engine.BeginLoad();
-            var made = new List<Component>();
-            foreach (Type t in roots) made.Add(Root(t));
-            foreach (Type t in Shared) if (!single.ContainsKey(t)) made.Add(Root(t));
-            foreach (Component c in made) FillRoot(c, c);
+            foreach (Type t in roots) Root(t);
+            foreach (Type t in Shared) Root(t);
+            foreach (object o in new List<object>(single.Values)) if (o is Component) FillRoot(o, (Component)o);
         }
 
         public void End()
@@ -88,23 +88,36 @@ namespace UnityEngine
         public Component AddTo(GameObject go, Type t)
         {
             Component c = go.AddComponent(t);
-            foreach (var p in Parts)
-                if (p.Key.IsAssignableFrom(t))
-                    foreach (Type part in p.Value) if (go.GetComponent(part) == null) AddTo(go, part);
+            for (Type b = t; b != null; b = b.BaseType) AddParts(go, b.Name);
             return c;
+        }
+
+        void AddParts(GameObject go, string key)
+        {
+            Type[] parts;
+            if (Parts.TryGetValue(key, out parts))
+                foreach (Type part in parts) if (go.GetComponent(part) == null) AddTo(go, part);
         }
 
         Component Root(Type t)
         {
-            Component c = AddTo(new GameObject(t.Name), t);
+            object made;
+            if (single.TryGetValue(t, out made)) return (Component)made;
+            var go = new GameObject(t.Name);
+            Type parent;
+            if (Under.TryGetValue(t, out parent)) go.transform.SetParent(Root(parent).transform, false);
+            Component c = AddTo(go, t);
             single[t] = c;
             return c;
         }
 
         static bool IsStandIn(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
+        readonly HashSet<object> filled = new HashSet<object>();
+
         void FillRoot(object o, Component home)
         {
+            if (!filled.Add(o)) return;
             var outer = new List<Type>(chain);
             chain.Clear();
             Fill(o, home, 0);
@@ -138,13 +151,13 @@ namespace UnityEngine
             string link;
             Func<object> value;
             if (Unset.Contains(key) || Unset.Contains(okey)) return;
-            if (Values.TryGetValue(okey, out value) || Values.TryGetValue(key, out value)) { f.SetValue(o, value()); return; }
             bool sized = Lengths.ContainsKey(okey) || Lengths.ContainsKey(key);
             if (v is Object ? (Object)v != null : v != null)
             {
                 if (!ft.IsArray) return;
                 if (!sized) { FillElements((Array)v, ft.GetElementType(), home, f.Name, depth); return; }
             }
+            if (Values.TryGetValue(okey, out value) || Values.TryGetValue(key, out value)) { f.SetValue(o, value()); return; }
             if (Links.TryGetValue(okey, out link) || Links.TryGetValue(key, out link))
             {
                 string[] p = link.Split('.');
@@ -167,7 +180,10 @@ namespace UnityEngine
                 return;
             }
             bool same = CoLocated.Contains(okey) || CoLocated.Contains(key) || Required(o.GetType(), ft);
-            f.SetValue(o, Make(ft, home, f.Name, depth, same));
+            object made = Make(ft, home, f.Name, depth, same);
+            f.SetValue(o, made);
+            GameObject at = made is Component ? ((Component)made).gameObject : made as GameObject;
+            if (at != null) { AddParts(at, key); AddParts(at, okey); }
         }
 
         void FillElements(Array a, Type et, Component home, string name, int depth)

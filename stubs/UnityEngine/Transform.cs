@@ -1,13 +1,12 @@
 // Stand-in for Unity's Transform and RectTransform: parent/child hierarchy, sibling order, composed position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal static readonly List<Transform> roots = new List<Transform>();
 
@@ -52,7 +51,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
         public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
@@ -71,9 +69,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRot = localRot * q;
             else rotation = q * rotation;
         }
-
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-        public void LookAt(Transform target) { LookAt(target.position); }
 
         public Transform parent { get { return parentTf; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.parentTf != null) t = t.parentTf; return t; } }
@@ -130,16 +125,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentTf)
-                if (t == p) return true;
-            return false;
-        }
-
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         // Copies the local values (used by Instantiate).
         internal virtual void CopyLocal(Transform from)
@@ -179,11 +164,6 @@ namespace UnityEngine
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
-        }
 
         public Rect rect
         {
@@ -222,24 +202,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 parentSize = parentTf is RectTransform p ? p.rect.size : Vector2.zero;
-            int i = (int)axis;
-            Vector2 sd = sizeDelta;
-            sd[i] = size - parentSize[i] * (anchorMax[i] - anchorMin[i]);
-            sizeDelta = sd;
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
-        }
-
         internal override void CopyLocal(Transform from)
         {
             base.CopyLocal(from);
@@ -251,7 +213,5 @@ namespace UnityEngine
                 pivot = r.pivot;
             }
         }
-
-        public enum Axis { Horizontal, Vertical }
     }
 }
