@@ -50,14 +50,19 @@ public static class Scene
     public static void Build()
     {
         Engine.Reset();
+        // As Unity's play mode starts with fresh statics: the game's static fields back to their initial values.
+        foreach (Type t in typeof(EntryScript).Assembly.GetTypes())
+            if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
         // Unity's script execution order: screen sizes first, then the panels, the entry script last.
         Engine.ExecutionOrder = new Dictionary<Type, int> { { typeof(ScreenUtils), -100 }, { typeof(UIPanel), -50 }, { typeof(EntryScript), 100 } };
 
+        // The scripts give speeds in world units (crystals 6.6/s); a view 20 units high gives a crystal
+        // about four seconds from the top panel to the bar, a pace a finger can follow.
         var cam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.GetComponent<Camera>();
         cam.orthographic = true;
-        cam.orthographicSize = 5;
+        cam.orthographicSize = Size;
         cam.aspect = (float)Screen.width / Screen.height;
-        cam.transform.position = new Vector3(0, 0, -10);
+        cam.transform.position = new Vector3(0, 0, -20);
 
         var s = Loader = new SceneLoader();
         s.Add(cam);
@@ -68,6 +73,12 @@ public static class Scene
         s.Lengths["SoundMgr.comboClips"] = 3;
         s.Lengths["SoundMgr.popupClips"] = 6;
         s.Lengths["StarsModule.starsSprites"] = 3;
+        s.Lengths["GameObjectiveDialog.survivalSprites"] = 1;
+        foreach (string f in new[] { "wrappers", "images", "texts", "blastsParticles" })
+        {
+            s.Lengths["GiftDialog." + f] = 4;          // four gifts
+            s.Lengths["ChestRewardDialog." + f] = 3;   // three gifts
+        }
         s.Lengths["Objectives1.uis"] = 1;
         s.Lengths["Objectives2.uis"] = 2;
         s.Lengths["Objectives3.uis"] = 3;
@@ -78,8 +89,13 @@ public static class Scene
         foreach (string owner in new[] { "GameObjectiveDialog", "ObjectiveCompleteDialog", "AdBackground", "StaticBonusText" })
             s.CoLocated.Add(owner + ".canvasGroup");
         s.CoLocated.Add("StaticBonusText.rectTransform");
-        s.Under[typeof(ShopManager)] = typeof(ShopMenuPanel);
-        s.Under[typeof(FreeCrystalsModule)] = typeof(ModulesPanel);
+        s.CoLocated.Add("Boss.rb");
+        s.Under["ShopManager"] = "ShopMenuPanel";
+        s.Under["FreeCrystalsModule"] = "ModulesPanel";
+        foreach (string text in new[] { "rainbowBlocksTextCount", "rainbowBlastsTextCount", "waveText", "killedCountText",
+            "killedCountTotalText", "bossIncomingText", "tutorialText" })
+            s.Under["GameManager." + text] = "GameUIPanel";
+        s.Under["LevelSelection.draggableArea"] = "LevelSelectionPanel";
         s.Links["MenuCube.mainUIPanel"] = "MainMenuPanel.uIPanel";
         s.Links["LevelSelection.uIPanel"] = "LevelSelectionPanel.uIPanel";
         s.Links["UIManager.testSettingsPanel"] = "TestSettings";
@@ -93,12 +109,11 @@ public static class Scene
         s.Parts[nameof(ModulesPanel)] = new[] { typeof(CanvasGroup) };
         s.Parts[nameof(LoadingPanel)] = new[] { typeof(CanvasGroup) };
         s.Parts[nameof(MiniRainbowParticles)] = new[] { typeof(ParticleSystem) };
-        s.Parts[nameof(BlastEnemyDeathParticles)] = new[] { typeof(ParticleSystem) };
-        s.Parts[nameof(Line)] = new[] { typeof(LineRenderer) };
         s.Parts[nameof(UIPowerBullet)] = new[] { typeof(ObjectRotator) };
         s.Parts[nameof(PowerBallBullet)] = new[] { typeof(Rigidbody2D), typeof(CircleCollider2D) };
         s.Parts[nameof(SmallBlastEffect)] = new[] { typeof(CircleCollider2D) };
         s.Parts[nameof(CumulationBlastEffect)] = new[] { typeof(CircleCollider2D) };
+        s.Parts["LevelSelection.draggableArea"] = new[] { typeof(BoxCollider) };
         foreach (string module in new[] { "FreeCrystalsModule", "LevelsModule", "StarsModule" })
             s.Parts[module + ".button"] = new[] { typeof(WatchAdButton) };
         // Set by the enemies' own Awake.
@@ -107,7 +122,7 @@ public static class Scene
         s.Values["GameManager.topPanelHook"] = () => Hook("TopPanelHook", 88).gameObject;
         s.Values["PowerBar.powerBarHook"] = () => Hook("PowerBarHook", 12);
         s.Values["ObjectPool.prefabs"] = () => Prefabs.Select(Prefab).ToArray();
-        s.Values["LevelSelection.levelButtonPrefab"] = () => s.Prefab("LevelButton", typeof(LevelButton)).GetComponent<LevelButton>();
+        s.Values["LevelSelection.levelButtonPrefab"] = () => LevelButton();
 
         s.Load(Roots);
 
@@ -122,6 +137,13 @@ public static class Scene
         Place(cube.frontLeft, 30, 45);
         Place(cube.frontRight, 70, 45);
         Place(cube.frontBot, 50, 30);
+
+        // The level map's drag area: the whole screen, behind the level buttons.
+        GameObject area = s.Get<LevelSelection>().draggableArea;
+        area.transform.position = new Vector3(0, 0, 1);
+        area.GetComponent<BoxCollider>().size = new Vector3(2 * X(100), 2 * Size, 0.1f);
+
+        s.Get<ObjectiveMgr>().objectiveCompleteDialog.canvasGroup.alpha = 0;   // hidden until a notice shows
 
         s.End();
         Engine.Frame();   // the first frame: Start, then the first Update
@@ -138,7 +160,15 @@ public static class Scene
             Loader.At(go, "Body/Trails/1", typeof(TrailRenderer));
             Loader.At(go, "Body/Trails/3", typeof(TrailRenderer));
         }
+        if (name == ObjectPool.CUMULATIONBLASTEFFECT) go.GetComponent<CircleCollider2D>().radius = 2;   // ten times: the whole screen
         return go;
+    }
+
+    static LevelButton LevelButton()
+    {
+        GameObject go = Loader.Prefab("LevelButton", typeof(LevelButton));
+        go.tag = "LevelButton";
+        return go.GetComponent<LevelButton>();
     }
 
     static RectTransform Hook(string name, float yPct)
@@ -153,8 +183,9 @@ public static class Scene
         c.transform.position = new Vector3(X(xPct), Y(yPct), 0);
     }
 
-    static float X(float pct) { return (pct / 100f - 0.5f) * 10f * Screen.width / Screen.height; }
-    static float Y(float pct) { return (pct / 100f - 0.5f) * 10f; }
+    const float Size = 10;
+    static float X(float pct) { return (pct / 100f - 0.5f) * 2 * Size * Screen.width / Screen.height; }
+    static float Y(float pct) { return (pct / 100f - 0.5f) * 2 * Size; }
 
     static T Parse<T>(string className)
     {

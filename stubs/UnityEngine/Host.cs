@@ -83,7 +83,8 @@ namespace UnityEngine
             return new Vector2(Number(a[0]) / 100f * Screen.width, Number(a[1]) / 100f * Screen.height);
         }
 
-        // A tap on a button bound to Type.Method: the method is called on the active scene component of that type.
+        // A tap on a button bound to Type.Method: the method is called on the scene component of that type (an active one first);
+        // Type.button (a Button field) taps that button, for handlers the game binds at run time.
         static void Press(string target, string arg)
         {
             int dot = target.LastIndexOf('.');
@@ -92,14 +93,27 @@ namespace UnityEngine
             Type type = FindType(typeName);
             if (type == null) throw new HostError("no type " + typeName);
             Object c = Object.FindObjectOfType(type);
-            if (c == null) throw new HostError("no active " + typeName);
+            // A button may call into a hidden part of the scene (a dialog's Show): then any of that type but a prefab.
+            foreach (GameObject go in Engine.AllGameObjects())
+                if (c == null && go.transform.root.gameObject != SceneLoader.Prefabs) c = go.GetComponent(type);
+            if (c == null) throw new HostError("no " + typeName + " in the scene");
             foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
                 ParameterInfo[] ps = m.GetParameters();
-                if (m.Name != method || ps.Length != (arg == null ? 0 : 1)) continue;
-                object[] args = arg == null ? new object[0] : new[] { Parse(arg, ps[0].ParameterType) };
-                if (args.Length == 1 && args[0] == null) continue;
+                int n = arg == null ? 0 : 1;
+                if (m.Name != method || ps.Length < n || ps.Count(p => !p.IsOptional) > n) continue;
+                object[] args = ps.Select(p => p.DefaultValue).ToArray();   // optional ones keep their defaults
+                if (n == 1 && (args[0] = Parse(arg, ps[0].ParameterType)) == null) continue;
                 m.Invoke(m.IsStatic ? null : c, args);
+                return;
+            }
+            MemberInfo[] field = type.GetMember(method, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Instance);
+            if (field.Length == 1 && arg == null)
+            {
+                object b = field[0] is FieldInfo ? ((FieldInfo)field[0]).GetValue(c) : ((PropertyInfo)field[0]).GetValue(c);
+                var button = b as UI.Button;
+                if (button == null || !button.enabled || !button.gameObject.activeInHierarchy) throw new HostError(target + " is not a shown button");
+                button.onClick.Invoke();
                 return;
             }
             throw new HostError("no public " + method + (arg == null ? "()" : "(" + arg + ")") + " on " + typeName);

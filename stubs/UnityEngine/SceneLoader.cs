@@ -1,6 +1,5 @@
 // Stand-in for Unity's scene loading: makes the scene's objects and fills their serialized fields by reflection.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -13,10 +12,9 @@ namespace UnityEngine
         public HashSet<string> CoLocated = new HashSet<string>();                // "Type.field": component on the owner's object
         public Dictionary<string, string> Links = new Dictionary<string, string>(); // "Type.field" -> "Other.field" (that field's object) or "Other" (its component)
         public Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]>(); // "Type" (beside every such component) or "Type.field" (on that field's object) -> components added
-        public Dictionary<Type, Type> Concrete = new Dictionary<Type, Type>();  // abstract field type -> type made for it
         public Dictionary<string, Func<object>> Values = new Dictionary<string, Func<object>>(); // "Type.field" -> its value
         public HashSet<string> Unset = new HashSet<string>();                    // "Type.field" left null (the code sets it)
-        public Dictionary<Type, Type> Under = new Dictionary<Type, Type>();      // shared type -> shared type whose object is its parent
+        public Dictionary<string, string> Under = new Dictionary<string, string>(); // "Type" or "Type.field" -> "Other" or "Other.field" whose object is its parent
         public int MaxDepth = 12;
 
         readonly Dictionary<Type, object> single = new Dictionary<Type, object>();
@@ -58,7 +56,7 @@ namespace UnityEngine
         // A prefab: an object filled the same way under an inactive root, so it never wakes itself.
         public GameObject Prefab(string name, Type type)
         {
-            if (prefabs == null) { prefabs = new GameObject("Prefabs"); prefabs.SetActive(false); }
+            if (prefabs == null) { Prefabs = prefabs = new GameObject("Prefabs"); prefabs.SetActive(false); }
             var go = new GameObject(name);
             go.transform.SetParent(prefabs.transform, false);
             Component c = AddTo(go, type);
@@ -83,11 +81,14 @@ namespace UnityEngine
             return t.GetComponent(type) ?? AddTo(t.gameObject, type);
         }
         GameObject prefabs;
+        internal static GameObject Prefabs;   // the latest scene's prefab holder, which the host leaves alone
 
         // AddComponent (which adds the [RequireComponent] types too), then the start's parts for that type.
         public Component AddTo(GameObject go, Type t)
         {
             Component c = go.AddComponent(t);
+            Renderer r = c as Renderer;
+            if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material { name = go.name };   // a scene's renderer has its material
             for (Type b = t; b != null; b = b.BaseType) AddParts(go, b.Name);
             return c;
         }
@@ -104,8 +105,8 @@ namespace UnityEngine
             object made;
             if (single.TryGetValue(t, out made)) return (Component)made;
             var go = new GameObject(t.Name);
-            Type parent;
-            if (Under.TryGetValue(t, out parent)) go.transform.SetParent(Root(parent).transform, false);
+            string parent;
+            if (Under.TryGetValue(t.Name, out parent)) go.transform.SetParent(Place(parent), false);
             Component c = AddTo(go, t);
             single[t] = c;
             return c;
@@ -160,14 +161,8 @@ namespace UnityEngine
             if (Values.TryGetValue(okey, out value) || Values.TryGetValue(key, out value)) { f.SetValue(o, value()); return; }
             if (Links.TryGetValue(okey, out link) || Links.TryGetValue(key, out link))
             {
-                string[] p = link.Split('.');
-                object owner = null;
-                foreach (Type t in single.Keys) if (t.Name == p[0]) owner = single[t];
-                if (owner == null) throw new InvalidOperationException("scene link " + link + ": no " + p[0]);
-                if (p.Length == 1) { f.SetValue(o, ((Component)owner).GetComponent(ft)); return; }
-                FieldInfo lf = owner.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (lf.GetValue(owner) == null) FillField(owner, lf, owner as Component, 0);
-                f.SetValue(o, lf.GetValue(owner));
+                object target = Find(link);
+                f.SetValue(o, target is Component && link.IndexOf('.') < 0 ? ((Component)target).GetComponent(ft) : target);
                 return;
             }
             if (ft.IsArray)
@@ -180,10 +175,32 @@ namespace UnityEngine
                 return;
             }
             bool same = CoLocated.Contains(okey) || CoLocated.Contains(key) || Required(o.GetType(), ft);
-            object made = Make(ft, home, f.Name, depth, same);
+            string under;
+            Transform parentOf = Under.TryGetValue(okey, out under) || Under.TryGetValue(key, out under) ? Place(under) : null;
+            object made = Make(ft, home, parentOf, f.Name, depth, same);
             f.SetValue(o, made);
             GameObject at = made is Component ? ((Component)made).gameObject : made as GameObject;
             if (at != null) { AddParts(at, key); AddParts(at, okey); }
+        }
+
+        // "Type": that shared component; "Type.field": that field's value, filled first if still null.
+        object Find(string path)
+        {
+            string[] p = path.Split('.');
+            object owner = null;
+            foreach (Type t in single.Keys) if (t.Name == p[0]) owner = single[t];
+            foreach (Type t in Shared) if (owner == null && t.Name == p[0]) owner = Root(t);
+            if (owner == null) throw new InvalidOperationException("scene: no " + p[0] + " for " + path);
+            if (p.Length == 1) return owner;
+            FieldInfo lf = owner.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (lf.GetValue(owner) == null) FillField(owner, lf, owner as Component, 0);
+            return lf.GetValue(owner);
+        }
+
+        Transform Place(string path)
+        {
+            object o = Find(path);
+            return o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
         }
 
         void FillElements(Array a, Type et, Component home, string name, int depth)
@@ -191,7 +208,7 @@ namespace UnityEngine
             for (int i = 0; i < a.Length; i++)
             {
                 object e = a.GetValue(i);
-                if (e is Object ? (Object)e == null : e == null) a.SetValue(Make(et, home, name + i, depth, false), i);
+                if (e is Object ? (Object)e == null : e == null) a.SetValue(Make(et, home, null, name + i, depth, false), i);
             }
         }
 
@@ -204,14 +221,11 @@ namespace UnityEngine
 
         // One value for a field. A type already being filled further up the chain, or past MaxDepth,
         // is left null (an unset reference), so a type holding its own kind cannot recurse forever.
-        object Make(Type t, Component home, string name, int depth, bool same)
+        object Make(Type t, Component home, Transform parent, string name, int depth, bool same)
         {
             if (t == typeof(string)) return "";
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-            if (t.IsValueType || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return null;
-            Type c;
-            if (t.IsAbstract && !Concrete.TryGetValue(t, out c)) return null;
-            if (t.IsAbstract) t = Concrete[t];
+            if (t.IsValueType || t.IsInterface || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t)) return null;
             if (single.ContainsKey(t) || Shared.Contains(t)) return Get(t);
             if (typeof(GameObject) == t || typeof(Component).IsAssignableFrom(t))
             {
@@ -220,7 +234,7 @@ namespace UnityEngine
                     return home.GetComponent(t) ?? AddTo(home.gameObject, t);
                 if (depth >= MaxDepth || chain.Contains(t)) return null;
                 var go = home.transform is RectTransform ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-                go.transform.SetParent(home.transform, false);
+                go.transform.SetParent(parent ?? home.transform, false);
                 if (t == typeof(GameObject)) return go;
                 Component made = AddTo(go, t);
                 if (typeof(Transform).IsAssignableFrom(t)) return made;
