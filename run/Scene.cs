@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -50,9 +51,14 @@ public static class Scene
     public static void Build()
     {
         Engine.Reset();
-        // As Unity's play mode starts with fresh statics: the game's static fields back to their initial values.
+        // As a fresh launch starts with fresh statics: the game's static fields back to their initial values.
         foreach (Type t in typeof(EntryScript).Assembly.GetTypes())
-            if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+        }
         // Unity's script execution order: screen sizes first, then the panels, the entry script last.
         Engine.ExecutionOrder = new Dictionary<Type, int> { { typeof(ScreenUtils), -100 }, { typeof(UIPanel), -50 }, { typeof(EntryScript), 100 } };
 
