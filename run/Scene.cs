@@ -57,7 +57,7 @@ public static class Scene
             if (t.ContainsGenericParameters) continue;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+            if (t.TypeInitializer != null) RunAgain(t.TypeInitializer);
         }
         // Unity's script execution order: screen sizes first, then the panels, the entry script last.
         Engine.ExecutionOrder = new Dictionary<Type, int> { { typeof(ScreenUtils), -100 }, { typeof(UIPanel), -50 }, { typeof(EntryScript), 100 } };
@@ -153,6 +153,16 @@ public static class Scene
 
         s.End();
         Engine.Frame();   // the first frame: Start, then the first Update
+    }
+
+    // A static constructor run once more (ConstructorInfo.Invoke does not run one again on .NET 10).
+    static void RunAgain(ConstructorInfo cctor)
+    {
+        var dm = new System.Reflection.Emit.DynamicMethod("cctor", null, null, cctor.DeclaringType, true);
+        var il = dm.GetILGenerator();
+        il.Emit(System.Reflection.Emit.OpCodes.Call, cctor);
+        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+        dm.Invoke(null, null);
     }
 
     static GameObject Prefab(string name)

@@ -315,7 +315,7 @@ public class ChestRewardDialog : PoolableObject
                     // Complete jumps the outer sequence to its end, which fires the 0.5 s callback
                     // now. The wrapper tweens that callback creates are then forced to the end by
                     // the loop below.
-                    sequence.Complete();
+                    sequence.Complete(true);
                 }
 
                 for (int i = 0; i < wrappers.Length; i++) {

@@ -28,14 +28,7 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(Seed);
 
-        public static int Seed
-        {
-            get
-            {
-                string s = Environment.GetEnvironmentVariable("GAME_RANDOM_SEED");
-                return int.TryParse(s, out int v) ? v : 12345;
-            }
-        }
+        public const int Seed = 12345;
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
