@@ -423,7 +423,7 @@ public class ObjectiveMgr : MonoBehaviour
     for (int index = 0; index < this.levelObjectives.Count; ++index)
     {
       Objective levelObjective = this.levelObjectives[index];
-      if (levelObjective is ObjectiveKillCount)
+      if (levelObjective.GetType() == typeof(ObjectiveKillCount))
       {
         ObjectiveKillCount objectiveKillCount = levelObjective as ObjectiveKillCount;
         if (!objectiveKillCount.IsCompleted() && objectiveKillCount.EnemyType == enemyType)
@@ -433,7 +433,7 @@ public class ObjectiveMgr : MonoBehaviour
     for (int index = 0; index < this.challengeObjectives.Count; ++index)
     {
       Objective challengeObjective = this.challengeObjectives[index];
-      if (challengeObjective is ObjectiveKillCount)
+      if (challengeObjective.GetType() == typeof(ObjectiveKillCount))
       {
         ObjectiveKillCount objectiveKillCount = challengeObjective as ObjectiveKillCount;
         if (!objectiveKillCount.IsCompleted() && objectiveKillCount.EnemyType == enemyType)

@@ -21,12 +21,8 @@ namespace Assets.SimpleAndroidNotifications
         // Host-side switch: set by the start for --from-notification.
         public static bool OpenedFromNotification;
 
+        // Kept across launches, as the device keeps them; only CancelAll clears them.
         private static readonly List<ScheduledNotification> scheduled = new List<ScheduledNotification>();
-
-        static NotificationManager()
-        {
-            Engine.OnReset += () => scheduled.Clear();
-        }
 
         public static IReadOnlyList<ScheduledNotification> Scheduled
         {
