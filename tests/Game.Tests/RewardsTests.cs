@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using Assets.SimpleAndroidNotifications;
+using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -90,6 +92,13 @@ public class RewardsTests : GameTest
         Assert.Contains("Ad: rewarded video shown", Printed(() => Do("press UIManager.DoublePointsClicked", "wait 1")));
         Assert.Equal(before + extra, Crystals);
         Assert.Contains("Here are your " + extra + " extra crystals!", Screen());
+
+        // A video that fails to load while the result is up tells the player.
+        var failed = (EventHandler<AdFailedToLoadEventArgs>)typeof(RewardBasedVideoAd)
+            .GetField("OnAdFailedToLoad", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RewardBasedVideoAd.Instance);
+        failed(RewardBasedVideoAd.Instance, new AdFailedToLoadEventArgs());
+        Do("wait 1");
+        Assert.Contains("Video Failed", Screen());
     }
 
     [Fact]
