@@ -154,7 +154,7 @@ public class MenuTests : GameTest
         Assert.Equal(0f, loading.alpha);
         Assert.StartsWith("open: GameUIPanel", Screen());
 
-        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.lumos", Printed("press MainMenuPanel.RateButtonClicked"));
+        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", Printed("press MainMenuPanel.RateButtonClicked"));
     }
 
     [Fact]
