@@ -5,25 +5,18 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         // Runtime listeners are not part of the serialized event (Unity does not copy them either).
-        [NonSerialized] private List<Delegate> calls;
+        [NonSerialized] private List<UnityAction> calls;
 
-        protected void AddCall(Delegate call)
+        public void AddListener(UnityAction call)
         {
             if (calls == null)
-                calls = new List<Delegate>();
+                calls = new List<UnityAction>();
             calls.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            if (calls != null)
-                calls.RemoveAll(c => c != null && c.Equals(call));
         }
 
         public void RemoveAllListeners()
@@ -33,37 +26,12 @@ namespace UnityEngine.Events
         }
 
         // A copy, so listeners added or removed while invoking take effect on the next Invoke.
-        protected Delegate[] Calls()
-        {
-            return calls == null ? new Delegate[0] : calls.ToArray();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
-
         public void Invoke()
         {
-            foreach (Delegate call in Calls())
-                ((UnityAction)call)?.Invoke();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (Delegate call in Calls())
-                ((UnityAction<T0>)call)?.Invoke(arg0);
+            if (calls == null)
+                return;
+            foreach (UnityAction call in calls.ToArray())
+                call?.Invoke();
         }
     }
 }
