@@ -255,11 +255,6 @@ namespace DG.Tweening
             if (t != null) t.DoKill(complete);
         }
 
-        public static void Complete(this Tween t)
-        {
-            if (t != null) t.DoComplete(false);
-        }
-
         public static void Complete(this Tween t, bool withCallbacks)
         {
             if (t != null) t.DoComplete(withCallbacks);

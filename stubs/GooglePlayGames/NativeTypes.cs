@@ -12,18 +12,10 @@ namespace GooglePlayGames.BasicApi
 {
     public enum CommonStatusCodes
     {
-        Success = 0,
-        InternalError = 8,
-        Timeout = 15
     }
 
     public enum Gravity
     {
-        TOP = 48,
-        BOTTOM = 80,
-        LEFT = 3,
-        RIGHT = 5,
-        CENTER_HORIZONTAL = 1
     }
 
     public class PlayerStats

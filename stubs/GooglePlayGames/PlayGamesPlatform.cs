@@ -10,8 +10,6 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : ILocalUser
     {
         public bool authenticated { get; private set; }
-        public string userName { get { return authenticated ? "Player" : ""; } }
-        public string id { get { return authenticated ? "player-1" : ""; } }
 
         public void Authenticate(Action<bool> callback)
         {

@@ -15,17 +15,6 @@ namespace TMPro
             set { m_text = value; }
         }
 
-        public float alpha
-        {
-            get { return color.a; }
-            set
-            {
-                Color c = color;
-                c.a = value;
-                color = c;
-            }
-        }
-
         public virtual Color32 faceColor
         {
             get { return m_faceColor; }

@@ -6,8 +6,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
@@ -31,8 +29,6 @@ namespace UnityEngine.SocialPlatforms
         class User : ILocalUser
         {
             public bool authenticated { get; private set; }
-            public string userName { get { return authenticated ? "Local player" : ""; } }
-            public string id { get { return authenticated ? "local" : ""; } }
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;

@@ -17,11 +17,6 @@ namespace UnityEngine.UI
             get { return GetComponent<RectTransform>(); }
         }
 
-        // Nothing is drawn: the mesh is built only when PopulateMesh asks for it.
-        public virtual void SetVerticesDirty() { }
-
-        public virtual void SetAllDirty() { SetVerticesDirty(); }
-
         // Stand-in for the canvas rebuild: a fresh VertexHelper filled by OnPopulateMesh.
         public VertexHelper PopulateMesh()
         {

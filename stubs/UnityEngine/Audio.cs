@@ -17,7 +17,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
 
         // Playing from Play until Stop; a clip with a known length ends by itself unless it loops.
@@ -30,21 +29,13 @@ namespace UnityEngine
                 return (Time.timeD - startTime) * Math.Abs(pitch) < clip.length;
             }
         }
-        public float time { get { return playing ? (float)(Time.timeD - startTime) : 0f; } set { startTime = Time.timeD - value; } }
 
         public void Play() { playing = true; startTime = Time.timeD; }
         public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         internal override void EngineActivated() { if (playOnAwake && clip != null && enabled) Play(); }
         internal override void EngineDeactivated() { playing = false; }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        internal string state;
-        public bool IsName(string name) { return state == name; }
     }
 
     public class Animator : Behaviour
@@ -53,6 +44,5 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName ?? ""; }
         public void Rebind() { state = ""; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
     }
 }

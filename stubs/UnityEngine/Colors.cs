@@ -9,7 +9,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
@@ -89,40 +88,6 @@ namespace UnityEngine
         {
             var c = (GradientAlphaKey[])k.Clone();
             Array.Sort(c, (p, q) => p.time.CompareTo(q.time));
-            return c;
-        }
-
-        public Color Evaluate(float time)
-        {
-            Color c = Color.white;
-            if (cKeys.Length > 0)
-            {
-                int i = 0;
-                while (i < cKeys.Length && cKeys[i].time < time) i++;
-                if (i == 0) c = cKeys[0].color;
-                else if (i == cKeys.Length) c = cKeys[i - 1].color;
-                else
-                {
-                    var p = cKeys[i - 1]; var q = cKeys[i];
-                    float span = q.time - p.time;
-                    c = Color.Lerp(p.color, q.color, span > 0 ? (time - p.time) / span : 1f);
-                }
-            }
-            float a = 1f;
-            if (aKeys.Length > 0)
-            {
-                int i = 0;
-                while (i < aKeys.Length && aKeys[i].time < time) i++;
-                if (i == 0) a = aKeys[0].alpha;
-                else if (i == aKeys.Length) a = aKeys[i - 1].alpha;
-                else
-                {
-                    var p = aKeys[i - 1]; var q = aKeys[i];
-                    float span = q.time - p.time;
-                    a = Mathf.Lerp(p.alpha, q.alpha, span > 0 ? (time - p.time) / span : 1f);
-                }
-            }
-            c.a = a;
             return c;
         }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float time { get { return (float)(inFixedStep ? fixedTimeD : timeD); } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -40,7 +39,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11
     }
 
     public static class Application
@@ -61,11 +60,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-
-        public static void Quit()
-        {
-            Console.WriteLine("Application.Quit");
-        }
     }
 
     public static class Screen
@@ -79,11 +73,8 @@ namespace UnityEngine
         static string Line(object message) { return (message == null ? "Null" : message.ToString()).Replace("\r", "").Replace("\n", " | "); }
 
         public static void Log(object message) { Console.WriteLine(Line(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + Line(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + Line(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e)
         {
             string at = "";
@@ -94,7 +85,6 @@ namespace UnityEngine
             }
             Console.WriteLine("Exception: " + e.GetType().FullName + ": " + Line(e.Message) + at);
         }
-        public static void LogException(Exception e, Object context) { LogException(e); }
     }
 
     public static class Handheld

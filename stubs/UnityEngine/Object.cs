@@ -35,12 +35,6 @@ namespace UnityEngine
             if ((object)obj == null || obj.destroyed) return;
             Engine.QueueDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if ((object)obj == null || obj.destroyed) return;
-            Engine.DestroyNow(obj, true);
-        }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }

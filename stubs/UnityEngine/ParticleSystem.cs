@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
-    public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
+    public enum ParticleSystemCurveMode { Constant, TwoConstants }
+    public enum ParticleSystemGradientMode { Color, Gradient }
 
     public class ParticleSystem : Component
     {
@@ -13,9 +13,7 @@ namespace UnityEngine
         float duration = 5f;
         bool loop, playOnAwake = true;
         MinMaxGradient startColor = Color.white;
-        MinMaxCurve startLifetime = 5f, startSize = 1f;
-        bool emissionOn = true;
-        MinMaxCurve rateOverTime = 10f;
+        MinMaxCurve startLifetime = 5f;
         Vector3 shapeScale = Vector3.one;
         MinMaxCurve velX = 0f, velY = 0f;
 
@@ -42,7 +40,6 @@ namespace UnityEngine
         {
             foreach (var ps in Family(withChildren)) ps.playing = false;
         }
-        public void Clear() { }
 
         // Alive while playing: until Stop, or until main.duration has run out when not looping.
         public bool IsAlive() { return IsAlive(true); }
@@ -57,7 +54,6 @@ namespace UnityEngine
         internal override void EngineDeactivated() { playing = false; }
 
         public MainModule main { get { return new MainModule(this); } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
         public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
 
@@ -65,9 +61,6 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get { return ps.duration; } set { ps.duration = value; } }
-            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
-            public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
             public MinMaxGradient startColor { get { return ps.startColor; } set { ps.startColor = value; } }
             public MinMaxCurve startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
             public float startLifetimeMultiplier
@@ -75,15 +68,6 @@ namespace UnityEngine
                 get { return ps.startLifetime.constant; }
                 set { var c = ps.startLifetime; c.constant = value; ps.startLifetime = c; }
             }
-            public MinMaxCurve startSize { get { return ps.startSize; } set { ps.startSize = value; } }
-        }
-
-        public struct EmissionModule
-        {
-            readonly ParticleSystem ps;
-            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.emissionOn; } set { ps.emissionOn = value; } }
-            public MinMaxCurve rateOverTime { get { return ps.rateOverTime; } set { ps.rateOverTime = value; } }
         }
 
         public struct ShapeModule

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum CollisionDetectionMode2D { Continuous }
+    public enum RigidbodyInterpolation2D { Interpolate }
+    public enum RigidbodyType2D { Dynamic, Static }
 
     public class PhysicsMaterial2D : Object
     {
@@ -21,11 +21,6 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
         public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
         public PhysicsMaterial2D sharedMaterial { get; set; }
         public CollisionDetectionMode2D collisionDetectionMode { get; set; }
         public RigidbodyInterpolation2D interpolation { get; set; }
@@ -104,8 +99,6 @@ namespace UnityEngine
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -243,7 +236,6 @@ namespace UnityEngine
     {
         bool on = true;
         public bool enabled { get { return on; } set { on = value; } }
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
@@ -257,7 +249,6 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
@@ -282,6 +273,5 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
     }
 }

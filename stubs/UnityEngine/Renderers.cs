@@ -11,7 +11,6 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled { get { return on; } set { on = value; } }
-        public int sortingOrder { get; set; }
 
         public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
         // Like Unity, the first read hands out this renderer's own copy of the shared material.
@@ -67,21 +66,11 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
         public Gradient colorGradient { get; set; } = new Gradient();
 
-        public int positionCount
-        {
-            get { return points.Count; }
-            set
-            {
-                while (points.Count < value) points.Add(Vector3.zero);
-                if (points.Count > value) points.RemoveRange(value, points.Count - value);
-            }
-        }
         public void SetPosition(int index, Vector3 position)
         {
             if (index >= 0 && index < points.Count) points[index] = position;
             else Debug.LogError("LineRenderer.SetPosition index out of bounds!");
         }
-        public Vector3 GetPosition(int index) { return points[index]; }
         public void SetPositions(Vector3[] positions)
         {
             for (int i = 0; i < positions.Length && i < points.Count; i++) points[i] = positions[i];
@@ -91,14 +80,11 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetColor(string property, Color value) { colors[property] = value; }
         public Color GetColor(string property) { return colors.TryGetValue(property, out var c) ? c : Color.white; }
-        public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) { return floats.TryGetValue(property, out var f) ? f : 0f; }
     }
 
     public class Texture : Object
