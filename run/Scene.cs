@@ -41,6 +41,36 @@ public static class Scene
         ObjectPool.STATICBONUSTEXT, "GlowLine",
     };
 
+    // The handlers that the scene's buttons call (each button's OnClick): all that a player's tap reaches.
+    static readonly string[] Buttons =
+    {
+        "MenuCube.CampaignClicked", "MenuCube.SurvivalClicked", "MenuCube.ProfileClicked",
+        "UIManager.CubeCampaignClicked", "UIManager.CubeSurvivalClicked", "UIManager.CubeProfileClicked", "UIManager.TutorialClicked",
+        "UIManager.ProfileBackClicked", "UIManager.ProfileShopClicked", "UIManager.ShopBackClicked",
+        "UIManager.LevelSelectionBackClicked", "UIManager.TestSettingsClicked", "UIManager.DoublePointsClicked",
+        "MainMenuPanel.AchievementsButtonClicked", "MainMenuPanel.LeaderBoardsButtonClicked", "MainMenuPanel.RateButtonClicked",
+        "ModulesPanel.StarsModuleButtonClicked", "ModulesPanel.LevelsModuleButtonClicked", "FreeCrystalsModule.OnRewardClicked",
+        "LevelSelection.MoveUp", "LevelSelection.MoveDown",
+        "GameManager.SkipTutorial", "GameManager.TimeWarpClicked", "GameManager.RainbowBlastClicked",
+        "ProfileMenuPanel.NextBodyOutfitClicked", "ProfileMenuPanel.PreviousBodyOutfitClicked",
+        "ProfileMenuPanel.NextTrailsOutfitClicked", "ProfileMenuPanel.PreviousTrailsOutfitClicked",
+        "ProfileMenuPanel.BuyBodyOutfitClicked", "ProfileMenuPanel.BuyTrailsOutfitClicked",
+        "ProfileMenuPanel.BuyPlayerSpeedClicked", "ProfileMenuPanel.BuyPlayerFlaresClicked", "ProfileMenuPanel.BuyColorPowerClicked",
+        "ShopManager.BuyPremium", "ShopManager.BuySmallCrystals", "ShopManager.BuyMediumCrystals", "ShopManager.BuyBigCrystals",
+        "ShopManager.BuyBlocksPack", "ShopManager.BuyBigBlocksPack", "ShopManager.BuyBlastsPack", "ShopManager.BuyBigBlastsPack",
+        "ShopManager.RestorePurchases",
+        "SettingsMgr.ToggleMusic", "SettingsMgr.ToggleSounds", "SettingsMgr.ToggleEffects", "SettingsMgr.ToggleNotifications",
+        "SettingsDialog.Show", "SettingsDialog.Hide", "SettingsDialog.ConnectFacebookClicked", "SettingsDialog.CreditsClicked",
+        "SettingsDialog.PoweredByClicked", "FBInviteDialog.Show", "FBInviteDialog.Hide", "ChallengeDialog.Show", "ChallengeDialog.Hide",
+        "ObjectiveMgr.ShowChallengeDialog", "GenericDialog.Hide", "GiftDialog.OnBackgroundClick", "GiftDialog.Hide",
+        "ChestRewardDialog.OnBackgroundClick", "ChestRewardDialog.Hide", "LevelCompletedDialog.OnBackgroundClick",
+        "LevelCompletedDialog.FacebookShareClicked", "AdmobManager.CancelAdClicked",
+        "GooglePlayMgr.InitializeAndLogin", "GooglePlayMgr.Login", "GooglePlayMgr.ShowLeaderBoards", "GooglePlayMgr.ShowAchievements",
+        "TestSettings.Trails", "TestSettings.TailParticles", "TestSettings.SquaresBack", "TestSettings.Spark", "TestSettings.GlowDots",
+        "TestSettings.ElectricSparks", "TestSettings.DeathParticles", "TestSettings.MiniBlastParticles",
+        "TestSettings.GameLoopRunning", "TestSettings.Hide",
+    };
+
     static readonly string[] EnemyParts =
     {
         "Body/BodySprite", "Body/BubbleSprite", "Body/HealthRadiusSprite", "Body/LightSprite",
@@ -70,6 +100,7 @@ public static class Scene
         cam.aspect = (float)Screen.width / Screen.height;
         cam.transform.position = new Vector3(0, 0, -20);
 
+        Host.Buttons = Buttons;
         var s = Loader = new SceneLoader();
         s.Add(cam);
         foreach (Type t in Shared) s.Shared.Add(t);

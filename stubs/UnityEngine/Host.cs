@@ -13,6 +13,8 @@ namespace UnityEngine
     public static class Host
     {
         public static bool Quit;
+        // The Type.Method handlers that the scene's buttons call: all that a tap can reach.
+        public static string[] Buttons = new string[0];
 
         // Reads commands until quit or the end of input.
         public static void Run(TextReader input)
@@ -83,8 +85,8 @@ namespace UnityEngine
             return new Vector2(Number(a[0]) / 100f * Screen.width, Number(a[1]) / 100f * Screen.height);
         }
 
-        // A tap on a button bound to Type.Method: the method is called on the scene component of that type (an active one first);
-        // Type.button (a Button field) taps that button, for handlers the game binds at run time.
+        // A tap on a button bound to Type.Method, one of the scene's Buttons: the method is called on the scene component of that
+        // type (an active one first); Type.button (a Button field) taps that button, for handlers the game binds at run time.
         static void Press(string target, string arg)
         {
             int dot = target.LastIndexOf('.');
@@ -99,6 +101,7 @@ namespace UnityEngine
             if (c == null) throw new HostError("no " + typeName + " in the scene");
             foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
+                if (m.Name == method && !Buttons.Contains(type.Name + "." + method)) throw new HostError("no button of the scene calls " + target);
                 ParameterInfo[] ps = m.GetParameters();
                 int n = arg == null ? 0 : 1;
                 if (m.Name != method || ps.Length < n || ps.Count(p => !p.IsOptional) > n) continue;

@@ -60,6 +60,8 @@ public class MenuTests : GameTest
         Do("press ShopManager.BuySmallCrystals", "wait 1");
         Assert.Contains("Purchase Failed", Screen());
         Assert.Equal(0f, PlayerPrefs.GetFloat("PLAYER_SCORE"));
+        Assert.StartsWith("error: ", Do("press PlayerData.set_IsPremium true"));
+        Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_HASPREMIUM"));
 
         UnityPurchasing.TestPayNextPurchase = true;
         Do("press ShopManager.BuyPremium");

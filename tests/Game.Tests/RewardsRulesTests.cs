@@ -46,7 +46,7 @@ public class RewardsRulesTests : GameTest
             SaveChallenge(boss);
             Launch();
             UnityEngine.Random.InitState(seed);
-            Do("press ObjectiveMgr.CheckChallengeAndReward", "wait 1");
+            Do("wait 6");   // the menu checks the challenge once its panel has shown
             bool rainbow = seed == 8;
             Assert.Contains(rainbow ? "rainbow blast x" : "time warps x", Screen());
             Assert.DoesNotContain(rainbow ? "time warps x" : "rainbow blast x", Screen());

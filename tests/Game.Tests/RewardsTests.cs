@@ -9,6 +9,7 @@ using Assets.SimpleAndroidNotifications;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 // Survival, double points, the daily challenge, free crystals, chests, ads, notifications and saved progress.
@@ -193,7 +194,10 @@ public class RewardsTests : GameTest
         WaitFor(ResultShown, 30);
         Assert.DoesNotContain("Ad:", Printed(() => Do("press LevelCompletedDialog.continueButton", "wait 2")));
 
-        PlayerPrefs.SetInt("PLAYER_HASPREMIUM", 1);
+        Launch();
+        Do("wait 7", "press MenuCube.ProfileClicked", "wait 2", "press UIManager.ProfileShopClicked", "wait 2");
+        UnityPurchasing.TestPayNextPurchase = true;
+        Do("press ShopManager.BuyPremium");
         Launch();
         Assert.DoesNotContain("Ad:", Printed(() => { Do("wait 7"); LoseLevelOne(); Do("press LevelCompletedDialog.continueButton", "wait 2"); }));
         Assert.Contains("LevelSelectionPanel", Screen());
