@@ -36,7 +36,10 @@ public class FacebookMgr : MonoBehaviour
     void OnLogin(ILoginResult result)
     {
         if (string.IsNullOrEmpty(result.Error))
+        {
             Debug.Log("Facebook: logged in");
+            InvitePopupReady = true;
+        }
         else
             Debug.Log("Facebook: log-in failed: " + result.Error);
     }

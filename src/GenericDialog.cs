@@ -27,10 +27,13 @@ public class GenericDialog : PoolableObject
         this.message.text = message;
     }
 
-    /// <summary>
-    /// Listeners accumulate; calling this twice on a pooled dialog runs both actions, since nothing
-    /// here removes old ones.
-    /// </summary>
+    public override void OnSpawned()
+    {
+        leftButton.onClick.RemoveAllListeners();
+        rightButton.onClick.RemoveAllListeners();
+        closeButton.onClick.RemoveAllListeners();
+    }
+
     public void LeftButton(string text, UnityAction action, bool hideOnClick = true)
     {
         leftButtonText.text = text;

@@ -20,6 +20,11 @@ public class GooglePlayMgr : MonoBehaviour
         GameObject.DontDestroyOnLoad(gameObject);
     }
 
+    void Start ()
+    {
+        InitializeAndLogin();
+    }
+
     /// <summary>
     /// Initialize plugin and log in
     /// </summary>

@@ -81,6 +81,7 @@ public class ObjectPool : MonoBehaviour
             if (enemy != null)
             {
                 enemies.Add(enemy);
+                enemy.ToggleEffects(!SettingsMgr.Instance().Effects);
             }
         }
 

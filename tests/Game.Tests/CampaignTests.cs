@@ -158,7 +158,6 @@ public class CampaignTests : CampaignTest
     {
         PlayerPrefs.SetInt("LEVELS_UNLOCKED", 10);
         Launch();
-        Do("press GooglePlayMgr.InitializeAndLogin");
         GameManager game = StartNewestLevel();
         Assert.Equal(10, game.CampaignLevel);
         Drain(game, EnemyType.BLUE, 149);   // the boss without minutes of play

@@ -73,8 +73,8 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt("LEVELS_UNLOCKED", 11);
         PlayerPrefs.SetFloat("PLAYER_SCORE", 11300);
         Launch();
-        Do("wait 6", "press GooglePlayMgr.InitializeAndLogin");
-        Assert.True(Social.localUser.authenticated);
+        Do("wait 6");
+        Assert.True(Social.localUser.authenticated);   // signed in at start
         Do("press MenuCube.ProfileClicked", "press ProfileMenuPanel.NextBodyOutfitClicked", "press ProfileMenuPanel.BuyBodyOutfitClicked",
             "press UIManager.ProfileBackClicked", "wait 2", "press MenuCube.SurvivalClicked", "wait 14");
         Assert.Equal(100.0, PlayGamesPlatform.Instance.AchievementProgress["CgkI1oX2nokNEAIQDw"]);   // the heart outfit
@@ -117,6 +117,9 @@ public class MenuTests : GameTest
         Launch();
         Assert.False(Get<SettingsMgr>().Music);
         Assert.True(Get<SettingsMgr>().Effects);
+        Do("wait 6", "press MenuCube.CampaignClicked", "wait 3", "tap 50 50", "wait 6");   // crystals made after the restart
+        Assert.NotEmpty(Get<GameManager>().Enemies);
+        Assert.All(Get<GameManager>().Enemies, e => Assert.False(e.transform.Find("Body/Trails/1").gameObject.activeSelf));
     }
 
     [Fact]
@@ -129,8 +132,8 @@ public class MenuTests : GameTest
         Assert.Contains("Facebook share: My result: Survived " + PlayerPrefs.GetInt("PLAYER_SURVIVAL_MAX_WAVES") + " waves",
             Printed("press LevelCompletedDialog.FacebookShareClicked"));
 
-        Do("press LevelCompletedDialog.continueButton", "wait 3", "press MenuCube.ProfileClicked", "wait 1");
-        FacebookMgr.Instance().InvitePopupReady = true;
+        Do("press LevelCompletedDialog.continueButton", "wait 3", "press SettingsDialog.Show", "wait 1",
+            "press SettingsDialog.ConnectFacebookClicked", "press SettingsDialog.Hide", "wait 1", "press MenuCube.ProfileClicked", "wait 1");
         Do("press UIManager.ProfileBackClicked", "wait 1");
         Assert.Contains("FBInviteDialog", Screen());
         Assert.False(FacebookMgr.Instance().InvitePopupReady);
@@ -140,9 +143,12 @@ public class MenuTests : GameTest
     public void BackButtonsAndTheBackKeyReturnAndLoadingCoversTheSwitch()
     {
         Launch();
-        Do("wait 6", "press MenuCube.CampaignClicked", "wait 2", "back", "wait 1");
+        Do("wait 6", "press MenuCube.SurvivalClicked", "wait 2", "back", "wait 1", "press MenuCube.CampaignClicked", "wait 2", "back", "wait 1");
         Assert.StartsWith("open: MainMenuPanel\n", Screen());
-        Do("press MenuCube.ProfileClicked", "wait 2", "press UIManager.ProfileShopClicked", "wait 2", "back", "wait 2");
+        Do("press MenuCube.ProfileClicked", "wait 2", "press UIManager.ProfileShopClicked", "wait 2",
+            "press ShopManager.BuySmallCrystals", "wait 1", "press GenericDialog.leftButton", "wait 2");
+        Assert.Equal("open: ShopMenuPanel", Screen().Split('\n')[0]);   // the reused dialog's "ok" keeps no old action
+        Do("back", "wait 2");
         Assert.StartsWith("open: ProfileMenuPanel", Screen());
         Do("press UIManager.ProfileShopClicked", "wait 2", "press UIManager.ShopBackClicked", "wait 2", "back", "wait 2");
         Assert.StartsWith("open: MainMenuPanel\n", Screen());

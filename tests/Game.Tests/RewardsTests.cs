@@ -65,7 +65,7 @@ public class RewardsTests : GameTest
 
         PlayerPrefs.SetInt("LEVELS_UNLOCKED", 11);
         Launch();
-        Do("press GooglePlayMgr.InitializeAndLogin", "wait 2", "press MenuCube.SurvivalClicked");
+        Do("wait 2", "press MenuCube.SurvivalClicked");
         WaitFor(() => Notice.Contains("leaderboard"), 30);
         Assert.Equal("new <b>waves</b> leaderboard position!", Notice);
         WaitFor(() => ResultShown() && Notice.Contains("crystals"), 10);
