@@ -1,6 +1,5 @@
 // Stand-in for the Google Mobile Ads plug-in: requests load at once; Show opens, rewards and closes; one line per ad shown.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -18,26 +17,20 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public List<string> TestDevices { get; private set; }
-
-        private AdRequest(List<string> testDevices)
+        private AdRequest()
         {
-            TestDevices = testDevices;
         }
 
         public class Builder
         {
-            private readonly List<string> testDevices = new List<string>();
-
             public Builder AddTestDevice(string deviceId)
             {
-                testDevices.Add(deviceId);
                 return this;
             }
 
             public AdRequest Build()
             {
-                return new AdRequest(new List<string>(testDevices));
+                return new AdRequest();
             }
         }
     }

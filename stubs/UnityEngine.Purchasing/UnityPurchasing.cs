@@ -73,13 +73,11 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; private set; }
         public string isoCurrencyCode { get; private set; }
         public decimal localizedPrice { get; private set; }
 
-        public ProductMetadata(string priceString, string currencyCode, decimal price)
+        public ProductMetadata(string currencyCode, decimal price)
         {
-            localizedPriceString = priceString;
             isoCurrencyCode = currencyCode;
             localizedPrice = price;
         }
@@ -177,8 +175,7 @@ namespace UnityEngine.Purchasing
         {
             decimal price = definition.type == ProductType.NonConsumable ? 2.99m
                 : definition.type == ProductType.Subscription ? 4.99m : 0.99m;
-            string text = "$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture);
-            return new ProductMetadata(text, "USD", price);
+            return new ProductMetadata("USD", price);
         }
 
         private class Store : IStoreController, IExtensionProvider, IAppleExtensions

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, fixedTimeD, unscaledD;
+        internal static double timeD, fixedTimeD;
         internal static bool inFixedStep;
         static float delta;
 
@@ -14,23 +14,17 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get { return (float)(inFixedStep ? fixedTimeD : timeD); } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } }
-        public static float unscaledDeltaTime { get; private set; }
-        public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
-            frameCount++;
-            unscaledDeltaTime = Engine.FRAME;
-            unscaledD += Engine.FRAME;
             delta = Engine.FRAME * timeScale;
             timeD += delta;
         }
 
         internal static void ResetState()
         {
-            timeD = fixedTimeD = unscaledD = 0;
-            delta = unscaledDeltaTime = 0f;
-            frameCount = 0;
+            timeD = fixedTimeD = 0;
+            delta = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
             inFixedStep = false;
@@ -73,7 +67,6 @@ namespace UnityEngine
         static string Line(object message) { return (message == null ? "Null" : message.ToString()).Replace("\r", "").Replace("\n", " | "); }
 
         public static void Log(object message) { Console.WriteLine(Line(message)); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + Line(message)); }
         public static void LogError(object message) { Console.WriteLine("Error: " + Line(message)); }
         public static void LogException(Exception e)
         {

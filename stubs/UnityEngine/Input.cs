@@ -8,9 +8,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -28,7 +26,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static bool touching, down, up;
         static TouchPhase phase;
-        static Vector2 pos, delta;
+        static Vector2 pos;
 
         // ---- host side ----
         public static void TouchBegin(Vector2 screenPos) { queue.Add(new KeyValuePair<Kind, Vector2>(Kind.Begin, screenPos)); }
@@ -46,14 +44,13 @@ namespace UnityEngine
             keysQueued.Clear();
             keysDown.Clear();
             touching = down = up = false;
-            pos = delta = Vector2.zero;
+            pos = Vector2.zero;
         }
 
         // Takes one queued finger event per frame; a held finger is Stationary on frames without one.
         internal static void NextFrame()
         {
             down = up = false;
-            delta = Vector2.zero;
             keysDown.Clear();
             keysDown.UnionWith(keysQueued);
             keysQueued.Clear();
@@ -72,7 +69,6 @@ namespace UnityEngine
                     break;
                 case Kind.Move:
                     if (!touching) { touching = true; down = true; phase = TouchPhase.Began; pos = ev.Value; break; }
-                    delta = ev.Value - pos;
                     pos = ev.Value;
                     phase = TouchPhase.Moved;
                     break;
@@ -91,7 +87,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (!touching || index != 0) throw new ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = pos, deltaPosition = delta, phase = phase };
+            return new Touch { position = pos, phase = phase };
         }
 
         public static Vector3 mousePosition { get { return new Vector3(pos.x, pos.y, 0f); } }

@@ -151,6 +151,7 @@ public class CampaignTests : CampaignTest
         LevelButton focused = Object.FindObjectsOfType<LevelButton>().Single(b => System.Math.Abs(OnScreen(b).y - 50) < 1);
         Assert.Equal("2", focused.levelText.text);
         Assert.Equal(2, Object.FindObjectsOfType<LevelButton>().Length);
+        Assert.Matches(@"(?m)^ +50% +17%  1$", Screen());   // level 1 below it
     }
 
     [Fact]

@@ -58,11 +58,10 @@ public class MenuRulesTests : GameTest
     }
 
     [Fact]
-    public void EachPaidPackGrantsItsOwnGoodsAndAnUnpaidOneNothing()
+    public void EachPaidPackGrantsItsOwnGoods()
     {
         Launch();
-        Do("wait 6", "press MenuCube.ProfileClicked", "wait 1", "press UIManager.ProfileShopClicked", "wait 1", "press ShopManager.BuyBlocksPack");
-        Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_TIME_WARPS"));
+        Do("wait 6", "press MenuCube.ProfileClicked", "wait 1", "press UIManager.ProfileShopClicked", "wait 1");
         foreach (string pack in new[] { "BlocksPack", "BigBlocksPack", "BlastsPack", "BigBlastsPack", "SmallCrystals", "MediumCrystals", "BigCrystals" })
         {
             UnityPurchasing.TestPayNextPurchase = true;

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The rules under the rewards: the challenge file's bad-file and once-a-day branches, the gifts' types,
-// the free-crystals timer's hand-over from the saved time, and when the chests open.
+// and when the chests open.
 public class RewardsRulesTests : GameTest
 {
     string ChallengeFile { get { return Path.Combine(DataDir, "challengesData.data"); } }
@@ -52,21 +52,6 @@ public class RewardsRulesTests : GameTest
             Assert.DoesNotContain(rainbow ? "time warps x" : "rainbow blast x", Screen());
             Assert.True(PlayerPrefs.GetInt(rainbow ? "PLAYER_RAINBOW_BLASTS" : "PLAYER_TIME_WARPS") > 0);
         }
-    }
-
-    [Fact]
-    public void FreeCrystalsSavedAsDueLaterCountDownInPlayThenOpen()
-    {
-        PlayerPrefs.SetInt("FCM_FIRST_TIME", 0);
-        PlayerPrefs.SetString("FREE_CRYSTALS_AT", DateTime.Now.AddSeconds(10).ToBinary().ToString());
-        Launch();
-        Do("wait 7", "press FreeCrystalsModule.OnRewardClicked");
-        Assert.Matches(@"^00 : 00 : 0[23]$", Get<FreeCrystalsModule>().timeText.text);
-        Assert.Equal(0, PlayerPrefs.GetFloat("PLAYER_SCORE"));
-        Do("wait 3.5");
-        Assert.Equal("claim", Get<FreeCrystalsModule>().timeText.text);
-        Do("press FreeCrystalsModule.OnRewardClicked");
-        Assert.True(PlayerPrefs.GetFloat("PLAYER_SCORE") > 0);
     }
 
     [Fact]

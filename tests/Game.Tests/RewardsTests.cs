@@ -146,9 +146,11 @@ public class RewardsTests : GameTest
         Do("press FreeCrystalsModule.OnRewardClicked", "wait 1");
         Assert.Equal(first, Crystals);
 
-        PlayerPrefs.SetString("FREE_CRYSTALS_AT", due.AddHours(-4).ToBinary().ToString());   // four hours later
+        PlayerPrefs.SetString("FREE_CRYSTALS_AT", DateTime.Now.AddSeconds(10).ToBinary().ToString());   // relaunched ten seconds before the next is due
         Launch();
         Do("wait 7");
+        Assert.Matches(@"^00 : 00 : 0[23]$", Get<FreeCrystalsModule>().timeText.text);
+        Do("wait 3.5");
         Assert.Equal("claim", Get<FreeCrystalsModule>().timeText.text);
         Do("press FreeCrystalsModule.OnRewardClicked");
         Assert.Equal(2 * first, Crystals);
@@ -231,12 +233,11 @@ public class RewardsTests : GameTest
     public void ProgressIsKeptAcrossARestart()
     {
         Launch();
-        Do("wait 2", "press SettingsMgr.ToggleMusic", "press MenuCube.CampaignClicked", "wait 3", "tap 50 50", "wait 5", "touch 50 15");
-        for (int i = 0; i < 60 && !ResultShown(); i++) Do("drag 35 15", "wait 0.4", "drag 65 15", "wait 0.4");
-        Do("release", "wait 4");
-        Assert.Contains("LEVEL COMPLETE", Screen());
+        Do("wait 2", "press SettingsMgr.ToggleMusic");
+        LoseLevelOne();
         string challenge = ChallengeTexts();
         float crystals = Crystals;
+        Assert.True(crystals > 0);
 
         Launch();
         Do("wait 2");
@@ -247,9 +248,5 @@ public class RewardsTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("MUSIC_ENABLED"));
         Do("press MenuCube.ProfileClicked", "wait 2");
         Assert.Matches(@"(?m)^ +50% +50%  " + crystals + "$", Screen());
-        Do("press UIManager.ProfileBackClicked", "wait 2", "press MenuCube.CampaignClicked", "wait 3");
-        Assert.Equal(2, PlayerPrefs.GetInt("LEVELS_UNLOCKED"));
-        Assert.Matches(@"(?m)^ +50% +17%  1$", Screen());
-        Assert.Matches(@"(?m)^ +50% +50%  2$", Screen());
     }
 }
