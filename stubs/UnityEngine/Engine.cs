@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: object registry, Awake/Start/Update/LateUpdate/FixedUpdate, 2D triggers, deferred Destroy.
+// Stand-in for Unity's player loop: object registry, Awake/Start/Update/LateUpdate/FixedUpdate, 2D and 3D box triggers, deferred Destroy.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -181,6 +181,7 @@ namespace UnityEngine
                 {
                     Pass(m => m.FixedUpdate);
                     Physics2D.Step(Time.fixedDeltaTime);
+                    Physics.Step();
                 }
                 finally { Time.inFixedStep = false; }
             }
@@ -311,7 +312,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 
         public MethodInfo Awake, Start, Update, LateUpdate, FixedUpdate, OnDestroy;
-        public MethodInfo OnTriggerEnter2D, OnTriggerStay2D, OnTriggerExit2D;
+        public MethodInfo OnTriggerEnter2D, OnTriggerStay2D, OnTriggerExit2D, OnTriggerEnter, OnTriggerExit;
 
         public static Messages For(Type t)
         {
@@ -327,6 +328,8 @@ namespace UnityEngine
                 OnTriggerEnter2D = Find(t, "OnTriggerEnter2D", typeof(Collider2D)) ?? Find(t, "OnTriggerEnter2D"),
                 OnTriggerStay2D = Find(t, "OnTriggerStay2D", typeof(Collider2D)) ?? Find(t, "OnTriggerStay2D"),
                 OnTriggerExit2D = Find(t, "OnTriggerExit2D", typeof(Collider2D)) ?? Find(t, "OnTriggerExit2D"),
+                OnTriggerEnter = Find(t, "OnTriggerEnter", typeof(Collider)),
+                OnTriggerExit = Find(t, "OnTriggerExit", typeof(Collider)),
             };
             cache[t] = m;
             return m;

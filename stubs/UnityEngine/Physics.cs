@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D/3D physics as the scripts use it: Rigidbody2D moves, 2D trigger overlaps, point raycasts.
+// Stand-in for Unity's 2D/3D physics as the scripts use it: Rigidbody2D moves, 2D and 3D box trigger overlaps, point raycasts.
 using System;
 using System.Collections.Generic;
 
@@ -236,12 +236,19 @@ namespace UnityEngine
     {
         bool on = true;
         public bool enabled { get { return on; } set { on = value; } }
+        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+
+        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+        internal Vector3 WorldHalf
+        {
+            get { Vector3 s = transform.lossyScale; return new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) / 2f; }
+        }
     }
 
     public struct RaycastHit
@@ -253,6 +260,37 @@ namespace UnityEngine
 
     public static class Physics
     {
+        static HashSet<(BoxCollider, BoxCollider)> overlapping = new HashSet<(BoxCollider, BoxCollider)>();
+
+        static bool Overlap(BoxCollider a, BoxCollider b)
+        {
+            Vector3 d = a.WorldCenter - b.WorldCenter, h = a.WorldHalf + b.WorldHalf;
+            return Math.Abs(d.x) < h.x && Math.Abs(d.y) < h.y && Math.Abs(d.z) < h.z;
+        }
+
+        // Trigger Enter and Exit go to both sides of each pair of enabled box colliders, one a trigger, that starts or stops overlapping.
+        internal static void Step()
+        {
+            var boxes = new List<BoxCollider>();
+            foreach (var o in Engine.Live(typeof(BoxCollider)))
+                if (((BoxCollider)o).enabled) boxes.Add((BoxCollider)o);
+            var now = new HashSet<(BoxCollider, BoxCollider)>();
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                    if ((boxes[i].isTrigger || boxes[j].isTrigger) && Overlap(boxes[i], boxes[j])) now.Add((boxes[i], boxes[j]));
+            foreach (var p in now)
+                if (!overlapping.Contains(p)) Send(p, m => m.OnTriggerEnter);
+            foreach (var p in overlapping)
+                if (!now.Contains(p) && p.Item1 != null && p.Item2 != null) Send(p, m => m.OnTriggerExit);
+            overlapping = now;
+        }
+
+        static void Send((BoxCollider, BoxCollider) p, Func<Messages, System.Reflection.MethodInfo> pick)
+        {
+            Engine.SendTrigger(p.Item1.gameObject, pick, p.Item2);
+            Engine.SendTrigger(p.Item2.gameObject, pick, p.Item1);
+        }
+
         // Hits the enabled BoxCollider whose world x/y extent holds the ray's origin, the nearest along z.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -262,8 +300,7 @@ namespace UnityEngine
             {
                 var b = (BoxCollider)o;
                 if (!b.enabled) continue;
-                Vector3 c = b.transform.TransformPoint(b.center), s = b.transform.lossyScale;
-                Vector3 h = new Vector3(Math.Abs(b.size.x * s.x), Math.Abs(b.size.y * s.y), Math.Abs(b.size.z * s.z)) / 2f;
+                Vector3 c = b.WorldCenter, h = b.WorldHalf;
                 if (Math.Abs(ray.origin.x - c.x) > h.x || Math.Abs(ray.origin.y - c.y) > h.y) continue;
                 if (c.z + h.z < ray.origin.z) continue;
                 float d = Math.Max(0f, c.z - h.z - ray.origin.z);

@@ -172,7 +172,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void CircleAndDiamondBuildTheirMeshesAndTheVRCursorFollowsTheFinger()
+    public void CircleAndDiamondBuildTheirMeshesAndTheVRCursorClicksAButton()
     {
         Launch();
         var circle = new GameObject("Circle", typeof(RectTransform)).AddComponent<UICircle>();
@@ -184,9 +184,12 @@ public class MenuTests : GameTest
         Assert.Equal(180 * 6, mesh.currentIndexCount);
         var v = new UIVertex();
         mesh.PopulateUIVertex(ref v, 1);
-        Assert.Equal(50, v.position.magnitude, 3);   // the ring's outer edge (width 100)
+        Assert.Equal(50, v.position.magnitude, 3);   // the outer edge (width 100)
         mesh.PopulateUIVertex(ref v, 2);
-        Assert.Equal(45, v.position.magnitude, 3);   // and inner edge (thickness 5)
+        Assert.Equal(0, v.position.magnitude, 3);    // filled: the inner points are the centre
+        circle.fill = false;
+        circle.PopulateMesh().PopulateUIVertex(ref v, 2);
+        Assert.Equal(45, v.position.magnitude, 3);   // a ring's inner edge (thickness 5)
 
         var diamond = new GameObject("Diamond", typeof(RectTransform)).AddComponent<DiamondGraph>();
         diamond.up = 0.5f;
@@ -198,8 +201,16 @@ public class MenuTests : GameTest
 
         var cursor = new GameObject("Cursor").AddComponent<VRCursor>();
         cursor.xSens = cursor.ySens = 0.01f;
+        cursor.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        var button = new GameObject("Button", typeof(RectTransform)).AddComponent<Button>();
+        button.gameObject.AddComponent<BoxCollider>();
+        button.transform.position = new Vector3(2.7f, 8.6f, 0);
+        int clicks = 0;
+        button.onClick.AddListener(() => clicks++);
         Do("touch 50 50", "drag 25 50");
         Assert.True(Vector3.Distance(new Vector3(2.7f, 8.6f, 0), VRInputModule.cursorPosition) < 0.001f);
         Assert.Equal(VRInputModule.cursorPosition, cursor.transform.position);
+        Do("release", "wait 0.1", "tap 25 50");
+        Assert.Equal(1, clicks);
     }
 }

@@ -102,5 +102,26 @@ namespace UnityEngine.UI.Extensions
             }
 
         }
+
+        // The quad of one segment: from the previous step's outer and inner points to this step's,
+        // at the angle whose cosine and sine are c and s; filled, the inner points are the centre.
+        // The first step (no previous points yet) starts where it ends, so its quad has no area.
+        private void StepThroughPointsAndFill(float outer, float inner, ref Vector2 prevX, ref Vector2 prevY,
+            out Vector2 pos0, out Vector2 pos1, out Vector2 pos2, out Vector2 pos3, float c, float s)
+        {
+            Vector2 outerPoint = new Vector2(outer * c, outer * s);
+            Vector2 innerPoint = fill ? Vector2.zero : new Vector2(inner * c, inner * s);
+            if (prevX == Vector2.zero && prevY == Vector2.zero)
+            {
+                prevX = outerPoint;
+                prevY = innerPoint;
+            }
+            pos0 = prevX;
+            pos1 = outerPoint;
+            pos2 = innerPoint;
+            pos3 = prevY;
+            prevX = outerPoint;
+            prevY = innerPoint;
+        }
     }
 }
