@@ -80,6 +80,7 @@ public static class Scene
         s.Lengths["SoundMgr.popupClips"] = 6;
         s.Lengths["StarsModule.starsSprites"] = 3;
         s.Lengths["GameObjectiveDialog.survivalSprites"] = 1;
+        s.Lengths["ProfileMenuPanel.colorPowerIcons"] = 8;   // one for each colour power
         foreach (string f in new[] { "wrappers", "images", "texts", "blastsParticles" })
         {
             s.Lengths["GiftDialog." + f] = 4;          // four gifts
@@ -102,6 +103,11 @@ public static class Scene
             "killedCountTotalText", "bossIncomingText", "tutorialText" })
             s.Under["GameManager." + text] = "GameUIPanel";
         s.Under["LevelSelection.draggableArea"] = "LevelSelectionPanel";
+        s.Under["ProfileMenuPanel.bodyOutfitPrice"] = "ProfileMenuPanel.buyBodyOutfitButton";
+        s.Under["ProfileMenuPanel.trailsOutfitPrice"] = "ProfileMenuPanel.buyTrailsOutfitButton";
+        s.Under["ChallengeDialog.objectiveUIs"] = "ChallengeDialog.wrapper";
+        s.Under["PlayerController.rainbowBlockButton"] = "GameUIPanel";
+        s.Under["PlayerController.rainbowBlastButton"] = "GameUIPanel";
         s.Links["MenuCube.mainUIPanel"] = "MainMenuPanel.uIPanel";
         s.Links["LevelSelection.uIPanel"] = "LevelSelectionPanel.uIPanel";
         s.Links["UIManager.testSettingsPanel"] = "TestSettings";
@@ -120,6 +126,8 @@ public static class Scene
         s.Parts[nameof(SmallBlastEffect)] = new[] { typeof(CircleCollider2D) };
         s.Parts[nameof(CumulationBlastEffect)] = new[] { typeof(CircleCollider2D) };
         s.Parts["LevelSelection.draggableArea"] = new[] { typeof(BoxCollider) };
+        s.Parts["PlayerController.rainbowBlockButton"] = new[] { typeof(BoxCollider2D) };
+        s.Parts["PlayerController.rainbowBlastButton"] = new[] { typeof(BoxCollider2D) };
         foreach (string module in new[] { "FreeCrystalsModule", "LevelsModule", "StarsModule" })
             s.Parts[module + ".button"] = new[] { typeof(WatchAdButton) };
         // Set by the enemies' own Awake.
@@ -137,6 +145,20 @@ public static class Scene
             o.Type = Parse<PlayerBodyOutfitType>(o.GetType().Name);
         foreach (var o in player.GetComponentsInChildren<PlayerTrailsOutfit>(true))
             o.Type = Parse<PlayerTrailsOutfitType>(o.GetType().Name);
+        // The in-game time-warp and rainbow-blast buttons: the bottom corners, under the power bar, in front of the walls.
+        Place(player.rainbowBlockButton.transform, 10, 5, -1);
+        Place(player.rainbowBlastButton.transform, 90, 5, -1);
+        player.rainbowBlockButton.GetComponent<BoxCollider2D>().size = player.rainbowBlastButton.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+
+        BoostColorPowerIcon[] icons = s.Get<ProfileMenuPanel>().colorPowerIcons;
+        for (int i = 0; i < icons.Length; i++) icons[i].type = (EnemyType)i;
+        CampaignTier[] tiers = s.Get<ThemeLibrary>().campaignTiers;
+        for (int i = 0; i < tiers.Length; i++)
+        {
+            tiers[i].type = (CampaignTierType)i;
+            tiers[i].name = tiers[i].type.ToString().ToLowerInvariant();
+        }
+        s.Get<ChallengeDialog>().comeBackTomorrow.text = "come back tomorrow";
 
         // The menu cube's three walls, where a tap finds them.
         var cube = s.Get<MenuCube>();
@@ -194,9 +216,9 @@ public static class Scene
         return hook;
     }
 
-    static void Place(Component c, float xPct, float yPct)
+    static void Place(Component c, float xPct, float yPct, float z = 0)
     {
-        c.transform.position = new Vector3(X(xPct), Y(yPct), 0);
+        c.transform.position = new Vector3(X(xPct), Y(yPct), z);
     }
 
     const float Size = 10;

@@ -39,6 +39,7 @@ namespace Assets.SimpleAndroidNotifications
         public static void CancelAll()
         {
             scheduled.Clear();
+            Console.WriteLine("Notifications cancelled");
         }
 
         public static NotificationCallback GetNotificationCallback()

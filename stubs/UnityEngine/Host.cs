@@ -181,7 +181,7 @@ namespace UnityEngine
                 {
                     string text = c is TMPro.TMP_Text ? ((TMPro.TMP_Text)c).text : c is UI.Text ? ((UI.Text)c).text : null;
                     if (text == null || !((Behaviour)c).enabled) continue;
-                    text = Regex.Replace(text, "<[^>]*>", "").Replace("\n", " / ").Trim();
+                    text = Regex.Replace(text, "<[A-Za-z/][^>]*>", "").Replace("\n", " / ").Trim();
                     if (text.Length == 0) continue;
                     Vector3 p = cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
                     sb.Append('\n').Append(string.Format(CultureInfo.InvariantCulture, "{0,4:0}% {1,4:0}%  {2}",

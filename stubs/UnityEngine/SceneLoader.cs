@@ -156,7 +156,7 @@ namespace UnityEngine
             if (v is Object ? (Object)v != null : v != null)
             {
                 if (!ft.IsArray) return;
-                if (!sized) { FillElements((Array)v, ft.GetElementType(), home, f.Name, depth); return; }
+                if (!sized) { FillElements((Array)v, ft.GetElementType(), home, Parent(okey, key), f.Name, depth); return; }
             }
             if (Values.TryGetValue(okey, out value) || Values.TryGetValue(key, out value)) { f.SetValue(o, value()); return; }
             if (Links.TryGetValue(okey, out link) || Links.TryGetValue(key, out link))
@@ -170,14 +170,12 @@ namespace UnityEngine
                 int n;
                 if (!Lengths.TryGetValue(okey, out n) && !Lengths.TryGetValue(key, out n)) n = 0;
                 Array a = Array.CreateInstance(ft.GetElementType(), n);
-                FillElements(a, ft.GetElementType(), home, f.Name, depth);
+                FillElements(a, ft.GetElementType(), home, Parent(okey, key), f.Name, depth);
                 f.SetValue(o, a);
                 return;
             }
             bool same = CoLocated.Contains(okey) || CoLocated.Contains(key) || Required(o.GetType(), ft);
-            string under;
-            Transform parentOf = Under.TryGetValue(okey, out under) || Under.TryGetValue(key, out under) ? Place(under) : null;
-            object made = Make(ft, home, parentOf, f.Name, depth, same);
+            object made = Make(ft, home, Parent(okey, key), f.Name, depth, same);
             f.SetValue(o, made);
             GameObject at = made is Component ? ((Component)made).gameObject : made as GameObject;
             if (at != null) { AddParts(at, key); AddParts(at, okey); }
@@ -203,12 +201,19 @@ namespace UnityEngine
             return o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
         }
 
-        void FillElements(Array a, Type et, Component home, string name, int depth)
+        // The object that the start puts a field's new objects under, if any.
+        Transform Parent(string okey, string key)
+        {
+            string under;
+            return Under.TryGetValue(okey, out under) || Under.TryGetValue(key, out under) ? Place(under) : null;
+        }
+
+        void FillElements(Array a, Type et, Component home, Transform parent, string name, int depth)
         {
             for (int i = 0; i < a.Length; i++)
             {
                 object e = a.GetValue(i);
-                if (e is Object ? (Object)e == null : e == null) a.SetValue(Make(et, home, null, name + i, depth, false), i);
+                if (e is Object ? (Object)e == null : e == null) a.SetValue(Make(et, home, parent, name + i, depth, false), i);
             }
         }
 

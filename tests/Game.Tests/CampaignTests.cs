@@ -151,6 +151,7 @@ public class CampaignTests : CampaignTest
         LevelButton focused = Object.FindObjectsOfType<LevelButton>().Single(b => System.Math.Abs(OnScreen(b).y - 50) < 1);
         Assert.Equal("2", focused.levelText.text);
         Assert.Equal(2, Object.FindObjectsOfType<LevelButton>().Length);
+        Assert.Contains("carbon", Screen());   // the first tier's label on the map
     }
 
     [Fact]
@@ -220,18 +221,19 @@ public class CampaignTests : CampaignTest
         Sweep(3);
 
         int onBoard = game.Enemies.Count, drained = int.Parse(game.killedCountText.text);
-        Do("press GameManager.RainbowBlastClicked", "wait 1");
+        Do("release", "tap 90 5", "wait 1", "touch 50 15");   // the in-game rainbow-blast button, bottom right
         Assert.True(int.Parse(game.killedCountText.text) - drained >= onBoard / 2);
         Assert.Equal(1, PlayerPrefs.GetInt("PLAYER_RAINBOW_BLASTS"));
         Assert.Equal("1", game.rainbowBlastsTextCount.text);
 
         Sweep(2);
-        Do("press GameManager.TimeWarpClicked");
+        Do("release", "tap 10 5");   // the in-game time-warp button, bottom left
         Assert.NotEmpty(game.Enemies);
         Assert.All(game.Enemies, e => Assert.True(e.Movement.Direction.y > 0));   // every crystal flies up
         Assert.Equal(2, PlayerPrefs.GetInt("PLAYER_TIME_WARPS"));
         Assert.Equal("2", game.rainbowBlocksTextCount.text);
 
+        Do("touch 50 15");
         for (int i = 0; i < 20 && ObjectPool.Instance().GetComponentsInChildren<PowerBallBullet>(true).Length == 0; i++) Sweep(1);
         Assert.Single(ObjectPool.Instance().GetComponentsInChildren<PowerBallBullet>(true));   // one flare at the first upgrade level
     }

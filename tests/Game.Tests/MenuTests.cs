@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using GooglePlayGames;
 using UnityEngine;
@@ -41,6 +42,8 @@ public class MenuTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("PLAYER_SPEED"));
         Assert.Equal(2, PlayerPrefs.GetInt("PLAYER_FLARES"));
         Assert.Equal(4f, PlayerPrefs.GetFloat("PLAYER_SCORECOLORPOWER_BLUE"));
+        // Each colour power's amount and price on the screen: blue now at 4 and 29, as green and orange.
+        Assert.Equal(3, Screen().Split('\n').Count(line => line.EndsWith("%  29")));
         Assert.Equal(20000f - 15600 - 155 - 185 - 20, PlayerPrefs.GetFloat("PLAYER_SCORE"));
 
         Launch();

@@ -127,6 +127,9 @@ public class RewardsTests : GameTest
         Assert.True(Crystals > before);
         Assert.False(File.Exists(ChallengeFile));
         Assert.Equal(0, PlayerPrefs.GetInt("DAILY_CHALLENGE_ACTIVE"));
+        Do("press ObjectiveMgr.ShowChallengeDialog", "wait 2");
+        Assert.Contains("come back tomorrow", Screen());
+        Assert.DoesNotContain(" / ", Screen());
     }
 
     [Fact]
