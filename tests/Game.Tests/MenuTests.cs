@@ -39,6 +39,7 @@ public class MenuTests : GameTest
         Do("press ProfileMenuPanel.BuyBodyOutfitClicked", "press ProfileMenuPanel.BuyPlayerSpeedClicked",
             "press ProfileMenuPanel.BuyPlayerFlaresClicked", "press ProfileMenuPanel.BuyColorPowerClicked 0");
         Assert.Equal(1, PlayerPrefs.GetInt("PLAYER_BODY_OUTFIT_MAGNET"));
+        Assert.DoesNotContain("15600", Screen());   // the bought outfit's price hides with its buy button
         Assert.Equal(2, PlayerPrefs.GetInt("PLAYER_SPEED"));
         Assert.Equal(2, PlayerPrefs.GetInt("PLAYER_FLARES"));
         Assert.Equal(4f, PlayerPrefs.GetFloat("PLAYER_SCORECOLORPOWER_BLUE"));
