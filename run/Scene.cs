@@ -55,6 +55,7 @@ public static class Scene
         "ProfileMenuPanel.NextBodyOutfitClicked", "ProfileMenuPanel.PreviousBodyOutfitClicked",
         "ProfileMenuPanel.NextTrailsOutfitClicked", "ProfileMenuPanel.PreviousTrailsOutfitClicked",
         "ProfileMenuPanel.BuyBodyOutfitClicked", "ProfileMenuPanel.BuyTrailsOutfitClicked",
+        "ProfileMenuPanel.SkinsInfoClicked", "ProfileMenuPanel.SpeedAndFlaresInfoClicked", "ProfileMenuPanel.ColorsInfoClicked",
         "ProfileMenuPanel.BuyPlayerSpeedClicked", "ProfileMenuPanel.BuyPlayerFlaresClicked", "ProfileMenuPanel.BuyColorPowerClicked",
         "ShopManager.BuyPremium", "ShopManager.BuySmallCrystals", "ShopManager.BuyMediumCrystals", "ShopManager.BuyBigCrystals",
         "ShopManager.BuyBlocksPack", "ShopManager.BuyBigBlocksPack", "ShopManager.BuyBlastsPack", "ShopManager.BuyBigBlastsPack",

@@ -29,6 +29,12 @@ public class MenuTests : GameTest
         Launch();
         Do("wait 6", "press MenuCube.ProfileClicked", "wait 2");
         Assert.Contains("open: ProfileMenuPanel, skinsInfo", Screen());   // the first-open walkthrough
+        Do("press ProfileMenuPanel.SkinsInfoClicked", "wait 2");
+        Assert.Contains("open: ProfileMenuPanel, speedAndFlaresInfo", Screen());
+        Do("press ProfileMenuPanel.SpeedAndFlaresInfoClicked", "wait 2");
+        Assert.Contains("open: ProfileMenuPanel, colorsinfo", Screen());
+        Do("press ProfileMenuPanel.ColorsInfoClicked", "wait 2");
+        Assert.DoesNotContain("colorsinfo", Screen());
         var player = Get<PlayerController>();
         Do("press ProfileMenuPanel.NextBodyOutfitClicked");
         Assert.Equal(PlayerBodyOutfitType.HEART, player.CurrentBodyOutfitType);
