@@ -72,7 +72,10 @@ public class AdmobManager : MonoBehaviour
 
         LoadInterstitial();
 
-        InitializeBanner ();
+        if (!premiumEnabled)
+        {
+            InitializeBanner ();
+        }
 	}
 
     void LoadInterstitial()
@@ -276,8 +279,7 @@ public class AdmobManager : MonoBehaviour
 
     public void ToggleBanner (bool show)
 	{
-        // Premium destroys the banner but keeps the reference, so the method returns early and
-        // never reaches the rebuild branch.
+        // Premium destroys the banner and drops the reference, so a later call builds a new one.
         if(premiumEnabled)
         {
             show = false;
@@ -285,6 +287,7 @@ public class AdmobManager : MonoBehaviour
             {
                 banner.Hide();
                 banner.Destroy();
+                banner = null;
             }
             return;
         }

@@ -85,6 +85,8 @@ public class Controls : MonoBehaviour {
                 IsDragging = false;
             }
         }
+
+        CheckSwipe();
     }
 
     private RaycastHit2D hit;

@@ -50,5 +50,6 @@ public class EnemiesTrigger : MonoBehaviour {
 		// a trigger.
 		gameObject.layer = LayerMask.NameToLayer("EnemyTrigger");
 		collider2D.isTrigger = true;
+		thisCollider = collider2D;
 	}
 }

@@ -125,8 +125,8 @@ public abstract class Enemy : PoolableObject {
 	}
 
 	/// <summary>
-	/// Multipliers below 0.35 are raised to 0.35 in the fields, but SecondsToDie and TargetSize use
-	/// the raw arguments, so the clamp does not reach them.
+	/// Multipliers below 0.35 are raised to 0.35, and SecondsToDie and TargetSize use the raised
+	/// values.
 	/// </summary>
 	public void Initialize(float targetSizeMultiplier=1, float secondsToDieMultiplier=1, float movementSpeedMultiplier=1, bool bubbleActive = false) {
 		transform.localScale = Vector3.one;
@@ -150,8 +150,8 @@ public abstract class Enemy : PoolableObject {
 			this.targetMoveSpeedMultiplier = 0.35f;
 		}
 
-		SecondsToDie = DefaultSecondsToDie * secondsToDieMultiplier;
-		TargetSize = DefaultTargetSize * targetSizeMultiplier;
+		SecondsToDie = DefaultSecondsToDie * this.targetSecondsToDieMultiplier;
+		TargetSize = DefaultTargetSize * this.targetSizeMultiplier;
 
 		float newScaleValue = TransformUtils.PercentToHeight(bodySprite, TargetSize);
 		size = startSize = newScaleValue;

@@ -157,9 +157,7 @@ public class EnemySpawner : MonoBehaviour {
 						}
 					}
 
-					// The arguments go into SpawnEnemy in the order size, die time, speed, so
-					// speedMultiplier lands in the size slot and sizeMultiplier in the speed slot.
-					Enemy e = SpawnEnemy(enemyTypes[UnityEngine.Random.Range(0, enemyTypes.Count)], speedMultiplier, secondsToDieMultiplier, sizeMultiplier);
+					Enemy e = SpawnEnemy(enemyTypes[UnityEngine.Random.Range(0, enemyTypes.Count)], sizeMultiplier, secondsToDieMultiplier, speedMultiplier);
 					e.thisTransform.position = spawnPos;
 					e.Movement.Direction = (targetPos - spawnPos).normalized;
 					e.Movement.ColliderEnabled = false;
@@ -242,7 +240,7 @@ public class EnemySpawner : MonoBehaviour {
 						}
 					}
 
-					Enemy e = SpawnEnemy(enemyTypes[UnityEngine.Random.Range(0, enemyTypes.Count)], speedMultiplier, secondsToDieMultiplier, sizeMultiplier);
+					Enemy e = SpawnEnemy(enemyTypes[UnityEngine.Random.Range(0, enemyTypes.Count)], sizeMultiplier, secondsToDieMultiplier, speedMultiplier);
 					e.thisTransform.position = spawnPos;
 					e.Movement.Direction = (targetPos - spawnPos).normalized;
 					e.Movement.ColliderEnabled = false;
@@ -260,11 +258,10 @@ public class EnemySpawner : MonoBehaviour {
 			case EnemyGroupType.SIDES_1_AND_1:
 			case EnemyGroupType.SIDES_2_AND_2:
 			case EnemyGroupType.SIDES_3_AND_3:
+			case EnemyGroupType.SIDES_4_AND_4:
 				if(gameManager.EnemyBoardFull) break;
 
 				#region Sideway rows
-				// SIDES_4_AND_4 cannot reach this case, so at most six enemies spawn, giving rows
-				// at 90, 78 and 66.
 				enemyCount = 1;
 				if(groupType == EnemyGroupType.SIDES_1_AND_1) enemyCount = 2;
 				else if(groupType == EnemyGroupType.SIDES_2_AND_2) enemyCount = 4;
@@ -323,7 +320,7 @@ public class EnemySpawner : MonoBehaviour {
 						}
 					}
 
-					Enemy e = SpawnEnemy(enemyTypes[UnityEngine.Random.Range(0, enemyTypes.Count)], speedMultiplier, secondsToDieMultiplier, sizeMultiplier);
+					Enemy e = SpawnEnemy(enemyTypes[UnityEngine.Random.Range(0, enemyTypes.Count)], sizeMultiplier, secondsToDieMultiplier, speedMultiplier);
 					e.thisTransform.position = spawnPos;
 					e.Movement.ColliderEnabled = false;
 					e.Movement.InitialSpeedUp = false;

@@ -6,11 +6,8 @@ public class GameData {
 
 	public GameMode gameMode = GameMode.SURVIVAL;
 
-	/// <summary>
-	/// Counters default to 1, not 0.
-	/// </summary>
-	public int seconds = 1, enemiesKilled = 1;
+	public int seconds = 0, enemiesKilled = 0;
 	public int waveCount = 1;
-	public float achievedScore = 1f;
+	public float achievedScore = 0f;
 
 }

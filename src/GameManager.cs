@@ -744,12 +744,12 @@ public class GameManager : MonoBehaviour
                 if (campaignLevel == 4)
                 {
                     type = EnemyType.BLUE;
-                    sizeFactor = 1;
+                    tmpSizeFactor = 1;
                     wellSecondsToDie = 8;
                 } else  if (campaignLevel == 8)
                 {
                     type = EnemyType.GREEN;
-                    sizeFactor = 1.2f;
+                    tmpSizeFactor = 1.2f;
                     wellSecondsToDie = 12;
                 }
                 // Shot interval varies by ±10% per well so wells do not fire in step.

@@ -331,7 +331,8 @@ public class GooglePlayMgr : MonoBehaviour
 
         Social.ReportScore(count, GPGSIds.leaderboard_survival_top_waves, (bool success) =>
         {
-            ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalWavesRecord("new <b>waves</b> leaderboard position!");
+            if (success)
+                ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalWavesRecord("new <b>waves</b> leaderboard position!");
         });
     }
 
@@ -345,8 +346,8 @@ public class GooglePlayMgr : MonoBehaviour
 
         Social.ReportScore(count, "CgkI1oX2nokNEAIQAQ", (bool success) =>
         {
-            // Runs whether or not the report succeeded, because success is not checked.
-            ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalCrystalsRecord("new <b>crystals</b> leaderboard position!");
+            if (success)
+                ObjectiveMgr.Instance().objectiveCompleteDialog.ScheduleSurvivalCrystalsRecord("new <b>crystals</b> leaderboard position!");
         });
     }
 

@@ -124,7 +124,7 @@ public class IncomingEnemyIndicator : PoolableObject
             else
             {
                 newX = TransformUtils.PercentToX(0);
-                newY = TransformUtils.PercentToY(100);
+                newY = TransformUtils.PercentToY(topEdge);
                 transform.rotation = Quaternion.Euler(0, 0, -135);
             }
         }
@@ -139,7 +139,7 @@ public class IncomingEnemyIndicator : PoolableObject
             else
             {
                 newX = TransformUtils.PercentToX(100);
-                newY = TransformUtils.PercentToY(100);
+                newY = TransformUtils.PercentToY(topEdge);
                 transform.rotation = Quaternion.Euler(0, 0, 135);
             }
         }

@@ -265,7 +265,7 @@ public class LevelSelection : MonoBehaviour
     private void SnapToInstantly(int index)
     {
         this.MoveTo(index);
-        this.shownPosition = transform.position;
+        this.shownPosition = this.targetPosition;
         this.hiddenPosition = new Vector3(TransformUtils.PercentToX(-50), this.shownPosition.y, this.shownPosition.z);
     }
 

@@ -76,7 +76,7 @@ public class LoadingPanel : MonoBehaviour
         this.circle2.color = variant.circle2Color;
         this.circle3.color = variant.circle3Color;
         this.icon.sprite = variant.icon;
-        this.loadingText.faceColor = loadingTextColor;
+        this.loadingText.faceColor = variant.loadingTextColor;
 
         this.Execute();
     }

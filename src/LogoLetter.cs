@@ -91,8 +91,7 @@ public class LogoLetter : MonoBehaviour
     {
         if(toggle)
         {
-            // A fixed 0.12 is used here, not the trailWidth field.
-            this.trailTargetWidth = 0.12f;
+            this.trailTargetWidth = trailWidth;
 
             this.trail.transform.position = this.wps[0].transform.position;
             this.trailTargetTime = trailTime;

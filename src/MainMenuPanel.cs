@@ -149,6 +149,16 @@ public class MainMenuPanel : MonoBehaviour
         topPS.Stop();
         botPS.Stop();
 
+        // An intro still running is stopped, and its buttons are left grown for the next Show.
+        if(sequence != null)
+        {
+            sequence.Kill();
+            for (int i = 0; i < menuButtons.Length; i++)
+            {
+                menuButtons[i].transform.localScale = Vector3.one;
+            }
+        }
+
         uIPanel.Hide();
         menuCube.Hide();
 

@@ -116,11 +116,12 @@ public class MenuCube : MonoBehaviour
     {
         if(controls.TouchDown && !controls.Multitouch)
         {
-            // A new touch-down drops any earlier down-hit, so only the latest press counts.
+            // A new touch-down drops any earlier down- and up-hit, so only the latest press counts.
             if(leftTouchDown || rightTouchDown || botTouchDown)
             {
                 leftTouchDown = rightTouchDown = botTouchDown = false;
             }
+            leftTouchUp = rightTouchUp = botTouchUp = false;
 
             if(controls.Is3DObjectClicked(frontLeft.gameObject)) 
             {

@@ -82,6 +82,7 @@ public class Movement : PoolableObject
 			// Starting at 0.1, the ramp reaches 1 after about 0.9 seconds.
 			if(initialSpeedMultiplier >= 1f)
 			{
+				initialSpeedMultiplier = 1f;
 				InitialSpeedUp = false;
 			}
 		}

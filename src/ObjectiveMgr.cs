@@ -69,9 +69,8 @@ public class ObjectiveMgr : MonoBehaviour
       return;
     // Throttles the day check to once every ten seconds of game time.
     this.nextChallengeCheck = Time.time * 1000f + 10000f;
-    // Compares only the day of the month, so finishing on the same day number in a different month
-    // still counts as today. The default string is read as seconds since 1970, not as a date.
-    if (DateTime.Now.Day == ObjectiveMgr.ConvertUnixTimeStamp(PlayerPrefs.GetString(ObjectiveMgr.DAILY_CHALLENGE_PREVIOUS_FINISH, "20140112180244")).Day)
+    // Compares the whole date. The default string is read as seconds since 1970, not as a date.
+    if (DateTime.Now.Date == ObjectiveMgr.ConvertUnixTimeStamp(PlayerPrefs.GetString(ObjectiveMgr.DAILY_CHALLENGE_PREVIOUS_FINISH, "20140112180244")).Date)
       return;
     this.CheckDailyChallenge();
   }
@@ -103,9 +102,9 @@ public class ObjectiveMgr : MonoBehaviour
     }
     else
     {
-      // With this default the parsed time falls within 1970's first weeks, so on most days a
-      // player who never finished gets a new challenge.
-      if (DateTime.Now.Day != ObjectiveMgr.ConvertUnixTimeStamp(PlayerPrefs.GetString(ObjectiveMgr.DAILY_CHALLENGE_PREVIOUS_FINISH, "19700000000000")).Day)
+      // This default cannot be read as a time, so a player who never finished gets a new
+      // challenge.
+      if (DateTime.Now.Date != ObjectiveMgr.ConvertUnixTimeStamp(PlayerPrefs.GetString(ObjectiveMgr.DAILY_CHALLENGE_PREVIOUS_FINISH, "19700000000000")).Date)
       {
         this.GenerateNewDailyChallenge();
         this.challengeDialog.SetChallengeAvailable(true);
@@ -258,9 +257,9 @@ public class ObjectiveMgr : MonoBehaviour
   {
     if (!this.CheckChallengeCompletion())
       return;
-    // Saved as UTC seconds, but ConvertUnixTimeStamp builds the date without a time zone and it is
-    // compared with local DateTime.Now; near midnight the day can differ.
-    PlayerPrefs.SetString(ObjectiveMgr.DAILY_CHALLENGE_PREVIOUS_FINISH, DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds.ToString());
+    // Saved as local seconds, since ConvertUnixTimeStamp builds the date without a time zone and it
+    // is compared with local DateTime.Now.
+    PlayerPrefs.SetString(ObjectiveMgr.DAILY_CHALLENGE_PREVIOUS_FINISH, DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds.ToString());
     PlayerPrefs.SetInt(ObjectiveMgr.DAILY_CHALLENGE_ACTIVE_KEY, 0);
     this.DeleteChallengeFile();
     this.challengeDialog.SetChallengeAvailable(false);

@@ -126,6 +126,7 @@ public class PowerBar : MonoBehaviour {
 			}
 		}
 		regions.Clear ();
+		currentRegionIndex = -1;
 
 		if (regionDatas == null || regionDatas.Length == 0) {
 			regionDatas = new PowerBarRegionData[1] {

@@ -238,7 +238,7 @@ public class SoundMgr : MonoBehaviour
             break;
             
         case PopupEventType.FLARES:
-            effectsAS.PlayOneShot(popupClips[3]);
+            effectsAS.PlayOneShot(popupClips[1]);
             break;
             
         case PopupEventType.POWER_CHANGE:

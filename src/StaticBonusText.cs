@@ -68,6 +68,7 @@ public class StaticBonusText : PoolableObject {
 				canvasGroup.alpha = 0f;
 				rectTransform.localScale = targetScale;
 				ending = false;
+				ObjectPool.Instance().Despawn(transform);
 			}
 		}
 	}

@@ -39,7 +39,10 @@ namespace UnityEngine.UI.Extensions
 		private void OnTriggerExit(Collider other)
 		{
 			VRInputModule.PointerExit(other.gameObject);
-			currentCollider = null;
+			if (currentCollider == other)
+			{
+				currentCollider = null;
+			}
 		}
 	}
 }
