@@ -186,7 +186,7 @@ public abstract class Enemy : PoolableObject {
 		tarScale = Body.localScale;
 		Body.localScale = Vector3.zero;
 
-		Movement.SpeedMultiplier = movementSpeedMultiplier;
+		Movement.SpeedMultiplier = this.targetMoveSpeedMultiplier;
 		Movement.SetMoveSpeed(MovementSpeed.NORMAL);
 
 		this.bubbleActive = bubbleActive;

@@ -64,6 +64,37 @@ public class CampaignRulesTests : CampaignTest
     }
 
     [Fact]
+    public void GroupsSpawnTheirCountSizeAndSpeedAndTheirArrowsStayUnderTheTopPanel()
+    {
+        Launch();
+        GameManager game = StartNewestLevel();
+        foreach (Enemy e in game.Enemies.ToList()) game.Kill(e);
+        game.enemySpawner.SpawnGroup(EnemyGroupType.TOP_1_AND_1, null);
+        game.enemySpawner.SpawnGroup(EnemyGroupType.SIDES_4_AND_4, null);
+        Assert.Equal(10, game.Enemies.Count);
+        Assert.All(game.Enemies, e => Assert.Equal(e.DefaultTargetSize * 1.4f, e.TargetSize, 3));   // the groups' fixed size and speed
+        Assert.All(game.Enemies, e => Assert.Equal(0.75f, e.Movement.SpeedMultiplier, 3));
+
+        Do("wait 0");   // the side rows at 90 % enter beside the top panel's line (88 %): their arrows sit in its corners
+        IncomingEnemyIndicator[] arrows = Object.FindObjectsOfType<IncomingEnemyIndicator>();
+        Assert.Equal(10, arrows.Length);
+        Assert.All(arrows, a => Assert.InRange(OnScreen(a).y, 50, 88.01f));
+        Assert.Equal(4, arrows.Count(a => System.Math.Abs(OnScreen(a).y - 88) < 0.01f));
+    }
+
+    [Fact]
+    public void ThePowerBarGivesTheColourOfTheRegionUnderTheOrb()
+    {
+        PlayerPrefs.SetInt("LEVELS_UNLOCKED", 11);   // green and orange halves
+        Launch();
+        StartNewestLevel();
+        Do("wait 0.1");
+        Assert.Equal(EnemyType.GREEN, Get<PowerBar>().GetCurrentPowerType());   // the orb starts over the left half
+        Do("touch 50 40", "drag 80 40", "wait 0.5");
+        Assert.Equal(EnemyType.ORANGE, Get<PowerBar>().GetCurrentPowerType());
+    }
+
+    [Fact]
     public void CampaignWellsGetTheirLayoutsShotCapAndDrainTime()
     {
         Launch();

@@ -79,6 +79,7 @@ public class CampaignTests : CampaignTest
         Vector3 orb = OnScreen(Get<PlayerController>());   // the orb slides in to the left of the buttons
         Assert.Equal(15, orb.x, 1.0);
         Assert.Equal(65, orb.y, 1.0);
+        Assert.All(Object.FindObjectsOfType<LevelButton>(), b => Assert.Equal(50, OnScreen(b).x, 1.0));   // and the list with it
         Do("wait 2");
         Assert.Contains("LevelSelectionPanel", Screen());
         LevelButton[] buttons = Object.FindObjectsOfType<LevelButton>().OrderBy(b => b.transform.position.y).ToArray();

@@ -230,5 +230,14 @@ public class MenuTests : GameTest
         Assert.Equal(VRInputModule.cursorPosition, cursor.transform.position);
         Do("release", "wait 0.1", "tap 25 50");
         Assert.Equal(1, clicks);
+
+        // Over a second button before leaving the first: a click still reaches the second.
+        var next = new GameObject("Next", typeof(RectTransform)).AddComponent<Button>();
+        next.gameObject.AddComponent<BoxCollider>();
+        next.transform.position = new Vector3(4.1f, 8.6f, 0);
+        int nextClicks = 0;
+        next.onClick.AddListener(() => nextClicks++);
+        Do("touch 25 50", "drag 32.5 50", "drag 40 50", "release", "wait 0.1", "tap 40 50");
+        Assert.Equal(1, nextClicks);
     }
 }
