@@ -15,16 +15,15 @@ namespace UnityEngine.UI.Extensions
 		/// </summary>
 		private void Update()
 		{
-			Vector3 vector = default(Vector3);
-			vector.x = Input.mousePosition.x * xSens;
-			vector.y = Input.mousePosition.y * ySens - 1f;
-			vector.z = base.transform.position.z;
-			Vector3 v3Pos = vector;
-			base.transform.position = v3Pos;
-			VRInputModule.cursorPosition = base.transform.position;
-			// Unity's bool cast is also false for a collider destroyed while hovered, so no submit
+			Vector3 v3Pos = default(Vector3);
+			v3Pos.x = Input.mousePosition.x * xSens;
+			v3Pos.y = Input.mousePosition.y * ySens - 1f;
+			v3Pos.z = transform.position.z;
+			transform.position = v3Pos;
+			VRInputModule.cursorPosition = transform.position;
+			// Unity's bool conversion is also false for a collider destroyed while hovered, so no submit
 			// reaches a dead object.
-			if (Input.GetMouseButtonDown(0) && (bool)currentCollider)
+			if (Input.GetMouseButtonDown(0) && currentCollider)
 			{
 				VRInputModule.PointerSubmit(currentCollider.gameObject);
 			}
