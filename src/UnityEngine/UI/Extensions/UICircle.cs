@@ -34,10 +34,10 @@ namespace UnityEngine.UI.Extensions
 
             vh.Clear();
 
-            // prevX and prevY carry state between StepThroughPointsAndFill calls, so the segments
+            // prevOuter and prevInner carry state between StepThroughPointsAndFill calls, so the segments
             // must be emitted in angle order.
-            Vector2 prevX = Vector2.zero;
-            Vector2 prevY = Vector2.zero;
+            Vector2 prevOuter = Vector2.zero;
+            Vector2 prevInner = Vector2.zero;
             Vector2 uv0 = new Vector2(0, 0);
             Vector2 uv1 = new Vector2(0, 1);
             Vector2 uv2 = new Vector2(1, 1);
@@ -50,10 +50,10 @@ namespace UnityEngine.UI.Extensions
 
             if (FixedToSegments)
             {
-                float fill = (float)fillPercent/100;
+                float fillAmount = (float)fillPercent/100;
                 float degrees = 360f/segments;
                 // With 360 segments at 50%, (361 * 0.5) gives 180 one-degree quads.
-                int fillvalue = (int)((segments+1) * fill); //Make sure the last vertex before the center is connected to the first
+                int fillvalue = (int)((segments+1) * fillAmount); //Make sure the last vertex before the center is connected to the first
                 for (int i = 0; i < fillvalue; i++)
                 {
                     float rad = Mathf.Deg2Rad*(i*degrees);
@@ -66,7 +66,7 @@ namespace UnityEngine.UI.Extensions
                     uv2 = new Vector2(1, 0);
                     uv3 = new Vector2(0, 0);
 
-                    StepThroughPointsAndFill(outer, inner, ref prevX, ref prevY, out pos0, out pos1, out pos2, out pos3, c,
+                    StepThroughPointsAndFill(outer, inner, ref prevOuter, ref prevInner, out pos0, out pos1, out pos2, out pos3, c,
                         s);
                     vh.AddUIVertexQuad(SetVbo(new[] {pos0, pos1, pos2, pos3},
                         new[] {uv0, uv1, uv2, uv3}));
@@ -75,7 +75,7 @@ namespace UnityEngine.UI.Extensions
             else
             {
                 // Angle step in radians: 50% over 360 segments gives PI / 360 per step.
-                float degrees = fillPercent/100f*(Mathf.PI*2)/segments;
+                float radians = fillPercent/100f*(Mathf.PI*2)/segments;
                 float current = 0;
 
                 float width = rectTransform.rect.width;
@@ -87,7 +87,7 @@ namespace UnityEngine.UI.Extensions
                     float c = Mathf.Cos(current);
                     float s = Mathf.Sin(current);
 
-                    StepThroughPointsAndFill(outer, inner, ref prevX, ref prevY, out pos0, out pos1, out pos2, out pos3, c,
+                    StepThroughPointsAndFill(outer, inner, ref prevOuter, ref prevInner, out pos0, out pos1, out pos2, out pos3, c,
                         s);
                     // Maps position into 0..1 across the rect; this assumes a centred pivot.
                     uv0 = new Vector2(pos0.x/width + 0.5f, pos0.y/height + 0.5f);
@@ -97,7 +97,7 @@ namespace UnityEngine.UI.Extensions
 
                     vh.AddUIVertexQuad(SetVbo(new[] {pos0, pos1, pos2, pos3},
                         new[] {uv0, uv1, uv2, uv3}));
-                    current += degrees;
+                    current += radians;
                 }
             }
 
@@ -106,22 +106,22 @@ namespace UnityEngine.UI.Extensions
         // The quad of one segment: from the previous step's outer and inner points to this step's,
         // at the angle whose cosine and sine are c and s; filled, the inner points are the centre.
         // The first step (no previous points yet) starts where it ends, so its quad has no area.
-        private void StepThroughPointsAndFill(float outer, float inner, ref Vector2 prevX, ref Vector2 prevY,
+        private void StepThroughPointsAndFill(float outer, float inner, ref Vector2 prevOuter, ref Vector2 prevInner,
             out Vector2 pos0, out Vector2 pos1, out Vector2 pos2, out Vector2 pos3, float c, float s)
         {
             Vector2 outerPoint = new Vector2(outer * c, outer * s);
             Vector2 innerPoint = fill ? Vector2.zero : new Vector2(inner * c, inner * s);
-            if (prevX == Vector2.zero && prevY == Vector2.zero)
+            if (prevOuter == Vector2.zero && prevInner == Vector2.zero)
             {
-                prevX = outerPoint;
-                prevY = innerPoint;
+                prevOuter = outerPoint;
+                prevInner = innerPoint;
             }
-            pos0 = prevX;
+            pos0 = prevOuter;
             pos1 = outerPoint;
             pos2 = innerPoint;
-            pos3 = prevY;
-            prevX = outerPoint;
-            prevY = innerPoint;
+            pos3 = prevInner;
+            prevOuter = outerPoint;
+            prevInner = innerPoint;
         }
     }
 }
