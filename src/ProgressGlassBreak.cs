@@ -10,8 +10,8 @@ public class ProgressGlassBreak : MonoBehaviour {
 	/// Stretches the emitter across the full screen width and places it at the top centre.
 	/// </summary>
 	private void Awake() {
-		ParticleSystem.ShapeModule x = glassPS.shape;
-		x.scale = new Vector2 (TransformUtils.ScreenWidth (), 1f);
+		ParticleSystem.ShapeModule shape = glassPS.shape;
+		shape.scale = new Vector2 (TransformUtils.ScreenWidth (), 1f);
 
 		TransformUtils.SetPercentXY (this.transform, 50f, 100f);
 	}

@@ -11,7 +11,7 @@ public class ScaleParticlesToRect : MonoBehaviour {
 	/// followed.
 	/// </summary>
 	private void Start() {
-		ParticleSystem.ShapeModule m = ps.shape;
-		m.scale = toRect.rect.size;
+		ParticleSystem.ShapeModule shape = ps.shape;
+		shape.scale = toRect.rect.size;
 	}
 }
