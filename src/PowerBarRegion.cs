@@ -77,7 +77,7 @@ public class PowerBarRegion :PoolableObject {
 	public void GlassBreak() {
 		ParticleSystem.MainModule main = glassBreakPS.main;
 		main.startColor = colorBar.color;
-		main.startLifetime = (float)UnityEngine.Random.Range (1f, 1.7f);
+		main.startLifetime = UnityEngine.Random.Range (1f, 1.7f);
 		glassBreakPS.Play ();
 
 	}
