@@ -48,7 +48,7 @@ public class RainblowBlock : PoolableObject {
 		
 	public override void OnSpawned ()
 	{
-		base.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 		dying = false;
 		time = 0f;
 
@@ -86,7 +86,7 @@ public class RainblowBlock : PoolableObject {
 		if (time > timeAlive && !dying) {
 			dying = true;
 
-			MiniRainbowParticles mrp = ObjectPool.Instance ().Spawn (ObjectPool.MINIRAINBOWPARTICLES, base.transform.position, Vector3.zero).
+			MiniRainbowParticles mrp = ObjectPool.Instance ().Spawn (ObjectPool.MINIRAINBOWPARTICLES, transform.position, Vector3.zero).
 				GetComponent<MiniRainbowParticles> ();
 
 			mrp.transform.position = this.transform.position;
@@ -99,23 +99,23 @@ public class RainblowBlock : PoolableObject {
 		
 		// Clamps to the box and turns the direction away from the crossed edge; speed is then 5
 		// units per second after normalising.
-		if (base.transform.position.y > maxY) {
-			base.transform.position = new Vector3 (transform.position.x, maxY, transform.position.z);
+		if (transform.position.y > maxY) {
+			transform.position = new Vector3 (transform.position.x, maxY, transform.position.z);
 			direction = new Vector2 (direction.x, -1);
 		}
 
-		if (base.transform.position.y < minY) {
-			base.transform.position = new Vector3 (transform.position.x, minY, transform.position.z);
+		if (transform.position.y < minY) {
+			transform.position = new Vector3 (transform.position.x, minY, transform.position.z);
 			direction = new Vector2 (direction.x, 1);
 		}
 
-		if (base.transform.position.x > maxX) {
-			base.transform.position = new Vector3 (maxX, transform.position.y, transform.position.z);
+		if (transform.position.x > maxX) {
+			transform.position = new Vector3 (maxX, transform.position.y, transform.position.z);
 			direction = new Vector2 (-1, direction.y);
 		}
 
-		if (base.transform.position.x < minX) {
-			base.transform.position = new Vector3 (minX, transform.position.y, transform.position.z);
+		if (transform.position.x < minX) {
+			transform.position = new Vector3 (minX, transform.position.y, transform.position.z);
 			direction = new Vector2 (1, direction.y);
 		}
 
@@ -135,7 +135,7 @@ public class RainblowBlock : PoolableObject {
 
 			_gameManager.Kill (e, false);
 
-			MiniRainbowParticles mrp = ObjectPool.Instance ().Spawn (ObjectPool.MINIRAINBOWPARTICLES, base.transform.position, Vector3.zero).
+			MiniRainbowParticles mrp = ObjectPool.Instance ().Spawn (ObjectPool.MINIRAINBOWPARTICLES, transform.position, Vector3.zero).
 				GetComponent<MiniRainbowParticles> ();
 
 			mrp.transform.position = e.transform.position;
