@@ -53,10 +53,10 @@ public class UIManager : MonoBehaviour {
 
 	public void CubeSurvivalClicked() {
 		// Must have completed at least 10 campaign levelss
-		int levelsCompleted = LevelManager.Instance ().LEVELS_UNLOCKED;
+		int levelsUnlocked = LevelManager.Instance ().LEVELS_UNLOCKED;
 		// Survival opens at LEVELS_UNLOCKED 11 or more; below that a dialog offers campaign or a
 		// back button that does nothing.
-		if (levelsCompleted < 11) {
+		if (levelsUnlocked < 11) {
 			GenericDialog gen = DialogMgr.Instance ().CreateGeneric ();
 			gen.Title ("locked");
 			gen.Message ("You need to unlock <b>10 levels</b> in a <b>Campaign Mode</b> in order to play Survival Matches");
