@@ -250,8 +250,8 @@ public class PlayerController : MonoBehaviour
 
             // Connections beyond five do not shrink further: the body scales to 0.95 with one link
             // and 0.75 with five or more, the trails to 0.97 and 0.85.
-            bodyTargetScale = Vector3.one - Vector3.one * (float) Mathf.Clamp(connections.Count, 1, 5) * 0.05f;
-            trailsTargetScale = Vector3.one - Vector3.one * (float) Mathf.Clamp(connections.Count, 1, 5) * 0.03f;
+            bodyTargetScale = Vector3.one - Vector3.one * Mathf.Clamp(connections.Count, 1, 5) * 0.05f;
+            trailsTargetScale = Vector3.one - Vector3.one * Mathf.Clamp(connections.Count, 1, 5) * 0.03f;
         }
         else
         {
@@ -316,11 +316,11 @@ public class PlayerController : MonoBehaviour
                     }
                 }
 
-                var screenPosition = ScreenUtils.MainCamera.ScreenToWorldPoint(controls.TouchPosition);
+                var worldPosition = ScreenUtils.MainCamera.ScreenToWorldPoint(controls.TouchPosition);
 
                 //Move player towards touched location if movement is not locked
                 if (!movementLocked && uiButtonTouchCounter == 0)
-                    transform.position = new Vector3(screenPosition.x, screenPosition.y + 0.6f, 0);
+                    transform.position = new Vector3(worldPosition.x, worldPosition.y + 0.6f, 0);
 
                 // prevPos is captured at the end of the previous running frame, after clamping, so
                 // this measures how far the finger moved the orb since then; a move of more than
@@ -415,9 +415,9 @@ public class PlayerController : MonoBehaviour
         // Removal matches by GameObject instance ID and removes only the last matching entry.
         for (int i = wellConnections.Count - 1; i >= 0; i--)
         {
-            Well b = (Well)wellConnections[i];
-            int id1 = b.gameObject.GetInstanceID();
-            int id2 = ((Well)well).gameObject.GetInstanceID();
+            Well connectedWell = wellConnections[i];
+            int id1 = connectedWell.gameObject.GetInstanceID();
+            int id2 = well.gameObject.GetInstanceID();
             if (id1 == id2)
             {
                 wellConnections.RemoveAt(i);
@@ -440,8 +440,8 @@ public class PlayerController : MonoBehaviour
 
         for (int i = connections.Count - 1; i >= 0; i--)
         {
-            Enemy b = (Enemy)connections[i];
-            int id1 = b.gameObject.GetInstanceID();
+            Enemy connectedEnemy = connections[i];
+            int id1 = connectedEnemy.gameObject.GetInstanceID();
             int id2 = enemy.gameObject.GetInstanceID();
             if (id1 == id2)
             {
@@ -465,42 +465,42 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void ApplyTrailsColors()
     {
-        var sels = gameManager.powerBar.regions;
-        if (sels.Count == 0)
+        var regions = gameManager.powerBar.regions;
+        if (regions.Count == 0)
         {
             this.trailsVariantsHolder[0] = this.trailsVariantsHolder[1] = this.trailsVariantsHolder[2] = this.trailsVariantsHolder[3] = themeLibrary.blue;
         }
-        else if (sels.Count == 1)
+        else if (regions.Count == 1)
         {
-            this.trailsVariantsHolder[0] = this.trailsVariantsHolder[1] = this.trailsVariantsHolder[2] = this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(sels[0].EnemyType);
+            this.trailsVariantsHolder[0] = this.trailsVariantsHolder[1] = this.trailsVariantsHolder[2] = this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(regions[0].EnemyType);
         }
-        else if (sels.Count == 2)
+        else if (regions.Count == 2)
         {
             if (UnityEngine.Random.value > 0.5f)
             {
-                this.trailsVariantsHolder[0] = this.trailsVariantsHolder[1] = themeLibrary.FindByEnemyType(sels[0].EnemyType);
-                this.trailsVariantsHolder[2] = this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(sels[1].EnemyType);
+                this.trailsVariantsHolder[0] = this.trailsVariantsHolder[1] = themeLibrary.FindByEnemyType(regions[0].EnemyType);
+                this.trailsVariantsHolder[2] = this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(regions[1].EnemyType);
             }
             else
             {
-                this.trailsVariantsHolder[0] = this.trailsVariantsHolder[2] = themeLibrary.FindByEnemyType(sels[0].EnemyType);
-                this.trailsVariantsHolder[1] = this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(sels[1].EnemyType);
+                this.trailsVariantsHolder[0] = this.trailsVariantsHolder[2] = themeLibrary.FindByEnemyType(regions[0].EnemyType);
+                this.trailsVariantsHolder[1] = this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(regions[1].EnemyType);
             }
         }
-        else if (sels.Count == 3)
+        else if (regions.Count == 3)
         {
-            this.trailsVariantsHolder[0] = themeLibrary.FindByEnemyType(sels[0].EnemyType);
-            this.trailsVariantsHolder[1] = themeLibrary.FindByEnemyType(sels[1].EnemyType);
-            this.trailsVariantsHolder[2] = themeLibrary.FindByEnemyType(sels[2].EnemyType);
+            this.trailsVariantsHolder[0] = themeLibrary.FindByEnemyType(regions[0].EnemyType);
+            this.trailsVariantsHolder[1] = themeLibrary.FindByEnemyType(regions[1].EnemyType);
+            this.trailsVariantsHolder[2] = themeLibrary.FindByEnemyType(regions[2].EnemyType);
             // Range with int arguments excludes the upper bound, so this picks index 0, 1 or 2.
-            this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(sels[UnityEngine.Random.Range(0, sels.Count)].EnemyType);
+            this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(regions[UnityEngine.Random.Range(0, regions.Count)].EnemyType);
         }
         else
         {
-            this.trailsVariantsHolder[0] = themeLibrary.FindByEnemyType(sels[0].EnemyType);
-            this.trailsVariantsHolder[1] = themeLibrary.FindByEnemyType(sels[1].EnemyType);
-            this.trailsVariantsHolder[2] = themeLibrary.FindByEnemyType(sels[2].EnemyType);
-            this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(sels[3].EnemyType);
+            this.trailsVariantsHolder[0] = themeLibrary.FindByEnemyType(regions[0].EnemyType);
+            this.trailsVariantsHolder[1] = themeLibrary.FindByEnemyType(regions[1].EnemyType);
+            this.trailsVariantsHolder[2] = themeLibrary.FindByEnemyType(regions[2].EnemyType);
+            this.trailsVariantsHolder[3] = themeLibrary.FindByEnemyType(regions[3].EnemyType);
         }
 
         SetTrailsColors(trailsVariantsHolder);
