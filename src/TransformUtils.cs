@@ -48,15 +48,13 @@ public static class TransformUtils
     {
         float min = -1 * (ScreenWidth() / 2);
         float max = -min;
-        float value = x;
-        return ((value - min) / (max - min)) * 100;
+        return ((x - min) / (max - min)) * 100;
     }
     public static float YToPercent(float y)
     {
         float min = -1 * (ScreenHeight() / 2);
         float max = -min;
-        float value = y;
-        return ((value - min) / (max - min)) * 100;
+        return ((y - min) / (max - min)) * 100;
     }
     /// <summary>
     /// Measures against a given width instead of the current screen, for converting positions laid
@@ -66,15 +64,13 @@ public static class TransformUtils
     {
         float min = -1 * (sourceScreenWidth / 2);
         float max = -min;
-        float value = x;
-        return ((value - min) / (max - min)) * 100;
+        return ((x - min) / (max - min)) * 100;
     }
     public static float YToPercent(float y, float sourceScreenHeight)
     {
         float min = -1 * (sourceScreenHeight / 2);
         float max = -min;
-        float value = y;
-        return ((value - min) / (max - min)) * 100;
+        return ((y - min) / (max - min)) * 100;
     }
 
     public static float YInPercent(this Component component)
