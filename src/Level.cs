@@ -28,9 +28,9 @@ public class Level
         this.button = button;
         this.mainEnemyType = mainEnemyType;
         // Only the last digit picks the base count, so levels 3, 13 and 93 share a base of 91.
-        int r1 = this.levelNumber % 10;
+        int lastDigit = this.levelNumber % 10;
 
-        switch (r1)
+        switch (lastDigit)
         {
             case 1: this.requiredEnemyCount = 81; break;
             case 2: this.requiredEnemyCount = 86; break;
@@ -45,7 +45,7 @@ public class Level
         }
         // The index is always 0..3 for non-negative levels. Level 13: (3 + 13) / 2 = 8, 8 % 4 = 0,
         // adds 0. Level 14: 9 % 4 = 1, adds 1.
-        this.requiredEnemyCount += randomCounts[(int)((r1 + this.levelNumber) / 2f) % 4];
+        this.requiredEnemyCount += randomCounts[(int)((lastDigit + this.levelNumber) / 2f) % 4];
         // Adds one enemy per started block of ten: level 10 adds 1, level 13 adds 2, level 81 adds
         // 9.
         this.requiredEnemyCount += (int)Mathf.Ceil(this.levelNumber / 10f);
@@ -65,17 +65,17 @@ public class Level
             else if (this.EnemyTypes[n] == EnemyType.PURPLE)
                 purpleCount++;
         }
-        bool mainRedlatype = false, mainPurplelatype = false;
+        bool redDominant = false, purpleDominant = false;
         // RED counts as dominant if it is the main type or appears more than once in the pattern.
         if (this.MainEnemyType == EnemyType.RED || redCount > 1)
-            mainRedlatype = true;
+            redDominant = true;
 
         if (this.MainEnemyType == EnemyType.PURPLE || purpleCount > 1)
-            mainPurplelatype = true;
+            purpleDominant = true;
 
         // Truncates after the 25% cut: 93 becomes 69 (69.75 rounded down).
-        if (mainRedlatype || mainPurplelatype)
-            this.requiredEnemyCount = (int)((float)this.requiredEnemyCount * .75f);
+        if (redDominant || purpleDominant)
+            this.requiredEnemyCount = (int)(this.requiredEnemyCount * .75f);
 
         // Runs after the reduction so the kill objective gets the final count.
         GenerateObjectives();
@@ -111,10 +111,10 @@ public class Level
         }
 
         // Levels ending in 1, 2 or 3 lose 15%; levels ending in 0 gain 70%.
-        if (r1 == 3 || r1 == 2 || r1 == 1)
+        if (lastDigit == 3 || lastDigit == 2 || lastDigit == 1)
             this.maxScore *= .85f;
 
-        if (r1 == 0)
+        if (lastDigit == 0)
             this.maxScore *= 1.7f;
     }
 
@@ -199,23 +199,23 @@ public class Level
 
         // Boss objectives repeat every 80 levels: level 90 gets BLUE like level 10, and levels 80
         // and 160 get SILVER.
-        int r2 = this.levelNumber % 80;
+        int cycleLevel = this.levelNumber % 80;
 
-        if (r2 == 10)
+        if (cycleLevel == 10)
             AddObjective(new ObjectiveKillBoss(EnemyType.BLUE));
-        else if (r2 == 20)
+        else if (cycleLevel == 20)
             AddObjective(new ObjectiveKillBoss(EnemyType.GREEN));
-        else if (r2 == 30)
+        else if (cycleLevel == 30)
             AddObjective(new ObjectiveKillBoss(EnemyType.ORANGE));
-        else if (r2 == 40)
+        else if (cycleLevel == 40)
             AddObjective(new ObjectiveKillBoss(EnemyType.RED));
-        else if (r2 == 50)
+        else if (cycleLevel == 50)
             AddObjective(new ObjectiveKillBoss(EnemyType.NATURE_GREEN));
-        else if (r2 == 60)
+        else if (cycleLevel == 60)
             AddObjective(new ObjectiveKillBoss(EnemyType.PURPLE));
-        else if (r2 == 70)
+        else if (cycleLevel == 70)
             AddObjective(new ObjectiveKillBoss(EnemyType.YELLOW));
-        else if (r2 == 0)
+        else if (cycleLevel == 0)
             AddObjective(new ObjectiveKillBoss(EnemyType.SILVER));
     }
 
@@ -223,88 +223,88 @@ public class Level
     {
         // Patterns cycle every 80 levels; level 81 starts from level 1's pattern and is then
         // lengthened below.
-        int r0 = this.levelNumber % 80;
+        int cycleLevel = this.levelNumber % 80;
 
-        if (r0 == 1) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 2) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 3) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 4) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 5) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE };
-        else if (r0 == 6) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.GREEN, EnemyType.BLUE };
-        else if (r0 == 7) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 8) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 9) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
-        else if (r0 == 10) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.BLUE, EnemyType.GREEN, EnemyType.GREEN };
-        else if (r0 == 11) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 12) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 13) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.GREEN, EnemyType.BLUE };
-        else if (r0 == 14) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 15) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.BLUE };
-        else if (r0 == 16) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 17) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 18) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE };
-        else if (r0 == 19) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.BLUE };
-        else if (r0 == 20) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 21) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.ORANGE, EnemyType.RED };
-        else if (r0 == 22) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.RED, EnemyType.ORANGE };
-        else if (r0 == 23) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.BLUE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 24) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.RED };
-        else if (r0 == 25) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 26) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.ORANGE, EnemyType.RED };
-        else if (r0 == 27) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.RED, EnemyType.ORANGE, EnemyType.GREEN };
-        else if (r0 == 28) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
-        else if (r0 == 29) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.BLUE };
-        else if (r0 == 30) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.RED, EnemyType.GREEN };
-        else if (r0 == 31) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.RED, EnemyType.GREEN };
-        else if (r0 == 32) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.BLUE, EnemyType.RED };
-        else if (r0 == 33) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.BLUE };
-        else if (r0 == 34) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.NATURE_GREEN, EnemyType.RED };
-        else if (r0 == 35) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.RED };
-        else if (r0 == 36) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.RED };
-        else if (r0 == 37) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.NATURE_GREEN, EnemyType.RED, EnemyType.ORANGE };
-        else if (r0 == 38) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.RED };
-        else if (r0 == 39) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.RED, EnemyType.NATURE_GREEN };
-        else if (r0 == 40) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.RED, EnemyType.BLUE, EnemyType.ORANGE };
-        else if (r0 == 41) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.NATURE_GREEN, EnemyType.GREEN };
-        else if (r0 == 42) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.RED };
-        else if (r0 == 43) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.PURPLE, EnemyType.NATURE_GREEN, EnemyType.RED };
-        else if (r0 == 44) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.PURPLE, EnemyType.NATURE_GREEN };
-        else if (r0 == 45) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.BLUE, EnemyType.ORANGE };
-        else if (r0 == 46) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.NATURE_GREEN };
-        else if (r0 == 47) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.BLUE, EnemyType.GREEN, EnemyType.NATURE_GREEN };
-        else if (r0 == 48) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.PURPLE, EnemyType.RED };
-        else if (r0 == 49) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.GREEN };
-        else if (r0 == 50) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.RED, EnemyType.PURPLE, EnemyType.ORANGE };
-        else if (r0 == 51) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.YELLOW };
-        else if (r0 == 52) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.PURPLE, EnemyType.GREEN };
-        else if (r0 == 53) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.PURPLE, EnemyType.ORANGE };
-        else if (r0 == 54) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.YELLOW, EnemyType.PURPLE };
-        else if (r0 == 55) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.NATURE_GREEN, EnemyType.BLUE };
-        else if (r0 == 56) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.NATURE_GREEN, EnemyType.PURPLE };
-        else if (r0 == 57) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.BLUE, EnemyType.PURPLE };
-        else if (r0 == 58) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.PURPLE, EnemyType.YELLOW };
-        else if (r0 == 59) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.ORANGE, EnemyType.NATURE_GREEN, EnemyType.PURPLE };
-        else if (r0 == 60) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.PURPLE, EnemyType.GREEN };
-        else if (r0 == 61) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.GREEN };
-        else if (r0 == 62) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.YELLOW };
-        else if (r0 == 63) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.RED, EnemyType.YELLOW };
-        else if (r0 == 64) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.YELLOW, EnemyType.ORANGE };
-        else if (r0 == 65) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.YELLOW, EnemyType.GREEN };
-        else if (r0 == 66) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.BLUE, EnemyType.BLUE, EnemyType.YELLOW };
-        else if (r0 == 67) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.RED, EnemyType.YELLOW, EnemyType.RED };
-        else if (r0 == 68) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.YELLOW, EnemyType.NATURE_GREEN };
-        else if (r0 == 69) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.NATURE_GREEN, EnemyType.RED };
-        else if (r0 == 70) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.YELLOW, EnemyType.YELLOW, EnemyType.RED };
-        else if (r0 == 71) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.SILVER, EnemyType.BLUE };
-        else if (r0 == 72) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.SILVER, EnemyType.GREEN };
-        else if (r0 == 73) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.SILVER, EnemyType.ORANGE };
-        else if (r0 == 74) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.SILVER, EnemyType.RED };
-        else if (r0 == 75) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.SILVER, EnemyType.NATURE_GREEN };
-        else if (r0 == 76) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.SILVER, EnemyType.PURPLE };
-        else if (r0 == 77) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.SILVER, EnemyType.YELLOW };
-        else if (r0 == 78) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.SILVER, EnemyType.YELLOW };
-        else if (r0 == 79) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.PURPLE, EnemyType.SILVER, EnemyType.GREEN, EnemyType.BLUE };
-        else if (r0 == 0) this.enemyTypes = new EnemyType[] { EnemyType.SILVER, EnemyType.SILVER, EnemyType.SILVER };
+        if (cycleLevel == 1) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 2) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 3) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 4) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 5) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 6) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 7) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 8) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 9) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.BLUE, EnemyType.GREEN };
+        else if (cycleLevel == 10) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.BLUE, EnemyType.GREEN, EnemyType.GREEN };
+        else if (cycleLevel == 11) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 12) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 13) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 14) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 15) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.BLUE };
+        else if (cycleLevel == 16) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 17) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 18) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 19) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.BLUE };
+        else if (cycleLevel == 20) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 21) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.ORANGE, EnemyType.RED };
+        else if (cycleLevel == 22) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.RED, EnemyType.ORANGE };
+        else if (cycleLevel == 23) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.BLUE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 24) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.RED };
+        else if (cycleLevel == 25) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 26) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.ORANGE, EnemyType.RED };
+        else if (cycleLevel == 27) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.RED, EnemyType.ORANGE, EnemyType.GREEN };
+        else if (cycleLevel == 28) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.ORANGE };
+        else if (cycleLevel == 29) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.BLUE };
+        else if (cycleLevel == 30) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.RED, EnemyType.GREEN };
+        else if (cycleLevel == 31) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.RED, EnemyType.GREEN };
+        else if (cycleLevel == 32) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.BLUE, EnemyType.RED };
+        else if (cycleLevel == 33) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 34) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.NATURE_GREEN, EnemyType.RED };
+        else if (cycleLevel == 35) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.RED };
+        else if (cycleLevel == 36) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.GREEN, EnemyType.RED };
+        else if (cycleLevel == 37) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.NATURE_GREEN, EnemyType.RED, EnemyType.ORANGE };
+        else if (cycleLevel == 38) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.RED };
+        else if (cycleLevel == 39) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.RED, EnemyType.NATURE_GREEN };
+        else if (cycleLevel == 40) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.RED, EnemyType.BLUE, EnemyType.ORANGE };
+        else if (cycleLevel == 41) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.NATURE_GREEN, EnemyType.GREEN };
+        else if (cycleLevel == 42) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.RED };
+        else if (cycleLevel == 43) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.PURPLE, EnemyType.NATURE_GREEN, EnemyType.RED };
+        else if (cycleLevel == 44) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.PURPLE, EnemyType.NATURE_GREEN };
+        else if (cycleLevel == 45) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.BLUE, EnemyType.ORANGE };
+        else if (cycleLevel == 46) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.ORANGE, EnemyType.NATURE_GREEN };
+        else if (cycleLevel == 47) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.BLUE, EnemyType.GREEN, EnemyType.NATURE_GREEN };
+        else if (cycleLevel == 48) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.PURPLE, EnemyType.RED };
+        else if (cycleLevel == 49) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.NATURE_GREEN, EnemyType.GREEN };
+        else if (cycleLevel == 50) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.RED, EnemyType.PURPLE, EnemyType.ORANGE };
+        else if (cycleLevel == 51) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.YELLOW };
+        else if (cycleLevel == 52) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.PURPLE, EnemyType.GREEN };
+        else if (cycleLevel == 53) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.PURPLE, EnemyType.ORANGE };
+        else if (cycleLevel == 54) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.YELLOW, EnemyType.PURPLE };
+        else if (cycleLevel == 55) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.NATURE_GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 56) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.NATURE_GREEN, EnemyType.PURPLE };
+        else if (cycleLevel == 57) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.BLUE, EnemyType.PURPLE };
+        else if (cycleLevel == 58) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.PURPLE, EnemyType.YELLOW };
+        else if (cycleLevel == 59) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.ORANGE, EnemyType.NATURE_GREEN, EnemyType.PURPLE };
+        else if (cycleLevel == 60) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.PURPLE, EnemyType.GREEN };
+        else if (cycleLevel == 61) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.GREEN };
+        else if (cycleLevel == 62) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.YELLOW };
+        else if (cycleLevel == 63) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.RED, EnemyType.YELLOW };
+        else if (cycleLevel == 64) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.YELLOW, EnemyType.ORANGE };
+        else if (cycleLevel == 65) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.YELLOW, EnemyType.GREEN };
+        else if (cycleLevel == 66) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.BLUE, EnemyType.BLUE, EnemyType.YELLOW };
+        else if (cycleLevel == 67) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.RED, EnemyType.YELLOW, EnemyType.RED };
+        else if (cycleLevel == 68) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.YELLOW, EnemyType.NATURE_GREEN };
+        else if (cycleLevel == 69) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.NATURE_GREEN, EnemyType.RED };
+        else if (cycleLevel == 70) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.YELLOW, EnemyType.YELLOW, EnemyType.RED };
+        else if (cycleLevel == 71) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.SILVER, EnemyType.BLUE };
+        else if (cycleLevel == 72) this.enemyTypes = new EnemyType[] { EnemyType.GREEN, EnemyType.SILVER, EnemyType.GREEN };
+        else if (cycleLevel == 73) this.enemyTypes = new EnemyType[] { EnemyType.ORANGE, EnemyType.SILVER, EnemyType.ORANGE };
+        else if (cycleLevel == 74) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.SILVER, EnemyType.RED };
+        else if (cycleLevel == 75) this.enemyTypes = new EnemyType[] { EnemyType.NATURE_GREEN, EnemyType.SILVER, EnemyType.NATURE_GREEN };
+        else if (cycleLevel == 76) this.enemyTypes = new EnemyType[] { EnemyType.PURPLE, EnemyType.SILVER, EnemyType.PURPLE };
+        else if (cycleLevel == 77) this.enemyTypes = new EnemyType[] { EnemyType.YELLOW, EnemyType.SILVER, EnemyType.YELLOW };
+        else if (cycleLevel == 78) this.enemyTypes = new EnemyType[] { EnemyType.BLUE, EnemyType.SILVER, EnemyType.YELLOW };
+        else if (cycleLevel == 79) this.enemyTypes = new EnemyType[] { EnemyType.RED, EnemyType.PURPLE, EnemyType.SILVER, EnemyType.GREEN, EnemyType.BLUE };
+        else if (cycleLevel == 0) this.enemyTypes = new EnemyType[] { EnemyType.SILVER, EnemyType.SILVER, EnemyType.SILVER };
 
         // enemy pattern changes for levels beyond 80
         if (this.levelNumber > 80)
