@@ -270,7 +270,7 @@ public class LevelCompletedDialog : MonoBehaviour {
 			PlayerData.Instance ().AddScores ((ulong)(gameData.achievedScore + bonusScore));
 			// A zero score gives 0/0 = NaN, and every comparison with NaN is false, so only the
 			// first fill step runs, with firstFill also NaN.
-			overallFillPct = (float)gameData.achievedScore / (float)maxScore;
+			overallFillPct = gameData.achievedScore / maxScore;
             successSounds = true;
         } 
         else if(gameData.gameMode == GameMode.CAMPAIGN) {
@@ -281,17 +281,17 @@ public class LevelCompletedDialog : MonoBehaviour {
 			maxScore = gameData.level.MaxScore;
 			// The level counts as complete only when the kill target is met and every objective
 			// reports completed.
-			bool bool1 = gameData.enemiesKilled >= gameData.level.RequiredEnemyCount;
-			bool bool2 = true;
+			bool killTargetMet = gameData.enemiesKilled >= gameData.level.RequiredEnemyCount;
+			bool allObjectivesCompleted = true;
 			for (int i = 0; i < gameData.level.Objectives.Count; i++) {
 				Objective o = gameData.level.Objectives [i];
 				if (!o.IsCompleted ()) {
-					bool2 = false;
+					allObjectivesCompleted = false;
 					break;
 				}
 			}
-			overallFillPct = (float)gameData.achievedScore / (float)maxScore;
-			if (bool1 && bool2) {
+			overallFillPct = gameData.achievedScore / maxScore;
+			if (killTargetMet && allObjectivesCompleted) {
 				titleText.text = "LEVEL COMPLETE";
 				bonusScore = gameData.achievedScore * 0.25f;
 				// The 25% bonus is credited only for a complete level scoring at least 99% of
@@ -349,7 +349,7 @@ public class LevelCompletedDialog : MonoBehaviour {
         if(successSounds) {
             for(int i = 0; i < 3; i++) {
                 Fireworks firework = ObjectPool.Instance().Spawn(ObjectPool.FIREWORKS, Vector3.zero, Vector3.zero).GetComponent<Fireworks>();
-                firework.Initialize((Vector3)TransformUtils.PercentToXY(25 + (i * 25), UnityEngine.Random.Range(65f, 90f)), (float)i * UnityEngine.Random.Range(0.2f, 0.35f));
+                firework.Initialize(TransformUtils.PercentToXY(25 + (i * 25), UnityEngine.Random.Range(65f, 90f)), i * UnityEngine.Random.Range(0.2f, 0.35f));
             }
         }
         // On success the reveal waits 1.65 s so the three fireworks, staggered by up to about 0.7
