@@ -54,7 +54,7 @@ public class LevelSelection : MonoBehaviour
 
         this.uiGlowLine           = ObjectPool.Instance().Spawn(ObjectPool.UIGLOWLINE, this.transform.position, Vector3.zero).GetComponent<UIGlowLine>();
 
-        targetPosition            = (Vector3)TransformUtils.PercentToXY(50, 66); ;
+        targetPosition            = TransformUtils.PercentToXY(50, 66);
         this.PLAYER_SHOWN_POSITION = this.playerTargetPosition  = new Vector3( TransformUtils.PercentToX(15), TransformUtils.PercentToY(65), 0);
         transform.position    = this.targetPosition;
 
@@ -157,12 +157,12 @@ public class LevelSelection : MonoBehaviour
         {
             var currentTier = themeLibrary.FindTierByLevel(LevelNumber);
 
-            var ind = ObjectPool.Instance().Spawn(ObjectPool.CAMPAIGNTIERINDICATOR, Vector3.zero, Vector3.zero).GetComponent<CampaignTierIndicator>();
-            ind.Initialize(currentTier.name, currentTier.color);
+            var tierIndicator = ObjectPool.Instance().Spawn(ObjectPool.CAMPAIGNTIERINDICATOR, Vector3.zero, Vector3.zero).GetComponent<CampaignTierIndicator>();
+            tierIndicator.Initialize(currentTier.name, currentTier.color);
 
-            ind.transform.parent = button.transform;
-            ind.transform.localPosition = Vector3.zero;
-            ind.transform.Translate(0, TransformUtils.PercentToY(pctDistBetweenButtons), 0);
+            tierIndicator.transform.parent = button.transform;
+            tierIndicator.transform.localPosition = Vector3.zero;
+            tierIndicator.transform.Translate(0, TransformUtils.PercentToY(pctDistBetweenButtons), 0);
         }
         // New buttons start hidden. MoveTo turns on only the window around the focused index.
         button.gameObject.SetActive(false);
@@ -254,9 +254,9 @@ public class LevelSelection : MonoBehaviour
 
         player.SetBodyColors(this.currentButton.Theme);
         // Scrolls so that the focused button sits at 33.3%: index 1 gives 66.7, index 3 gives 0.
-        var indexf = 2 * this.pctDistBetweenButtons - (index - 1) * this.pctDistBetweenButtons;
+        var targetPctY = 2 * this.pctDistBetweenButtons - (index - 1) * this.pctDistBetweenButtons;
 
-        this.targetPosition = (Vector3)TransformUtils.PercentToXY(50, indexf);
+        this.targetPosition = TransformUtils.PercentToXY(50, targetPctY);
         this.playerTargetPosition = new Vector3(TransformUtils.PercentToX(15), TransformUtils.PercentToY(65), 0);
 
         this.travelPS.Play();
@@ -332,10 +332,10 @@ public class LevelSelection : MonoBehaviour
             return;
         }
 
-        // previousTouch counts seconds since the last touch or scroll step. After 0.3 s of
+        // secondsSinceTouch counts seconds since the last touch or scroll step. After 0.3 s of
         // inactivity the drag baseline is reset to the current touch.
-        this.previousTouch += Time.deltaTime;
-        if (this.previousTouch > 0.3f)
+        this.secondsSinceTouch += Time.deltaTime;
+        if (this.secondsSinceTouch > 0.3f)
         {
             this.prevTouchPosition = this.controls.TouchPosition;
         }
@@ -363,7 +363,7 @@ public class LevelSelection : MonoBehaviour
         {
             this.clickedButton = null;
 
-            if (this.previousTouch > 0.3f)
+            if (this.secondsSinceTouch > 0.3f)
             {
                 this.prevTouchPosition = this.controls.TouchPosition;
             }
@@ -387,7 +387,7 @@ public class LevelSelection : MonoBehaviour
                 }
             }
 
-            this.previousTouch = 0;
+            this.secondsSinceTouch = 0;
         }
 
         this.timeNow = Time.time * 1000;
@@ -400,7 +400,7 @@ public class LevelSelection : MonoBehaviour
         {
             if(Mathf.Abs(deltaY) > MIN_DELTA_Y)
             {
-                if (this.previousTouch > 0.3f)
+                if (this.secondsSinceTouch > 0.3f)
                 {
                     this.prevTouchPosition = this.controls.TouchPosition;
                 }
@@ -414,7 +414,7 @@ public class LevelSelection : MonoBehaviour
                     {
                         this.nextDragDetection = this.timeNow + 50;
 
-                        if (deltaY < -0)
+                        if (deltaY < 0)
                         {
                             this.MoveDown();
                         }
@@ -425,7 +425,7 @@ public class LevelSelection : MonoBehaviour
                     }
                 }
 
-                this.previousTouch = 0;
+                this.secondsSinceTouch = 0;
             }           
         }
 
@@ -498,7 +498,7 @@ public class LevelSelection : MonoBehaviour
         // Stores this frame's touch so deltaY measures per-frame movement.
         this.prevTouchPosition = controls.TouchPosition;
     }
-    float previousTouch = 0;
+    float secondsSinceTouch = 0;
 
     private static readonly string LEVEL_BUTTON_STRING = "LevelButton";
     private LevelButton clickedButton;
