@@ -41,12 +41,12 @@ public class FreeCrystalsModule : MonoBehaviour {
 		}
 
 		currentDate = DateTime.Now;
-		long temp = Convert.ToInt64(FREE_CRYSTALS_AT);
-		DateTime oldDateTime = DateTime.FromBinary(temp);
+		long storedBinary = Convert.ToInt64(FREE_CRYSTALS_AT);
+		DateTime dueDateTime = DateTime.FromBinary(storedBinary);
 
 		// Remaining time is target minus now; values below 1 ms, including past targets, schedule
 		// 1 ms so it becomes claimable on the first frame.
-		TimeSpan ts = oldDateTime.Subtract(currentDate);
+		TimeSpan ts = dueDateTime.Subtract(currentDate);
 		if(ts.TotalMilliseconds < 1) {
 			Schedule(1);
 		} else {
@@ -98,8 +98,8 @@ public class FreeCrystalsModule : MonoBehaviour {
 					// The countdown text is rebuilt at most every 0.9 seconds, not per frame.
 					nextTimeChange = time + 900f;
 
-					float myTime = nextReward - time;
-					ts = TimeSpan.FromMilliseconds(myTime);
+					float remainingMs = nextReward - time;
+					ts = TimeSpan.FromMilliseconds(remainingMs);
 					// Only hours, minutes and seconds show; under four hours no days are lost.
 					timeText.text = string.Format("{0:00} : {1:00} : {2:00}", ts.Hours, ts.Minutes, ts.Seconds);
 				}
