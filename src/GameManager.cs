@@ -515,12 +515,12 @@ public class GameManager : MonoBehaviour
                 gameObjectiveDialog.ShowCampaign(level.MainEnemyType, level.RequiredEnemyCount);
             }
         });
-        float factor = 3;
+        float startDelay = 3;
         if (gameMode == GameMode.TUTORIAL)
         {
-            factor = 0;
+            startDelay = 0;
         }
-        startSequence.InsertCallback(factor, () =>
+        startSequence.InsertCallback(startDelay, () =>
         {
             gameRunning = true;
             if (gameMode == GameMode.TUTORIAL)
@@ -635,11 +635,11 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void SpawnCampaignWells()
     {
-        bool grid15 = campaignLevel > 80 && campaignLevel % 10 == 4;
-        bool grid3 = campaignLevel > 80 && campaignLevel % 10 == 6;
-        bool grid35 = campaignLevel > 80 && campaignLevel % 10 == 8;
+        bool lateLevelEnding4 = campaignLevel > 80 && campaignLevel % 10 == 4;
+        bool lateLevelEnding6 = campaignLevel > 80 && campaignLevel % 10 == 6;
+        bool lateLevelEnding8 = campaignLevel > 80 && campaignLevel % 10 == 8;
 
-        if (campaignWellLevels.Contains(campaignLevel) || grid15 || grid3 || grid35)
+        if (campaignWellLevels.Contains(campaignLevel) || lateLevelEnding4 || lateLevelEnding6 || lateLevelEnding8)
         {
             int count = 1;
             if (campaignLevel < 40)
@@ -1374,19 +1374,19 @@ public class GameManager : MonoBehaviour
                     GenerateCampaignSpawnTypes();
                     EnemyType type = level.MainEnemyType;
 
-                    float rnd2 = UnityEngine.Random.value;
+                    float typeRoll = UnityEngine.Random.value;
                     // Red or purple levels pick from the mixed spawn list 70% of the time, others
                     // 40%, otherwise they use the main type.
                     if (campaignMostlyRed || campaignMostlyPurple || type == EnemyType.RED || type == EnemyType.PURPLE)
                     {
-                        if (rnd2 > 0.3f)
+                        if (typeRoll > 0.3f)
                         {
                             type = campaignSpawnTypes[UnityEngine.Random.Range(0, campaignSpawnTypes.Count)];
                         }
                     }
                     else
                     {
-                        if (rnd2 > 0.6f)
+                        if (typeRoll > 0.6f)
                         {
                             type = campaignSpawnTypes[UnityEngine.Random.Range(0, campaignSpawnTypes.Count)];
                         }
@@ -1566,15 +1566,15 @@ public class GameManager : MonoBehaviour
             nextMultikill = 0;
         }
 
-        float multikillCount = 3;
+        float multikillThreshold = 3;
         if (isReplicationsLevel)
         {
-            multikillCount = 9;
+            multikillThreshold = 9;
         }
         // A multikill streak pays out only once it reaches the threshold (3, or 9 on replication
         // levels) and both the 0.3 s settle timer and the cooldown have run out, so a burst of
         // kills is reported once.
-        if (multikill >= multikillCount)
+        if (multikill >= multikillThreshold)
         {
             multikillReadyIn -= Time.deltaTime;
             if (multikillReadyIn < 0)
@@ -1588,15 +1588,15 @@ public class GameManager : MonoBehaviour
                     // Bonus grows with streak length: exactly the threshold gives 0.01, one over
                     // gives 0.02, more gives 0.04.
                     float increaseFactor = 0.015f;
-                    if (multikill == multikillCount)
+                    if (multikill == multikillThreshold)
                     {
                         increaseFactor = 0.01f;
                     }
-                    else if (multikill == multikillCount + 1)
+                    else if (multikill == multikillThreshold + 1)
                     {
                         increaseFactor = 0.02f;
                     }
-                    else if (multikill >  multikillCount + 1)
+                    else if (multikill >  multikillThreshold + 1)
                     {
                         increaseFactor = 0.04f;
                     }
