@@ -435,7 +435,7 @@ public class GameManager : MonoBehaviour
         }
         else if (tutorialStep == 2)
         {
-            Enemy e = SpawnTutorialEnemy(50, 95, EnemyType.BLUE, 1);
+            SpawnTutorialEnemy(50, 95, EnemyType.BLUE, 1);
         }
     }
 
@@ -2312,7 +2312,7 @@ public class GameManager : MonoBehaviour
                 rainbowBlastsTextCount.text = TEXT_ZERO;
                 tutorialRainbowBlastStep = false;
                 scores.ScheduleEvent(PopupEventType.RAINBOW_BLAST, 0, 1);
-                var cbe = ObjectPool.Instance().Spawn(ObjectPool.CUMULATIONBLASTEFFECT, player.transform.position, Vector3.zero).GetComponent<CumulationBlastEffect>();
+                ObjectPool.Instance().Spawn(ObjectPool.CUMULATIONBLASTEFFECT, player.transform.position, Vector3.zero).GetComponent<CumulationBlastEffect>();
             }
         }
         else
@@ -2323,7 +2323,7 @@ public class GameManager : MonoBehaviour
                 PlayerData.Instance().AddRainbowBlasts(-1);
                 rainbowBlastsTextCount.text = (availableRainbowBlasts - 1).ToString();
                 scores.ScheduleEvent(PopupEventType.RAINBOW_BLAST, (int)(PlayerData.Instance().GetNormalizedScoreColorPower() * 10), 1);
-                var cbe = ObjectPool.Instance().Spawn(ObjectPool.CUMULATIONBLASTEFFECT, player.transform.position, Vector3.zero).GetComponent<CumulationBlastEffect>();
+                ObjectPool.Instance().Spawn(ObjectPool.CUMULATIONBLASTEFFECT, player.transform.position, Vector3.zero).GetComponent<CumulationBlastEffect>();
             }
         }
     }
