@@ -12,12 +12,12 @@ public class BackgroundPoint : MonoBehaviour
 	public static readonly float MOVING_SPEED = 1/3f;
 	public static readonly float FLOATING_SPEED = 0.2f;
 
-	public float speed = 0.2f;
+	public float speed = FLOATING_SPEED;
 					
 	public Vector3 homePos;
 	public Vector3 targetPos;
 
-	private float flaoatingRadius = 1f;
+	private float floatingRadius = 1f;
 
 	public int Connections {
 		get { return connections; }
@@ -26,21 +26,21 @@ public class BackgroundPoint : MonoBehaviour
 
 	public float FloatingRadius 
 	{
-		get { return flaoatingRadius; }
-		set { flaoatingRadius = value; }
+		get { return floatingRadius; }
+		set { floatingRadius = value; }
 	}
 
-	private Vector3 tmp;
+	private Vector3 candidatePos;
 
 	void Awake ()
 	{
 		homePos = transform.position;
 		targetPos = transform.position;
-		tmp = transform.position;
+		candidatePos = transform.position;
 	}
 
 	private float timeNow;	
-	private float nextTargetPos;
+	private float nextTargetTime;
 
 	void Update () 
 	{
@@ -50,12 +50,12 @@ public class BackgroundPoint : MonoBehaviour
 
 			// Picks a new wander target every 3000 ms and keeps it only if it stays within 1 unit
 			// of home.
-			if (timeNow > nextTargetPos) {
-				nextTargetPos = timeNow + 3000;
-				tmp = transform.position + Random.insideUnitSphere * flaoatingRadius;
+			if (timeNow > nextTargetTime) {
+				nextTargetTime = timeNow + 3000;
+				candidatePos = transform.position + Random.insideUnitSphere * floatingRadius;
 
-				if (Vector3.Distance(tmp, homePos) < 1f) {
-					targetPos = tmp;
+				if (Vector3.Distance(candidatePos, homePos) < 1f) {
+					targetPos = candidatePos;
 				}
 			}
 
