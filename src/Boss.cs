@@ -93,8 +93,8 @@ public class Boss : PoolableObject
 
         // Moves 1.5 units per second through the rigidbody so physics interpolation and collisions
         // still apply.
-        Vector2 pos = direction * Time.deltaTime * 1.5f;
-        rb.MovePosition(rb.position + pos);
+        Vector2 step = direction * Time.deltaTime * 1.5f;
+        rb.MovePosition(rb.position + step);
 
         // Direction flips only once the boss passes a bound, so it can overshoot by one frame's
         // movement.
