@@ -164,8 +164,8 @@ public class ChestRewardDialog : PoolableObject
             currentChest = purpleChest;
             currentChestGameObject = purpleChestGameObject;
 
-            var pwr = edgesPS.main;
-            pwr.startColor = purple_PSColor;
+            var edgesMain = edgesPS.main;
+            edgesMain.startColor = purple_PSColor;
             icon3Bot.color = icon2Bot.color = icon1Bot.color = purple_iconBotColor;
             icon3Top.color = icon2Top.color = icon1Top.color = purple_iconTopColor;
             circle1.color = purple_circleColor1;
@@ -180,8 +180,8 @@ public class ChestRewardDialog : PoolableObject
             currentChest = greenChest;
             currentChestGameObject = greenChestGameObject;
 
-            var pwr = edgesPS.main;
-            pwr.startColor = green_PSColor;
+            var edgesMain = edgesPS.main;
+            edgesMain.startColor = green_PSColor;
             icon3Bot.color = icon2Bot.color = icon1Bot.color = green_iconBotColor;
             icon3Top.color = icon2Top.color = icon1Top.color = green_iconTopColor;
             circle1.color = green_circleColor1;
@@ -276,7 +276,6 @@ public class ChestRewardDialog : PoolableObject
                 SoundMgr.Instance().PlayAchievement1();
                 openButtonText.text = "claim";
                 for (int i = 0; i < 3; i++) {
-                    var         index     = i;
                     Image       image     = images[i];
                     RectTransform rectTransform = wrappers[i];
                     ParticleSystem blastPS = blastsParticles[i];
@@ -284,7 +283,7 @@ public class ChestRewardDialog : PoolableObject
                     // Gifts fly out from the chest one after another, 0.25 s apart: delays 0.3,
                     // 0.55 and 0.8 s after this callback.
                     rectTransform.transform.DOMove(wrappersDefaultPositions[i], 0.5f).SetDelay(0.3f + i * 0.25f);
-                    var mvo = rectTransform.transform.DOScale(1, 0.5f).SetDelay(0.3f + i * 0.25f).
+                    var scaleTween = rectTransform.transform.DOScale(1, 0.5f).SetDelay(0.3f + i * 0.25f).
                                             SetEase(Ease.OutBack).OnComplete(() => {
                         blastPS.Play();
                         SoundMgr.Instance().PlayGiftPopup();
@@ -292,7 +291,7 @@ public class ChestRewardDialog : PoolableObject
                     // The last gift's completion handler is set again, so only this handler runs
                     // for it; it plays that gift's blast and also marks the reveal as complete.
                     if (i == 2) {
-                        mvo.OnComplete(() => {
+                        scaleTween.OnComplete(() => {
                             fullyVisible = true;
                             blastPS.Play();
                             SoundMgr.Instance().PlayAchievement2();
