@@ -22,7 +22,7 @@ public class ChildTrailsColor : MonoBehaviour {
             var trailRenderer = trailRenderers[i];
             var clr           = trailColors[i];
 
-            trailRenderers[i].endColor = clr;
+            trailRenderer.endColor = clr;
             trailRenderer.startColor = clr;
         }
     }
