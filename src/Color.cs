@@ -36,12 +36,12 @@ public class Colors {
         // enum.
         const int count = 8;
         for (int i = 0; i < count; i++) {
-            var types = (EnemyType) i;
+            var type  = (EnemyType) i;
             var grad  = new Gradient();
-            var item1 = new GradientType();
-            item1.enemyType = types;
-            item1.gradient = grad;
-            gradients.Add(item1);
+            var entry = new GradientType();
+            entry.enemyType = type;
+            entry.gradient = grad;
+            gradients.Add(entry);
         }
     }
 
@@ -57,19 +57,19 @@ public class Colors {
     public static void InitializeGradients(ThemeLibrary themeLibrary) {
         const int count = 8;
         for (int i = 0; i < count; i++) {
-            var         types = (EnemyType) i;
-            ThemeVariant theme = themeLibrary.FindByEnemyType(types);
-            var clrKey = new[] {
+            var         type  = (EnemyType) i;
+            ThemeVariant theme = themeLibrary.FindByEnemyType(type);
+            var colorKeys = new[] {
                 new GradientColorKey(theme.bodyColor, 0),
                 new GradientColorKey(theme.bodyColor, 1)
             };
-            var alphaKey = new[] {
+            var alphaKeys = new[] {
                 new GradientAlphaKey(0.6f, 0),
                 new GradientAlphaKey(0, 1),
             };
 
-            var grad = FindGradientByType(types);
-            grad.SetKeys(clrKey, alphaKey);
+            var grad = FindGradientByType(type);
+            grad.SetKeys(colorKeys, alphaKeys);
         }
     }
 
@@ -80,7 +80,7 @@ public class Colors {
     /// Picks which variant fills each of the four slots: 3 variants give 0,0,1,2 and 2 give
     /// 0,0,1,1. Only the first four are used when there are more than four.
     /// </summary>
-    private static readonly int[] INDEX_1234 = {0, 1, 2, 3};
+    private static readonly int[] INDEX_0123 = {0, 1, 2, 3};
     private static readonly int[] INDEX_0012 = {0, 0, 1, 2};
     private static readonly int[] INDEX_0011 = {0, 0, 1, 1};
     private static readonly int[] INDEX_0000 = {0, 0, 0, 0};
@@ -100,7 +100,7 @@ public class Colors {
         }
 
         if (variants.Length >= 4) {
-            colorIndex = INDEX_1234;
+            colorIndex = INDEX_0123;
         } else if (variants.Length == 3) {
             colorIndex = INDEX_0012;
         } else if (variants.Length == 2) {
@@ -128,7 +128,7 @@ public class Colors {
         }
 
         if (variants.Length >= 4) {
-            colorIndex = INDEX_1234;
+            colorIndex = INDEX_0123;
         } else if (variants.Length == 3) {
             colorIndex = INDEX_0012;
         } else if (variants.Length == 2) {
