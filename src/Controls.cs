@@ -93,7 +93,7 @@ public class Controls : MonoBehaviour {
     private RaycastHit2D hit2;
     private bool         touching;
     private Vector2      touchPos;
-    private Vector2      tmp;
+    private Vector2      swipeVector;
     private Vector2      firstPressPos;
     private Vector2      secondPressPos;
     public RaycastHit2D Raycast(Vector2 touchPos) {
@@ -160,7 +160,7 @@ public class Controls : MonoBehaviour {
     /// <summary>
     /// The second parameter is not read.
     /// </summary>
-    public bool IsGameObjectClicked(GameObject gob, bool THISISFOR2DOBJECTSYOUFOLK = false) {
+    public bool IsGameObjectClicked(GameObject gob, bool for2DObjects = false) {
         if (!TouchDown && !IsDragging)
             return false;
 
@@ -217,30 +217,30 @@ public class Controls : MonoBehaviour {
             if (secondPressPos != firstPressPos) {
                 swipe.start = firstPressPos;
                 swipe.end = secondPressPos;
-                tmp = new Vector2(swipe.end.x - swipe.start.x, swipe.end.y - swipe.start.y);
+                swipeVector = new Vector2(swipe.end.x - swipe.start.x, swipe.end.y - swipe.start.y);
                 // After normalizing, a direction only counts within about 30 degrees of an axis,
                 // since the off-axis part must stay under 0.5. A diagonal near 45 degrees matches
                 // none of them and keeps the previous Direction.
-                tmp.Normalize();
+                swipeVector.Normalize();
 
                 //swipe upwards
-                if (tmp.y > 0f && tmp.x > -0.5f && tmp.x < 0.5f) {
+                if (swipeVector.y > 0f && swipeVector.x > -0.5f && swipeVector.x < 0.5f) {
                     swipe.Direction = SwipeDirection.UP;
                 }
 
                 //swipe down
-                if (tmp.y < 0f && tmp.x > -0.5f && tmp.x < 0.5f) {
+                if (swipeVector.y < 0f && swipeVector.x > -0.5f && swipeVector.x < 0.5f) {
                     swipe.Direction = SwipeDirection.DOWN;
                 }
 
                 //swipe left
-                if (tmp.x < 0f && tmp.y > -0.5f && tmp.y < 0.5f) {
+                if (swipeVector.x < 0f && swipeVector.y > -0.5f && swipeVector.y < 0.5f) {
                     swipe.Direction = SwipeDirection.LEFT;
                 }
 
 
                 //swipe right
-                if (tmp.x > 0f && tmp.y > -0.5f && tmp.y < 0.5f) {
+                if (swipeVector.x > 0f && swipeVector.y > -0.5f && swipeVector.y < 0.5f) {
                     swipe.Direction = SwipeDirection.RIGHT;
                 }
 
