@@ -16,8 +16,8 @@ public class DeathAttractParticles : PoolableObject {
 		this.ps = GetComponentInChildren<ParticleSystem> ();
 	}
 
-	public void SetTarget(Transform targ){
-		this.target = targ;
+	public void SetTarget(Transform target){
+		this.target = target;
 		time = 0;
 	}
 
