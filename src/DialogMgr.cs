@@ -31,29 +31,29 @@ public class DialogMgr : MonoBehaviour {
 	}
 
 	public ChestRewardDialog CreateChestRewardDialog(){
-		ChestRewardDialog rwd = ObjectPool.Instance().Spawn(ObjectPool.CHESTREWARDDIALOG, dialogsParent.transform.position, Vector3.zero).GetComponent<ChestRewardDialog>();
-		rwd.transform.localScale = Vector3.one;
-		rwd.transform.SetParent(dialogsParent.transform, false);
-		rwd.uIPanel.defaultPosition = this.dialogsParent.transform.position;
+		ChestRewardDialog rewardDialog = ObjectPool.Instance().Spawn(ObjectPool.CHESTREWARDDIALOG, dialogsParent.transform.position, Vector3.zero).GetComponent<ChestRewardDialog>();
+		rewardDialog.transform.localScale = Vector3.one;
+		rewardDialog.transform.SetParent(dialogsParent.transform, false);
+		rewardDialog.uIPanel.defaultPosition = this.dialogsParent.transform.position;
 
-		RectTransform rectTrans = rwd.GetComponent<RectTransform>();
+		RectTransform rectTrans = rewardDialog.GetComponent<RectTransform>();
 		rectTrans.offsetMin = new Vector2 (0, 0);
 		rectTrans.offsetMax = new Vector2 (0, 0);
 
-		return rwd;
+		return rewardDialog;
 	}
 
 	public GenericDialog CreateGeneric(){
-		GenericDialog gen = ObjectPool.Instance().Spawn(ObjectPool.GENERICDIALOG, dialogsParent.transform.position, Vector3.zero).GetComponent<GenericDialog>();
-		gen.transform.localScale = Vector3.one;
-		gen.transform.SetParent(this.dialogsParent.transform, false);
-		gen.uIPanel.defaultPosition = this.dialogsParent.transform.position;
+		GenericDialog genericDialog = ObjectPool.Instance().Spawn(ObjectPool.GENERICDIALOG, dialogsParent.transform.position, Vector3.zero).GetComponent<GenericDialog>();
+		genericDialog.transform.localScale = Vector3.one;
+		genericDialog.transform.SetParent(this.dialogsParent.transform, false);
+		genericDialog.uIPanel.defaultPosition = this.dialogsParent.transform.position;
 
-		RectTransform rectTrans = gen.GetComponent<RectTransform>();
+		RectTransform rectTrans = genericDialog.GetComponent<RectTransform>();
 		rectTrans.offsetMin = new Vector2 (0, 0);
 		rectTrans.offsetMax = new Vector2 (0, 0);
 
-		return gen;
+		return genericDialog;
 	}
 
 	void Awake (){
