@@ -39,7 +39,7 @@ public abstract class Enemy : PoolableObject {
 
 	private float startSize = 1;
 
-	private Vector3 tarScale;
+	private Vector3 targetScale;
 
 	public PowerBar powerBar;
 	public float connectionAvailableIn;
@@ -53,7 +53,7 @@ public abstract class Enemy : PoolableObject {
 	private float minScale;
 
 
-	private bool smalling;
+	private bool shrinking;
 
 	public bool IsConnected;
 
@@ -102,7 +102,7 @@ public abstract class Enemy : PoolableObject {
 	private TrailRenderer[] allTrails;
 	private TrailRenderer tr;
 
-	private PowerBullet pb;
+	private PowerBullet powerBullet;
 
 	private float takingDamageTimeLeft = 0f;
 	private readonly float TAKING_DAMAGE_DURATION = 0.5f;
@@ -133,7 +133,7 @@ public abstract class Enemy : PoolableObject {
 
 		growing = true;
 		IsDead = false;
-		smalling = false;
+		shrinking = false;
 		despawning = false;
 
 		this.targetSizeMultiplier = targetSizeMultiplier;
@@ -174,16 +174,16 @@ public abstract class Enemy : PoolableObject {
 		// start gives 0.06.
 		minScale = Body.localScale.x * 0.15f;
 
-		Color healthRadCol = healthRadiusSprite.color;
-		healthRadCol.a = 0f;
-		healthRadiusSprite.color = healthRadCol;
+		Color spriteColor = healthRadiusSprite.color;
+		spriteColor.a = 0f;
+		healthRadiusSprite.color = spriteColor;
 
-		healthRadCol = lightSprite.color;
-		healthRadCol.a = 0f;
-		lightSprite.color = healthRadCol;
+		spriteColor = lightSprite.color;
+		spriteColor.a = 0f;
+		lightSprite.color = spriteColor;
 		
 		// Target scale is remembered before zeroing so Update can lerp the body back up to it.
-		tarScale = Body.localScale;
+		targetScale = Body.localScale;
 		Body.localScale = Vector3.zero;
 
 		Movement.SpeedMultiplier = this.targetMoveSpeedMultiplier;
@@ -311,22 +311,22 @@ public abstract class Enemy : PoolableObject {
 		for(int x=0; x<allTrails.Length; x++) {
 			TrailRenderer tr = allTrails[x];
 
-			Gradient g;
-			GradientColorKey[] gck;
-			GradientAlphaKey[] gak;
-			g = new Gradient();
-			gck = new GradientColorKey[2];
-			gck[0].color = theme.bodyColor;
-			gck[0].time = 0.0F;
-			gck[1].color = theme.bodyColor;
-			gck[1].time = 1.0F;
-			gak = new GradientAlphaKey[2];
-			gak[0].alpha = 0.5f;
-			gak[0].time = 0.0F;
-			gak[1].alpha = 0.0F;
-			gak[1].time = 1.0F;
-			g.SetKeys(gck, gak);
-			tr.colorGradient = g;
+			Gradient gradient;
+			GradientColorKey[] colorKeys;
+			GradientAlphaKey[] alphaKeys;
+			gradient = new Gradient();
+			colorKeys = new GradientColorKey[2];
+			colorKeys[0].color = theme.bodyColor;
+			colorKeys[0].time = 0.0F;
+			colorKeys[1].color = theme.bodyColor;
+			colorKeys[1].time = 1.0F;
+			alphaKeys = new GradientAlphaKey[2];
+			alphaKeys[0].alpha = 0.5f;
+			alphaKeys[0].time = 0.0F;
+			alphaKeys[1].alpha = 0.0F;
+			alphaKeys[1].time = 1.0F;
+			gradient.SetKeys(colorKeys, alphaKeys);
+			tr.colorGradient = gradient;
 		}
 	}
 
@@ -343,7 +343,7 @@ public abstract class Enemy : PoolableObject {
 				ObjectPool.Instance().Despawn(gameObject);
 			}
 		}
-		if(smalling) {
+		if(shrinking) {
 			// A dying enemy only shrinks; the rest of Update is skipped.
 			Body.transform.localScale = Vector3.Lerp(Body.transform.localScale, Vector3.zero, Time.deltaTime * 10);
 			return;
@@ -352,8 +352,8 @@ public abstract class Enemy : PoolableObject {
 		if(initialMovement) {
 			// Progress goes 0 to 1 over initialMovementTime seconds; lerp past 1 is clamped, so
 			// the target is reached.
-			timeToReach += Time.deltaTime / initialMovementTime;
-			Movement.Rigidbody.MovePosition(Vector3.Lerp(startPos, initialTargetPos, timeToReach));
+			initialMoveProgress += Time.deltaTime / initialMovementTime;
+			Movement.Rigidbody.MovePosition(Vector3.Lerp(startPos, initialTargetPos, initialMoveProgress));
 
 			float distance = Vector2.Distance(Movement.Rigidbody.position, initialTargetPos);
 			if(distance < 0.01f) {
@@ -363,10 +363,10 @@ public abstract class Enemy : PoolableObject {
 
 		if(growing) {
 			// No drain or connection happens until grow-in ends within 0.05 of target scale.
-			Body.localScale = Vector3.Lerp(Body.localScale, tarScale, Time.deltaTime * 15);
+			Body.localScale = Vector3.Lerp(Body.localScale, targetScale, Time.deltaTime * 15);
 			
-			float s = Body.localScale.x - tarScale.x;
-			if(Mathf.Abs(s) < 0.05f) {
+			float scaleGap = Body.localScale.x - targetScale.x;
+			if(Mathf.Abs(scaleGap) < 0.05f) {
 				growing = false;
 			}
 			return;
@@ -416,12 +416,12 @@ public abstract class Enemy : PoolableObject {
 			IsConnected = false;
 		}
 
-		float fd = healthRadiusSprite.color.a - healthRadiusSpriteTargetColor.a;
-		if(Mathf.Abs(fd) > 0.01f) {
+		float alphaGap = healthRadiusSprite.color.a - healthRadiusSpriteTargetColor.a;
+		if(Mathf.Abs(alphaGap) > 0.01f) {
 			healthRadiusSprite.color = Color.Lerp(healthRadiusSprite.color, healthRadiusSpriteTargetColor, Time.deltaTime*5f);
 		}
-		fd = lightSprite.color.a - lightSpriteTargetColor.a;
-		if (Mathf.Abs(fd) > 0.01f) {
+		alphaGap = lightSprite.color.a - lightSpriteTargetColor.a;
+		if (Mathf.Abs(alphaGap) > 0.01f) {
 			lightSprite.color = Color.Lerp(lightSprite.color, lightSpriteTargetColor, Time.deltaTime*5f);
 		}
 
@@ -456,9 +456,9 @@ public abstract class Enemy : PoolableObject {
 			if(now > NextPowerBulletTime && player.powerBar.GetCurrentPowerType() == EnemyType) {
 				NextPowerBulletTime = now + 300;
 
-				pb = ObjectPool.Instance().Spawn(ObjectPool.POWERBULLET, player.transform.position, Vector3.zero).GetComponent<PowerBullet>();
-				pb.SetTarget(this);
-				pb.SetColors(Theme);
+				powerBullet = ObjectPool.Instance().Spawn(ObjectPool.POWERBULLET, player.transform.position, Vector3.zero).GetComponent<PowerBullet>();
+				powerBullet.SetTarget(this);
+				powerBullet.SetColors(Theme);
 			}
 
 		}
@@ -469,8 +469,8 @@ public abstract class Enemy : PoolableObject {
 				bubbleActive = false;
 				SoundMgr.Instance().PlayBubble();
 
-				BubbleParticles p = ObjectPool.Instance().Spawn(ObjectPool.BUBBLEPARTICLES, thisTransform.position, Vector3.zero).GetComponent<BubbleParticles>();
-				p.Initialize(Theme.bodyColor);
+				BubbleParticles bubbleParticles = ObjectPool.Instance().Spawn(ObjectPool.BUBBLEPARTICLES, thisTransform.position, Vector3.zero).GetComponent<BubbleParticles>();
+				bubbleParticles.Initialize(Theme.bodyColor);
 			}
 		}
 
@@ -520,7 +520,7 @@ public abstract class Enemy : PoolableObject {
 		}
 
 		IsDead = true;
-		smalling = true;
+		shrinking = true;
 		despawning = true;
 		// Shrinking runs for half a second before the object returns to the pool.
 		despawningIn = 0.5f;
@@ -640,7 +640,7 @@ public abstract class Enemy : PoolableObject {
 	private Vector2 startPos;
 	private Vector2 initialTargetPos;
 	private float initialMovementTime = 1;
-	private float timeToReach = 0f;
+	private float initialMoveProgress = 0f;
 
 	private void OnInitialMoveCompleted() {
 		initialMovement = false;
@@ -670,7 +670,7 @@ public abstract class Enemy : PoolableObject {
 		initialTargetPos = targetPos;
 		initialMovement = true;
 		initialMovementTime = time;
-		timeToReach = 0f;
+		initialMoveProgress = 0f;
 		Movement.Direction = direction;
 
 		for(int x=0; x<eventTypes.Count; x++) {
