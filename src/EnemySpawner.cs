@@ -46,8 +46,8 @@ public class EnemySpawner : MonoBehaviour {
 			if(gameManager.CampaignLevel > 80) moreSpeedy = UnityEngine.Random.value <= 0.4f;
 		} else if(gameManager.GameMode == GameMode.SURVIVAL) {
 			if(gameManager.CurrentWave > 25) {
-				int lockedLevels = LevelManager.Instance().LEVELS_UNLOCKED;
-				if(lockedLevels > 80) moreSpeedy = UnityEngine.Random.value <= 0.4f;
+				int unlockedLevels = LevelManager.Instance().LEVELS_UNLOCKED;
+				if(unlockedLevels > 80) moreSpeedy = UnityEngine.Random.value <= 0.4f;
 			}
 		}
 
@@ -324,10 +324,10 @@ public class EnemySpawner : MonoBehaviour {
 					e.thisTransform.position = spawnPos;
 					e.Movement.ColliderEnabled = false;
 					e.Movement.InitialSpeedUp = false;
-					Vector2 go = (targetPos - spawnPos).normalized;
+					Vector2 entryDirection = (targetPos - spawnPos).normalized;
 					// A random vertical offset of up to 0.5 skews the direction, so it is no
 					// longer unit length.
-					go += new Vector2(0, UnityEngine.Random.Range(-0.5f, 0.5f));
+					entryDirection += new Vector2(0, UnityEngine.Random.Range(-0.5f, 0.5f));
 
 					float enterDelay = sequential ? 0.5f : entryTimes[UnityEngine.Random.Range(0, entryTimes.Length)];
 					moveEventTypes.Clear();
@@ -335,7 +335,7 @@ public class EnemySpawner : MonoBehaviour {
 					// once movement is on.
 					moveEventTypes.Add(MoveCompletedEventType.ENABLE_COLLIDER);
 					moveEventTypes.Add(MoveCompletedEventType.ENABLE_MOVEMENT);
-					e.MoveTo(spawnPos, targetPos, go, enterDelay, moveEventTypes);
+					e.MoveTo(spawnPos, targetPos, entryDirection, enterDelay, moveEventTypes);
 				}
 				#endregion
 				break;
