@@ -10,7 +10,7 @@ public class AdmobManager : MonoBehaviour
 {
 	private readonly string APP_ID = "YOUR_ADMOB_APP_ID";
     private string BANNER_ID = string.Empty;
-    private string REWAREDED_VIDEO_ID = string.Empty;
+    private string REWARDED_VIDEO_ID = string.Empty;
     private string INTERSTITIAL_ID = string.Empty;
 
     private RewardBasedVideoAd videoAd;
@@ -57,7 +57,7 @@ public class AdmobManager : MonoBehaviour
         AppLovin.SetMuted("true");
 
         BANNER_ID = "YOUR_BANNER_AD_UNIT_ID";
-        REWAREDED_VIDEO_ID = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
+        REWARDED_VIDEO_ID = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
         INTERSTITIAL_ID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
         // Premium state is read once here; later changes arrive through PremiumEnabled.
@@ -212,7 +212,7 @@ public class AdmobManager : MonoBehaviour
 			AdRequest request = new AdRequest.Builder()
                                 .AddTestDevice ("YOUR_TEST_DEVICE_ID")
                                 .Build ();
-			videoAd.LoadAd (request, REWAREDED_VIDEO_ID);
+			videoAd.LoadAd (request, REWARDED_VIDEO_ID);
 		}
 	}
 
@@ -273,7 +273,7 @@ public class AdmobManager : MonoBehaviour
     {
     }
 
-    void OnBannerClosed(object ob, EventArgs args)
+    void OnBannerClosed(object sender, EventArgs args)
     {
     }
 
