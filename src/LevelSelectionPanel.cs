@@ -58,10 +58,10 @@ public class LevelSelectionPanel : MonoBehaviour
     {
         // Pending stars are handed out once the panel has finished showing, then zeroed so they
         // are not awarded twice.
-        int starsThatDroop = StarsModule.STARS_LEFT_TO_GIVE;
-        if (starsThatDroop > 0)
+        int pendingStars = StarsModule.STARS_LEFT_TO_GIVE;
+        if (pendingStars > 0)
         {
-            ModulesPanel.Instance().StarsModuleAddStars(starsThatDroop);
+            ModulesPanel.Instance().StarsModuleAddStars(pendingStars);
             StarsModule.STARS_LEFT_TO_GIVE = 0;
         }
     }

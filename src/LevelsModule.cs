@@ -44,8 +44,8 @@ public class LevelsModule : MonoBehaviour
         {
             buttonText.text = "open";
 
-            WatchAdButton witchAdButton = button.GetComponent<WatchAdButton>();
-            witchAdButton.RestartAnimation();
+            WatchAdButton watchAdButton = button.GetComponent<WatchAdButton>();
+            watchAdButton.RestartAnimation();
 
             glowGameobject.SetActive(true);
         }
@@ -53,8 +53,8 @@ public class LevelsModule : MonoBehaviour
         {
             buttonText.text = "complete level " + GetNextLevel();
 
-            WatchAdButton witchAdButton = button.GetComponent<WatchAdButton>();
-            witchAdButton.StopAnimation();
+            WatchAdButton watchAdButton = button.GetComponent<WatchAdButton>();
+            watchAdButton.StopAnimation();
 
             glowGameobject.SetActive(false);
         }
