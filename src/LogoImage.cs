@@ -18,14 +18,14 @@ public class LogoImage : MonoBehaviour
 
         // The logo spans 75% of the reference width, or 60% on 3:4 screens. The height keeps the
         // image's aspect ratio.
-        float camAccross = 0.75f;
+        float widthShare = 0.75f;
 
         if (PlatformUtils.GetAspectRatio() == AspectRatio.RATIO_3_4)
         {
-            camAccross = 0.6f;
+            widthShare = 0.6f;
         }
 
-        float maxWidth = canvasScaler.referenceResolution.x * camAccross;
+        float maxWidth = canvasScaler.referenceResolution.x * widthShare;
         TransformUtils.SetSize(this.image, maxWidth, maxWidth * ar);
 
         for (var i = 0; i < this.letters.Length; ++i)
