@@ -25,7 +25,7 @@ public class LogoLetter : MonoBehaviour
         // GetComponentsInChildren includes an Image on this object itself, if there is one.
         this.wps = transform.GetComponentsInChildren<Image>();
 
-        this.trail.time = 00;
+        this.trail.time = 0;
 
         this.trailTargetTime = 0;
 
@@ -71,7 +71,7 @@ public class LogoLetter : MonoBehaviour
         var distance = Vector2.Distance(this.trail.transform.position, this.trailTargetPos);
         // Direction reverses at either end, so the trail ping-pongs. The modulo never sees a
         // negative value, because it moves backward only from indices above 0.
-        if(Vector2.Distance(this.trail.transform.position, this.trailTargetPos) < 0.01f)
+        if(distance < 0.01f)
         {
             if(this.currentWaypoint == this.wps.Length - 1)
             {
