@@ -106,20 +106,20 @@ public class ModulesPanel : MonoBehaviour
         List<Gift> gifts = new List<Gift>();
 
         // Random.Range with ints excludes the upper bound, so these give 1 to 3.
-        int rainbows = UnityEngine.Random.Range(1, 4);
-        int tws = UnityEngine.Random.Range(1, 4);
-        int frees = (int)(ObjectiveMgr.Instance().CalculateFreeCrystals() * UnityEngine.Random.Range(2f, 4f));
+        int timeWarps = UnityEngine.Random.Range(1, 4);
+        int rainbowBlasts = UnityEngine.Random.Range(1, 4);
+        int crystals = (int)(ObjectiveMgr.Instance().CalculateFreeCrystals() * UnityEngine.Random.Range(2f, 4f));
 
-        gifts.Add(new Gift(GiftType.CRYSTALS, frees, EnemyType.BLUE));
-        gifts.Add(new Gift(GiftType.RAINBOW_BLASTS, tws, EnemyType.BLUE));
-        // The time-warp gift uses `rainbows` and the rainbow-blast gift uses `tws`. The values
+        gifts.Add(new Gift(GiftType.CRYSTALS, crystals, EnemyType.BLUE));
+        gifts.Add(new Gift(GiftType.RAINBOW_BLASTS, rainbowBlasts, EnemyType.BLUE));
+        // The time-warp gift uses `timeWarps` and the rainbow-blast gift uses `rainbowBlasts`. The values
         // added to PlayerData below match each gift.
-        gifts.Add(new Gift(GiftType.TIME_WARPS, rainbows, EnemyType.BLUE));
+        gifts.Add(new Gift(GiftType.TIME_WARPS, timeWarps, EnemyType.BLUE));
 
         // Rewards are stored in player data before the dialog shows.
-        PlayerData.Instance().AddScores((ulong)frees);
-        PlayerData.Instance().AddRainbowBlasts(tws);
-        PlayerData.Instance().AddTimeWarps(rainbows);
+        PlayerData.Instance().AddScores((ulong)crystals);
+        PlayerData.Instance().AddRainbowBlasts(rainbowBlasts);
+        PlayerData.Instance().AddTimeWarps(timeWarps);
 
         MathUtils.Shuffle(gifts);
 
@@ -143,17 +143,17 @@ public class ModulesPanel : MonoBehaviour
         int colors1 = UnityEngine.Random.Range(1, 3);
         int colors2 = UnityEngine.Random.Range(1, 3);
         // Crystals are the free-crystal amount times a random 2 to 4, truncated toward zero.
-        int frees = (int)(ObjectiveMgr.Instance().CalculateFreeCrystals() * UnityEngine.Random.Range(2f, 4f));
+        int crystals = (int)(ObjectiveMgr.Instance().CalculateFreeCrystals() * UnityEngine.Random.Range(2f, 4f));
 
         EnemyType type1 = Enemy.GetRandomUnlockedType();
         EnemyType type2 = Enemy.GetRandomUnlockedType();
 
 
-        gifts.Add(new Gift(GiftType.CRYSTALS, frees, EnemyType.BLUE));
+        gifts.Add(new Gift(GiftType.CRYSTALS, crystals, EnemyType.BLUE));
         gifts.Add(new Gift(GiftType.COLOR_POWER, colors1, type1));
         gifts.Add(new Gift(GiftType.COLOR_POWER, colors2, type2));
 
-        PlayerData.Instance().AddScores((ulong)frees);
+        PlayerData.Instance().AddScores((ulong)crystals);
         PlayerData.Instance().AddFreeScoreColorPower(type1, colors1);
         PlayerData.Instance().AddFreeScoreColorPower(type2, colors2);
 
