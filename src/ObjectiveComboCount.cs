@@ -37,10 +37,10 @@ public class ObjectiveComboCount : Objective {
   }
 
   public override void UpdateUI() {
-    if ((UnityEngine.Object)this.objectiveUI != (UnityEngine.Object)null) {
-      if ((UnityEngine.Object)this.objectiveUI.objectiveProgress != (UnityEngine.Object)null)
-        this.objectiveUI.objectiveProgress.fillAmount = (float)this.doneCombos / (float)this.requiredCombos;
-      if ((UnityEngine.Object)this.objectiveUI.objectiveText != (UnityEngine.Object)null)
+    if (this.objectiveUI != null) {
+      if (this.objectiveUI.objectiveProgress != null)
+        this.objectiveUI.objectiveProgress.fillAmount = (float)this.doneCombos / this.requiredCombos;
+      if (this.objectiveUI.objectiveText != null)
         this.objectiveUI.objectiveText.text = this.GetDescription();
     }
   }
@@ -49,11 +49,11 @@ public class ObjectiveComboCount : Objective {
   /// Underscores in enum names become spaces for display.
   /// </summary>
   public override string GetDescription() {
-    return "Make " + (object)this.RequiredCombos + " " + this.ComboType.ToString().Replace('_', ' ') + " combos\n" + (object)this.doneCombos + " / " + (object)this.requiredCombos;
+    return "Make " + this.RequiredCombos + " " + this.ComboType.ToString().Replace('_', ' ') + " combos\n" + this.doneCombos + " / " + this.requiredCombos;
   }
 
   public override string GetRawDescription() {
-    return "Make " + (object)this.RequiredCombos + " " + this.ComboType.ToString().Replace('_', ' ') + " combos";
+    return "Make " + this.RequiredCombos + " " + this.ComboType.ToString().Replace('_', ' ') + " combos";
   }
 
   public override void Reset() {

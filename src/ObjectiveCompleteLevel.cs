@@ -31,20 +31,20 @@ public class ObjectiveCompleteLevel : Objective {
   }
 
   public override void UpdateUI() {
-    if ((UnityEngine.Object)this.objectiveUI != (UnityEngine.Object)null) {
-      if ((UnityEngine.Object)this.objectiveUI.objectiveProgress != (UnityEngine.Object)null)
+    if (this.objectiveUI != null) {
+      if (this.objectiveUI.objectiveProgress != null)
         this.objectiveUI.objectiveProgress.fillAmount = this.levelDone ? 1f : 0.0f;
-      if ((UnityEngine.Object)this.objectiveUI.objectiveText != (UnityEngine.Object)null)
+      if (this.objectiveUI.objectiveText != null)
         this.objectiveUI.objectiveText.text = this.GetDescription();
     }
   }
 
   public override string GetDescription() {
-    return "Complete level " + (object)this.LevelNumber + "\n" + (this.levelDone ? "1" : "0") + " / 1";
+    return "Complete level " + this.LevelNumber + "\n" + (this.levelDone ? "1" : "0") + " / 1";
   }
 
   public override string GetRawDescription() {
-    return "Complete level " + (object)this.LevelNumber;
+    return "Complete level " + this.LevelNumber;
   }
 
   public override void Reset() {

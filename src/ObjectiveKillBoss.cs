@@ -30,16 +30,16 @@ public class ObjectiveKillBoss : Objective {
   }
 
   public override void UpdateUI() {
-    if ((UnityEngine.Object)this.objectiveUI != (UnityEngine.Object)null) {
-      if ((UnityEngine.Object)this.objectiveUI.objectiveProgress != (UnityEngine.Object)null)
-        this.objectiveUI.objectiveProgress.fillAmount = (float)(this.bossKilled ? 1 : 0);
-      if ((UnityEngine.Object)this.objectiveUI.objectiveText != (UnityEngine.Object)null)
+    if (this.objectiveUI != null) {
+      if (this.objectiveUI.objectiveProgress != null)
+        this.objectiveUI.objectiveProgress.fillAmount = this.bossKilled ? 1f : 0f;
+      if (this.objectiveUI.objectiveText != null)
         this.objectiveUI.objectiveText.text = this.GetDescription();
     }
   }
 
   public override string GetDescription() {
-    return "Defeat a boss\n" + (object)(this.bossKilled ? 1 : 0) + " / 1";
+    return "Defeat a boss\n" + (this.bossKilled ? 1 : 0) + " / 1";
   }
 
   public override string GetRawDescription() {

@@ -37,21 +37,21 @@ public class ObjectiveKillCount : Objective {
   }
 
   public override void UpdateUI() {
-    if ((UnityEngine.Object)this.objectiveUI != (UnityEngine.Object)null) {
-      if ((UnityEngine.Object)this.objectiveUI.objectiveProgress != (UnityEngine.Object)null)
-        this.objectiveUI.objectiveProgress.fillAmount = (float)this.killedEnemies / (float)this.requiredEnemies;
-      if ((UnityEngine.Object)this.objectiveUI.objectiveText != (UnityEngine.Object)null)
+    if (this.objectiveUI != null) {
+      if (this.objectiveUI.objectiveProgress != null)
+        this.objectiveUI.objectiveProgress.fillAmount = (float)this.killedEnemies / this.requiredEnemies;
+      if (this.objectiveUI.objectiveText != null)
         this.objectiveUI.objectiveText.text = this.GetDescription();
     }
   }
 
   public override string GetDescription() {
     // The shown count is not capped, so it can read higher than the required number.
-    return "Drain " + (object)this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals\n" + (object)this.killedEnemies + " / " + (object)this.requiredEnemies;
+    return "Drain " + this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals\n" + this.killedEnemies + " / " + this.requiredEnemies;
   }
 
   public override string GetRawDescription() {
-    return "Drain " + (object)this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals";
+    return "Drain " + this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals";
   }
 
   public override void Reset() {

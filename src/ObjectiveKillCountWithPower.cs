@@ -16,10 +16,10 @@ public class ObjectiveKillCountWithPower : ObjectiveKillCount {
   /// Both description overrides must stay in step with each other.
   /// </summary>
   public override string GetDescription() {
-    return "Drain " + (object)this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals using the power boost\n" + (object)this.killedEnemies + " / " + (object)this.requiredEnemies;
+    return "Drain " + this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals using the power boost\n" + this.killedEnemies + " / " + this.requiredEnemies;
   }
 
   public override string GetRawDescription() {
-    return "Drain " + (object)this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals using the power boost";
+    return "Drain " + this.RequiredEnemies + " " + this.EnemyType.ToString().Replace('_', ' ') + " crystals using the power boost";
   }
 }
