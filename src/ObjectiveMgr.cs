@@ -42,20 +42,20 @@ public class ObjectiveMgr : MonoBehaviour
     NotificationCallback notificationCallback = NotificationManager.GetNotificationCallback();
     if (notificationCallback != null)
     {
-      int num = this.CalculateFreeCrystals();
-      PlayerData.Instance().AddScores((ulong) num);
-      this.ShowFreeCrystalsObjective(num);
+      int freeCrystals = this.CalculateFreeCrystals();
+      PlayerData.Instance().AddScores((ulong) freeCrystals);
+      this.ShowFreeCrystalsObjective(freeCrystals);
     }
     // Seconds until the next local midnight; the extra 30 seconds puts the reminder just after the
     // day has changed, so the new challenge already exists.
     int totalSeconds = (int) DateTime.Today.AddDays(1.0).Subtract(DateTime.Now).TotalSeconds;
     NotificationManager.Send(new TimeSpan(0, 0, totalSeconds + 30), "New Daily Challenge!", "Get into Lumos and win some gifts!", Color.white, NotificationIcon.Gift, true);
     TimeSpan delay = new TimeSpan(18, 0, 0);
-    float num1 = UnityEngine.Random.value;
+    float reminderRoll = UnityEngine.Random.value;
     // Picks one of three reminder texts, each with about a one-in-three chance.
-    if ((double) num1 < 0.330000013113022)
+    if (reminderRoll < 0.33f)
       NotificationManager.Send(delay, "We miss you... Come back to Lumos", "Take your free crystals!", Color.white, NotificationIcon.LumosLogo, true);
-    else if ((double) num1 >= 0.330000013113022 && (double) num1 < 0.660000026226044)
+    else if (reminderRoll >= 0.33f && reminderRoll < 0.66f)
       NotificationManager.Send(delay, "Free crystals!", "Get back to Lumos and claim your free crystals now!", Color.white, NotificationIcon.Multikill, true);
     else
       NotificationManager.Send(delay, "Claim Free Crystals!", "Journey awaits! Get back to Lumos and buy new stuff!", Color.white, NotificationIcon.LumosCurrency, true);
@@ -65,7 +65,7 @@ public class ObjectiveMgr : MonoBehaviour
   {
     // Time.time is scaled to milliseconds so that it matches nextChallengeCheck; while a challenge
     // is active, no check is made.
-    if ((double) Time.time * 1000.0 <= (double) this.nextChallengeCheck || this.challengeDialog.ChallengeAvailable)
+    if (Time.time * 1000.0 <= this.nextChallengeCheck || this.challengeDialog.ChallengeAvailable)
       return;
     // Throttles the day check to once every ten seconds of game time.
     this.nextChallengeCheck = Time.time * 1000f + 10000f;
@@ -124,9 +124,9 @@ public class ObjectiveMgr : MonoBehaviour
     {
       Type objectiveType = this.OBJECTIVE_TYPES[index];
       if (objectiveType == typeof (ObjectiveKillCount))
-        this.challengeObjectives.Add((Objective) new ObjectiveKillCount(this.challengeDialog.objectiveUIs[index], Enemy.GetRandomUnlockedType(), UnityEngine.Random.Range(20, 30) + levelsUnlocked * 3));
+        this.challengeObjectives.Add(new ObjectiveKillCount(this.challengeDialog.objectiveUIs[index], Enemy.GetRandomUnlockedType(), UnityEngine.Random.Range(20, 30) + levelsUnlocked * 3));
       else if (objectiveType == typeof (ObjectiveKillCountWithPower))
-        this.challengeObjectives.Add((Objective) new ObjectiveKillCountWithPower(this.challengeDialog.objectiveUIs[index], Enemy.GetRandomUnlockedType(), UnityEngine.Random.Range(15, 25) + levelsUnlocked * 2));
+        this.challengeObjectives.Add(new ObjectiveKillCountWithPower(this.challengeDialog.objectiveUIs[index], Enemy.GetRandomUnlockedType(), UnityEngine.Random.Range(15, 25) + levelsUnlocked * 2));
       else if (objectiveType == typeof (ObjectiveComboCount))
       {
         // Range with ints excludes the upper bound, so this gives 0–4. THAT_WAS_CLOSE is rolled
@@ -136,8 +136,8 @@ public class ObjectiveMgr : MonoBehaviour
           comboType = (ComboType) UnityEngine.Random.Range(0, 4);
         // Rarer combos need fewer repeats. Example: with 25 levels unlocked, a common combo needs
         // 5–7 + 4 = 9–11, and TIME_WARP needs 3–4 + 3 = 6–7.
-        int num = comboType != ComboType.THAT_WAS_CLOSE && comboType != ComboType.TIME_WARP ? UnityEngine.Random.Range(5, 8) + Mathf.Clamp(levelsUnlocked / 10 + 2, 1, 999999) : UnityEngine.Random.Range(3, 5) + Mathf.Clamp(levelsUnlocked / 10 + 1, 1, 999999);
-        this.challengeObjectives.Add((Objective) new ObjectiveComboCount(this.challengeDialog.objectiveUIs[index], comboType, num));
+        int requiredCombos = comboType != ComboType.THAT_WAS_CLOSE && comboType != ComboType.TIME_WARP ? UnityEngine.Random.Range(5, 8) + Mathf.Clamp(levelsUnlocked / 10 + 2, 1, 999999) : UnityEngine.Random.Range(3, 5) + Mathf.Clamp(levelsUnlocked / 10 + 1, 1, 999999);
+        this.challengeObjectives.Add(new ObjectiveComboCount(this.challengeDialog.objectiveUIs[index], comboType, requiredCombos));
       }
       else if (objectiveType == typeof (ObjectiveCompleteLevel))
       {
@@ -145,10 +145,10 @@ public class ObjectiveMgr : MonoBehaviour
         // level 1. The upper bound is excluded, so the highest unlocked level is never chosen, and
         // with one level unlocked the result is 1.
         int levelNumber = UnityEngine.Random.Range(levelsUnlocked > 10 ? levelsUnlocked - 5 : 1, levelsUnlocked);
-        this.challengeObjectives.Add((Objective) new ObjectiveCompleteLevel(this.challengeDialog.objectiveUIs[index], levelNumber));
+        this.challengeObjectives.Add(new ObjectiveCompleteLevel(this.challengeDialog.objectiveUIs[index], levelNumber));
       }
       else if (objectiveType == typeof (ObjectiveKillBoss))
-        this.challengeObjectives.Add((Objective) new ObjectiveKillBoss(this.challengeDialog.objectiveUIs[index]));
+        this.challengeObjectives.Add(new ObjectiveKillBoss(this.challengeDialog.objectiveUIs[index]));
     }
     for (int index = 0; index < this.challengeObjectives.Count; ++index)
     {
@@ -170,7 +170,7 @@ public class ObjectiveMgr : MonoBehaviour
     // OpenOrCreate does not truncate the file. If the new data is shorter than the old, the old
     // bytes stay at the end of the file.
     FileStream serializationStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.OpenOrCreate);
-    binaryFormatter.Serialize((Stream) serializationStream, (object) this.challengeObjectives);
+    binaryFormatter.Serialize(serializationStream, this.challengeObjectives);
     serializationStream.Close();
     PlayerPrefs.SetInt(ObjectiveMgr.DAILY_CHALLENGE_ACTIVE_KEY, 1);
   }
@@ -183,7 +183,7 @@ public class ObjectiveMgr : MonoBehaviour
       return;
     BinaryFormatter binaryFormatter = new BinaryFormatter();
     FileStream serializationStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.OpenOrCreate);
-    binaryFormatter.Serialize((Stream) serializationStream, (object) this.challengeObjectives);
+    binaryFormatter.Serialize(serializationStream, this.challengeObjectives);
     serializationStream.Close();
     PlayerPrefs.SetInt(ObjectiveMgr.DAILY_CHALLENGE_ACTIVE_KEY, 1);
   }
@@ -207,9 +207,9 @@ public class ObjectiveMgr : MonoBehaviour
       binaryFormatter.Binder = new ChallengeDataBinder();
       using (FileStream fileStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.Open))
       {
-        List<Objective> objectiveList = (List<Objective>) binaryFormatter.Deserialize((Stream) fileStream);
+        List<Objective> objectiveList = (List<Objective>) binaryFormatter.Deserialize(fileStream);
         this.challengeObjectives.Clear();
-        this.challengeObjectives.AddRange((IEnumerable<Objective>) objectiveList);
+        this.challengeObjectives.AddRange(objectiveList);
       }
     }
     catch (Exception ex)
@@ -305,14 +305,14 @@ public class ObjectiveMgr : MonoBehaviour
     int levelsUnlocked = LevelManager.Instance().LEVELS_UNLOCKED;
     // A 10% chance of a bonus item, and then another 10% (about 1% overall) of a second one, so
     // the list holds 0, 1 or 2 extras before the two base gifts.
-    if ((double) UnityEngine.Random.value > 0.899999976158142)
+    if (UnityEngine.Random.value > 0.9f)
     {
-      bool coinFlip = (double) UnityEngine.Random.value > 0.5;
+      bool coinFlip = UnityEngine.Random.value > 0.5f;
       if (coinFlip)
         giftList.Add(new Gift(GiftType.TIME_WARPS, UnityEngine.Random.Range(1, 3), EnemyType.BLUE));
       else
         giftList.Add(new Gift(GiftType.RAINBOW_BLASTS, UnityEngine.Random.Range(1, 3), EnemyType.BLUE));
-      if ((double) UnityEngine.Random.value > 0.899999976158142)
+      if (UnityEngine.Random.value > 0.9f)
       {
         if (coinFlip)
           giftList.Add(new Gift(GiftType.RAINBOW_BLASTS, UnityEngine.Random.Range(1, 3), EnemyType.BLUE));
@@ -325,8 +325,8 @@ public class ObjectiveMgr : MonoBehaviour
     int factor = Mathf.Clamp(levelsUnlocked / 10, 1, 4);
     int baseCrystals = 600 * factor;
     int basePowers = 2 * factor;
-    int crystals = (int) ((double) baseCrystals * (double) UnityEngine.Random.Range(0.9f, 1.1f));
-    int colorPowers = (int) ((double) basePowers * (double) UnityEngine.Random.Range(1f, 1.1f));
+    int crystals = (int) (baseCrystals * (double) UnityEngine.Random.Range(0.9f, 1.1f));
+    int colorPowers = (int) (basePowers * (double) UnityEngine.Random.Range(1f, 1.1f));
     giftList.Add(new Gift(GiftType.CRYSTALS, crystals, EnemyType.BLUE));
     giftList.Add(new Gift(GiftType.COLOR_POWER, colorPowers, Enemy.GetRandomUnlockedType()));
     // Filler gifts bring the list to four in total, each worth the base amount divided by 1.8
@@ -335,20 +335,20 @@ public class ObjectiveMgr : MonoBehaviour
       return giftList;
     if (giftList.Count == 3)
     {
-      if ((double) UnityEngine.Random.value < 0.5)
-        giftList.Add(new Gift(GiftType.CRYSTALS, (int) ((float) crystals / 1.8f), EnemyType.BLUE));
+      if (UnityEngine.Random.value < 0.5f)
+        giftList.Add(new Gift(GiftType.CRYSTALS, (int) (crystals / 1.8f), EnemyType.BLUE));
       else
-        giftList.Add(new Gift(GiftType.COLOR_POWER, (int) ((float) colorPowers / 1.8f), Enemy.GetRandomUnlockedType()));
+        giftList.Add(new Gift(GiftType.COLOR_POWER, (int) (colorPowers / 1.8f), Enemy.GetRandomUnlockedType()));
       return giftList;
     }
     if (giftList.Count == 2)
     {
       for (int index = 0; index < 2; ++index)
       {
-        if ((double) UnityEngine.Random.value < 0.5)
-          giftList.Add(new Gift(GiftType.CRYSTALS, (int) ((float) crystals / 1.8f), EnemyType.BLUE));
+        if (UnityEngine.Random.value < 0.5f)
+          giftList.Add(new Gift(GiftType.CRYSTALS, (int) (crystals / 1.8f), EnemyType.BLUE));
         else
-          giftList.Add(new Gift(GiftType.COLOR_POWER, (int) ((float) colorPowers / 1.8f), Enemy.GetRandomUnlockedType()));
+          giftList.Add(new Gift(GiftType.COLOR_POWER, (int) (colorPowers / 1.8f), Enemy.GetRandomUnlockedType()));
       }
     }
     return giftList;
@@ -357,7 +357,7 @@ public class ObjectiveMgr : MonoBehaviour
   public void FillObjectiveUI(Objective objective)
   {
     ObjectiveUI objectiveUi = objective.ObjectiveUI;
-    if ((UnityEngine.Object) objectiveUi == (UnityEngine.Object) null)
+    if (objectiveUi == null)
       return;
     // Kill sprites keep their prefab transform; all other kinds are reset, because the same image
     // slot is reused for every kind.
@@ -370,9 +370,9 @@ public class ObjectiveMgr : MonoBehaviour
     {
       // Also covers ObjectiveKillCountWithPower, which derives from ObjectiveKillCount, so the
       // cast cannot give null.
-      ThemeVariant byEnemyType = this.themeLibrary.FindByEnemyType((objective as ObjectiveKillCount).EnemyType);
-      if (byEnemyType != null)
-        objectiveUi.objectiveImage.sprite = byEnemyType.bodySprite;
+      ThemeVariant themeVariant = this.themeLibrary.FindByEnemyType((objective as ObjectiveKillCount).EnemyType);
+      if (themeVariant != null)
+        objectiveUi.objectiveImage.sprite = themeVariant.bodySprite;
     }
     else if (objective is ObjectiveComboCount)
     {
@@ -414,7 +414,7 @@ public class ObjectiveMgr : MonoBehaviour
     this.levelObjectives.Clear();
     for (int index = 0; index < objectives.Count; ++index)
       objectives[index].Reset();
-    this.levelObjectives.AddRange((IEnumerable<Objective>) objectives);
+    this.levelObjectives.AddRange(objectives);
   }
 
   public void OnEnemyKilled(EnemyType enemyType)
@@ -579,18 +579,18 @@ public class ObjectiveMgr : MonoBehaviour
     int levelsUnlocked = LevelManager.Instance().LEVELS_UNLOCKED;
     // Example: a normalized power of 0.4 and 25 unlocked levels gives 100 + 2×(15–22) = 130–144
     // crystals; fewer than 10 levels adds nothing.
-    return (int) ((double) PlayerData.Instance().GetNormalizedScoreColorPower() * 250.0) + levelsUnlocked / 10 * UnityEngine.Random.Range(15, 23);
+    return (int) (PlayerData.Instance().GetNormalizedScoreColorPower() * 250.0) + levelsUnlocked / 10 * UnityEngine.Random.Range(15, 23);
   }
 
   public static ObjectiveMgr Instance()
   {
     // The Unity bool conversion also treats a destroyed object as missing, so a new lookup happens
     // after a scene change.
-    if (!(bool) ((UnityEngine.Object) ObjectiveMgr.instance))
+    if (!ObjectiveMgr.instance)
     {
       ObjectiveMgr.instance = UnityEngine.Object.FindObjectOfType(typeof (ObjectiveMgr)) as ObjectiveMgr;
-      if (!(bool) ((UnityEngine.Object) ObjectiveMgr.instance))
-        Debug.Log((object) "There need to be at least one active ObjectiveMgr on the scene");
+      if (!ObjectiveMgr.instance)
+        Debug.Log("There need to be at least one active ObjectiveMgr on the scene");
     }
     return ObjectiveMgr.instance;
   }
