@@ -48,8 +48,8 @@ public class ObjectiveMgr : MonoBehaviour
     }
     // Seconds until the next local midnight; the extra 30 seconds puts the reminder just after the
     // day has changed, so the new challenge already exists.
-    int totalSeconds = (int) DateTime.Today.AddDays(1.0).Subtract(DateTime.Now).TotalSeconds;
-    NotificationManager.Send(new TimeSpan(0, 0, totalSeconds + 30), "New Daily Challenge!", "Get into Lumos and win some gifts!", Color.white, NotificationIcon.Gift, true);
+    int secondsToMidnight = (int) DateTime.Today.AddDays(1.0).Subtract(DateTime.Now).TotalSeconds;
+    NotificationManager.Send(new TimeSpan(0, 0, secondsToMidnight + 30), "New Daily Challenge!", "Get into Lumos and win some gifts!", Color.white, NotificationIcon.Gift, true);
     TimeSpan delay = new TimeSpan(18, 0, 0);
     float reminderRoll = UnityEngine.Random.value;
     // Picks one of three reminder texts, each with about a one-in-three chance.
@@ -169,9 +169,9 @@ public class ObjectiveMgr : MonoBehaviour
     BinaryFormatter binaryFormatter = new BinaryFormatter();
     // OpenOrCreate does not truncate the file. If the new data is shorter than the old, the old
     // bytes stay at the end of the file.
-    FileStream serializationStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.OpenOrCreate);
-    binaryFormatter.Serialize(serializationStream, this.challengeObjectives);
-    serializationStream.Close();
+    FileStream fileStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.OpenOrCreate);
+    binaryFormatter.Serialize(fileStream, this.challengeObjectives);
+    fileStream.Close();
     PlayerPrefs.SetInt(ObjectiveMgr.DAILY_CHALLENGE_ACTIVE_KEY, 1);
   }
 
@@ -182,9 +182,9 @@ public class ObjectiveMgr : MonoBehaviour
     if (this.challengeObjectives == null || this.challengeObjectives.Count == 0 || !this.challengeDialog.ChallengeAvailable)
       return;
     BinaryFormatter binaryFormatter = new BinaryFormatter();
-    FileStream serializationStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.OpenOrCreate);
-    binaryFormatter.Serialize(serializationStream, this.challengeObjectives);
-    serializationStream.Close();
+    FileStream fileStream = File.Open(Application.persistentDataPath + ObjectiveMgr.DAILY_CHALLENGE_DATA_FILE, FileMode.OpenOrCreate);
+    binaryFormatter.Serialize(fileStream, this.challengeObjectives);
+    fileStream.Close();
     PlayerPrefs.SetInt(ObjectiveMgr.DAILY_CHALLENGE_ACTIVE_KEY, 1);
   }
 
