@@ -168,7 +168,7 @@ public class ObjectiveCompleteDialog : MonoBehaviour
 	/// </summary>
 	public void SchedulePowerPackRewards(int crystals, int blasts, int blocks)
 	{
-		var postCelebrationData = new ObjectiveCompleteData
+		var powerPackData = new ObjectiveCompleteData
 		{
 			image = tutorialIcon,
 			title = "power pack crystal power",
@@ -177,7 +177,7 @@ public class ObjectiveCompleteDialog : MonoBehaviour
 			type = BGType.GREEN
 		};
 
-		var postCelebrationData1 = new ObjectiveCompleteData
+		var crystalsData = new ObjectiveCompleteData
 		{
 			image = currencyIcon,
 			title = $"{crystals} crystals",
@@ -186,7 +186,7 @@ public class ObjectiveCompleteDialog : MonoBehaviour
 			type = BGType.GREEN,
 		};
 
-		var postCelebrationData2 = new ObjectiveCompleteData
+		var blastsData = new ObjectiveCompleteData
 		{
 			image = rainbowBlastsIcon,
 			title = $"{blasts} rainbow blasts",
@@ -195,7 +195,7 @@ public class ObjectiveCompleteDialog : MonoBehaviour
 			type = BGType.GREEN
 		};
 			
-		var postCelebrationData3 = new ObjectiveCompleteData
+		var blocksData = new ObjectiveCompleteData
 		{
 			image = timeWarpsIcon,
 			title = $"{blocks} rainbow blocks",
@@ -204,10 +204,10 @@ public class ObjectiveCompleteDialog : MonoBehaviour
 			type = BGType.GREEN
 		};
 
-		events.Enqueue(postCelebrationData);
-		events.Enqueue(postCelebrationData1);
-		events.Enqueue(postCelebrationData2);
-		events.Enqueue(postCelebrationData3);
+		events.Enqueue(powerPackData);
+		events.Enqueue(crystalsData);
+		events.Enqueue(blastsData);
+		events.Enqueue(blocksData);
 	}
 
 	public void ScheduleChapterUnlocked(EnemyType type) {
