@@ -23,7 +23,7 @@ public class Movement : PoolableObject
 	public bool affectedByGlobalSpeeds = true;
 
     public Rigidbody2D Rigidbody;
-    private Vector2 _moveSpeed = Vector3.zero;
+    private Vector2 _stepDisplacement = Vector3.zero;
 	private MovementSpeed movementSpeed;
 
     [SerializeField]
@@ -100,9 +100,9 @@ public class Movement : PoolableObject
 		{
 			// Per-step displacement. At 6.6 speed and a 0.02s step with all multipliers at 1, it
 			// moves 0.132 units.
-			_moveSpeed = Direction * ((movementSpeed == MovementSpeed.NORMAL) ? NormalMoveSpeed : SlowmoMoveSpeed) * GameManager.GLOBAL_SLOWMO * SpeedMultiplier * initialSpeedMultiplier * Time.fixedDeltaTime;
+			_stepDisplacement = Direction * ((movementSpeed == MovementSpeed.NORMAL) ? NormalMoveSpeed : SlowmoMoveSpeed) * GameManager.GLOBAL_SLOWMO * SpeedMultiplier * initialSpeedMultiplier * Time.fixedDeltaTime;
 		} else {
-			_moveSpeed = Direction * NormalMoveSpeed * SpeedMultiplier * initialSpeedMultiplier * Time.fixedDeltaTime;
+			_stepDisplacement = Direction * NormalMoveSpeed * SpeedMultiplier * initialSpeedMultiplier * Time.fixedDeltaTime;
 		}
 		
 
@@ -116,19 +116,19 @@ public class Movement : PoolableObject
 			{
 				// Pull toward the player is weighted 0.7 horizontally and 0.1 vertically. It stops
 				// inside 0.1 units to avoid jitter.
-				_moveSpeed += new Vector2(attractForce.x * 0.7f, attractForce.y * 0.1f);
+				_stepDisplacement += new Vector2(attractForce.x * 0.7f, attractForce.y * 0.1f);
 			}
 		}
 
 		// Time warp scales speed only when it is positive and global speeds apply.
 		if(GameManager.TIME_WARP > 0f &&  affectedByGlobalSpeeds)
 		{
-			_moveSpeed *= GameManager.TIME_WARP;
+			_stepDisplacement *= GameManager.TIME_WARP;
 		}
 
 		if(MovementEnabled) 
 		{
-			Rigidbody.MovePosition (Rigidbody.position + _moveSpeed);
+			Rigidbody.MovePosition (Rigidbody.position + _stepDisplacement);
 		}
 	}
 
